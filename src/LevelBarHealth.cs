@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class LevelBarHealth : MonoBehaviour {
+	
+	
+	[SerializeField]
+	private Material _healthBar;
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+	
+	/// <summary>
+	/// Fill level is the material's _Height value, clamped to 0..1.
+	/// </summary>
+	public float health{
+	    get{
+			return _healthBar.GetFloat("_Height");
+		}
+		set { 			
+			value = Mathf.Clamp01(value);
+			_healthBar.SetFloat("_Height",value);
+		}
+	}
+	
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class RotateWhellsCocechadora : MonoBehaviour
+{
+	public float velocity;
+
+	private Vector3 rot;
+
+	// Use this for initialization
+	void Start ()
+	{
+		
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		
+
+		rot += Vector3.left * velocity;
+		transform.rotation = Quaternion.Euler (rot);
+	}
+}
