@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using BxLib.BxAds.CrossPromotion;
 
 public class BubbleButton : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Ferr;
 using System;
 using System.Collections.Generic;
 
@@ -657,7 +656,7 @@ public class CarController : MonoBehaviour {
             ShiftGears();
 
             // FASE DE INICIO
-            if (_game.getGameState() == eGameState.INITIAL_STATE)
+            if (_game.getGameState() == eGameState.play)
             {
                 // DeltaAngle brings angles into -180..180 so the yaw difference is signed.
                 float h = Mathf.DeltaAngle(0, gameObject.transform.rotation.eulerAngles.y);
@@ -1303,7 +1302,7 @@ public class CarController : MonoBehaviour {
     {
         float posZ = rigidbody.velocity.x;
 
-        if (_game.getGameState() == eGameState.INITIAL_STATE)
+        if (_game.getGameState() == eGameState.play)
         {
             float maxVel = _configCar.MinVel/2f;
 
@@ -2085,9 +2084,9 @@ public class CarController : MonoBehaviour {
                                     Destroy(this);
                                 }
 
-                                if (_game.getGameState() == eGameState.INITIAL_STATE)
+                                if (_game.getGameState() == eGameState.play)
                                 {
-                                    // During the initial state a crash removes ten times the
+                                    // During play a crash removes ten times the
                                     // current health.
                                     _game.reduceHealth(_game.getHealth() * 10);
                                 }

@@ -3,11 +3,6 @@ using UnityEngine;
 using Market;
 using BxLib.Ads;
 
-public struct sInputMode
-{
-    public eInputMode turnMode;
-    public eInputMode accelerateMode;
-}
 
 public class Configuration
 {
@@ -109,8 +104,8 @@ public class Configuration
     {
         // Enums are stored as ints, so reordering or renumbering eInputMode, ePlayerCarType or
         // eCamara changes what existing saves load as.
-        _inputMode.turnMode = (eInputMode)PlayerPrefs.GetInt("TurnMode", (int)eInputMode.INPUT_SCREEN_SLIDER);
-        _inputMode.accelerateMode = (eInputMode)PlayerPrefs.GetInt("AccelerationMode", (int)eInputMode.INPUT_SCREEN_UP_ARROW);
+        _inputMode.turnMode = (eInputMode)PlayerPrefs.GetInt("TurnMode", (int)eInputMode.turnTouchButton);
+        _inputMode.accelerateMode = (eInputMode)PlayerPrefs.GetInt("AccelerationMode", (int)eInputMode.accelerateTouchButton);
 
         _score = PlayerPrefs.GetFloat("Score", 0.0f);
         _playerCarType = (ePlayerCarType)PlayerPrefs.GetInt("PlayerCar", (int)ePlayerCarType.MotoBrough);   //Default moto Brough
@@ -261,7 +256,7 @@ public class Configuration
 
     public eCamara getCamara()
     {
-        return (eCamara)PlayerPrefs.GetInt("Camara", (int)eCamara.FirstPerson);
+        return (eCamara)PlayerPrefs.GetInt("Camara", (int)eCamara.Camara1);
     }
 
     public void setCamara(eCamara pType)

@@ -31,7 +31,7 @@ public class GameState
                 BxAds.instance.HideBanner(null);
                 break;
 
-            case eGameState.run:
+            case eGameState.play:
                 Time.timeScale = 1.0f;
                 break;
 

@@ -66,9 +66,9 @@ public class GuiEndRace : MonoBehaviour
         
         _recompensa.SetActive(true);
         
-        // The reward grows with difficulty: Easy and Medium pay 1000, Hard 10000, Extreme 100000.
+        // The reward grows with difficulty: Basic and Medium pay 1000, Hard 10000, Extreme 100000.
         // Each branch saves the store right after giving coins.
-        if (_IALevel == eIALevel.Easy)
+        if (_IALevel == eIALevel.Basic)
         {
           Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), 1000);
           Market.Store.Instance.Save();

@@ -4,9 +4,6 @@ using BxAppConfig;
 using Market;
 using System.Globalization;
 
-public enum ePopupBuy { dminiUpgrade, antenaAirScoopUpgrade, sillinUpgrade, hornUpgrade, sponsorUpgradeGasTank, sponsorUpgradeGasTankAPY, sponsorUpgradeStorageBox, sponsorUpgradeAutoPilot, shieldUpgrade
-    ,YellowWithLow,YellowWithMedium,YellowWithHigh,YellowWithAverage,YellowWithPremium,YellowWithSuper,sponsorUpgradeStorageBoxAPY
-}
 
 /// <summary>
 /// Confirmation popup. setCoins chooses between the buy prompt and the go-to-store prompt, and

@@ -368,7 +368,7 @@ public class GuiWorkShop : MonoBehaviour {
 	public void goBack(){
 		// Back from the driver selection state quits the app. From any other state it saves a
 		// pending paint and returns to the initial view.
-		if(_sceneController.getState() == eSelectionState.DriverSelection){
+		if(_sceneController.getState() == eWorkShopState.Driver){
 			Application.Quit();
 		}
 		else{

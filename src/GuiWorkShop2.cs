@@ -408,7 +408,7 @@ public class GuiWorkShop2:MonoBehaviour {
     public void goBack()
     {
         //Screen
-        if (_sceneController.getState() == eStatesScreen.Inicial)
+        if (_sceneController.getState() == eWorkShopState.Initial)
         {
             Application.Quit();
         }//Driver

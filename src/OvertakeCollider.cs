@@ -23,7 +23,7 @@ public class OvertakeCollider : MonoBehaviour
         if (transform.parent.tag == "PlayerCar" && other.gameObject.tag == "IACar")
         {
             Game _gam = GameObject.Find("Game").GetComponent<Game>();
-            if (!other.gameObject.GetComponent<IACarController>().getCollision() && _gam.getGameState() == Game.GameState.GAMEPLAY &&
+            if (!other.gameObject.GetComponent<IACarController>().getCollision() && _gam.getGameState() == eGameState.play &&
                 _gam.getPlayerCar().GetComponent<CarController>().speedometer.KPH > _gam.getMinVelocityOverTake())
                 _gam.addOvertake();
         }

@@ -657,7 +657,7 @@ namespace BxLib.Ads
         void onAdRewardedClosedResult(string data)
         {
             m_rewardedAdReturnedCallback = true;
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -693,7 +693,7 @@ namespace BxLib.Ads
 
         void onNativeAdEvent(string data)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             if (json.TryGetValue("loaded", out s))
             {
@@ -720,7 +720,7 @@ namespace BxLib.Ads
 
         void onRewardedOpened(string data)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -736,7 +736,7 @@ namespace BxLib.Ads
 
         void onInterstitialOpened(string data)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -751,7 +751,7 @@ namespace BxLib.Ads
 
         void onInterstitialClosed(string data)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -770,7 +770,7 @@ namespace BxLib.Ads
         #region Close and Opened Ad Callbacks
         void onBannerOpened(string data)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -793,7 +793,7 @@ namespace BxLib.Ads
             // The JSON is parsed only when someone listens, which saves the parse otherwise.
             if (m_adShowRequested != null)
             {
-                Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+                Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
                 string s;
 
                 AdPlacementId placement = AdPlacementId.None;
@@ -847,7 +847,7 @@ namespace BxLib.Ads
 
         void OnAdNotOpened(string data, Action<AdProviders, BxAdsErrorCode, string> callback)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -876,7 +876,7 @@ namespace BxLib.Ads
         #endregion
         void onAdLoaded(string data)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -902,7 +902,7 @@ namespace BxLib.Ads
 
         void onAdNotLoaded(string data)
         {
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
             string s;
             AdProviders network = AdProviders.none;
             if (json.TryGetValue("network", out s))
@@ -964,11 +964,11 @@ namespace BxLib.Ads
             // If the reply has no "advertising_id", the result is an empty string, and that empty
             // value is still cached as final.
             m_advertisingId = string.Empty;
-            Dictionary<string, string> json = BxLib.QuasarixSON.Parse(data);
+            Dictionary<string, string> json = BxAppConfig.QuasarixSON.Parse(data);
 
             string s;
             if (json.TryGetValue("advertising_id", out s))
-                m_advertisingId = BxLib.QuasarixSON.Decode(s);
+                m_advertisingId = BxAppConfig.QuasarixSON.Decode(s);
 
             m_advertisingIdRequestFinished = true;
             m_advertisingIdCallback?.Invoke(m_advertisingId);

@@ -159,6 +159,14 @@ namespace BxLib.BxAds.CrossPromotion
             }
         }
 
+        /// <summary>
+        /// The urls of the ads in list order.
+        /// </summary>
+        public List<string> GetStringList()
+        {
+            return _adsList.ConvertAll(ad => ad.url);
+        }
+
         public void RestartAdSequence()
         {
             _currentIndex = 0;

@@ -1,0 +1,157 @@
+// The host's part of the Unity player: loads the first scene, runs frames at the fixed step and
+// turns the commands of DESIGN.md into input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Host
+    {
+        const float Settle = 0.5f;
+
+        /// <summary>A new run of the player from the first scene (or from another, for `scene NAME`).</summary>
+        public static void Boot(string firstScene = "PreLoading")
+        {
+            Restart();
+            Engine.LoadScene(firstScene);
+        }
+
+        static Dictionary<FieldInfo, object> s_statics;
+
+        /// <summary>What a new process of the player starts from: an empty engine and the game's
+        /// static fields as they first were.</summary>
+        public static void Restart()
+        {
+            var fields = typeof(Main).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly);
+            if (s_statics == null) s_statics = fields.ToDictionary(f => f, f => f.GetValue(null));
+            else foreach (var kv in s_statics) kv.Key.SetValue(null, kv.Value);
+            Engine.Reset();
+            AndroidJavaObject.Device["isAlertDialogDismissed"] = false;
+            AndroidJavaObject.Device["getAlertDialogResult"] = 0;
+            Scenes.Register();
+        }
+
+        public static bool Quit { get { return Engine.quitRequested; } }
+
+        /// <summary>Runs frames for that many of the host's own (unscaled) seconds.</summary>
+        public static void Wait(float seconds)
+        {
+            for (int i = 0; i < Math.Round(seconds / Engine.Step) && !Quit; i++) Engine.Frame();
+        }
+
+        static void Frame(params Touch[] touches)
+        {
+            Input.SetTouches(touches);
+            Engine.Frame();
+            Input.SetTouches();
+        }
+
+        /// <summary>The screen point of an active object as the camera that shows it sees it.</summary>
+        public static Vector2? ScreenPoint(string name, out Camera camera)
+        {
+            camera = null;
+            GameObject go = GameObject.Find(name);
+            if (go == null) return null;
+            Collider c = go.GetComponent<Collider>();
+            Vector3 world = c != null ? c.bounds.center : go.transform.position;
+            camera = Camera.allCameras.Reverse().FirstOrDefault(cam => (cam.cullingMask & (1 << go.layer)) != 0);
+            if (camera == null) return null;
+            Vector3 p = camera.WorldToScreenPoint(world);
+            return new Vector2(p.x, p.y);
+        }
+
+        static Touch TouchAt(Vector2 p, TouchPhase phase) { return new Touch { position = p, phase = phase, tapCount = 1 }; }
+
+        public static bool Tap(string name) { return Hold(name, 0); }
+
+        public static bool Hold(string name, float seconds)
+        {
+            Camera cam;
+            Vector2? p = ScreenPoint(name, out cam);
+            if (p == null) { Console.WriteLine("[host] nothing to touch called " + name); return false; }
+            Frame(TouchAt(p.Value, TouchPhase.Began));
+            for (int i = 0; i < Math.Round(seconds / Engine.Step) && !Quit; i++) Frame(TouchAt(p.Value, TouchPhase.Stationary));
+            Frame(TouchAt(p.Value, TouchPhase.Ended));
+            Wait(Settle);
+            return true;
+        }
+
+        public static void Key(string name)
+        {
+            Input.SetKeys(name);
+            Engine.Frame();
+            Input.SetKeys();
+            Wait(Settle);
+        }
+
+        public static void Dialog(bool yes)
+        {
+            AndroidJavaObject.Device["isAlertDialogDismissed"] = true;
+            AndroidJavaObject.Device["getAlertDialogResult"] = yes ? 1 : 2;
+            Wait(Settle);
+        }
+
+        public static void Send(string obj, string method, string text)
+        {
+            GameObject go = GameObject.Find(obj);
+            if (go == null) Console.WriteLine("[host] no active object called " + obj);
+            else go.SendMessage(method, text, SendMessageOptions.DontRequireReceiver);
+            Wait(Settle);
+        }
+
+        /// <summary>The active objects a tap can reach: the ray through their screen point hits them first.</summary>
+        public static List<string> Tappable()
+        {
+            var names = new List<string>();
+            foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
+            {
+                Camera cam;
+                Vector2? p = ScreenPoint(c.name, out cam);
+                RaycastHit hit;
+                if (p != null && GameObject.Find(c.name) == c.gameObject && Physics.Raycast(cam.ScreenPointToRay(p.Value), out hit, 1000, cam.cullingMask) && hit.collider.gameObject == c.gameObject && !names.Contains(c.name))
+                    names.Add(c.name);
+            }
+            return names;
+        }
+
+        public static string Show()
+        {
+            var lines = new List<string> { "[show] scene " + Application.loadedLevelName };
+            foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add("[show] " + t.name + ": " + t.text.Replace("\n", " "));
+            lines.Add("[show] tappable: " + string.Join(", ", Tappable()));
+            string text = string.Join(Environment.NewLine, lines);
+            Console.WriteLine(text);
+            return text;
+        }
+
+        /// <summary>Runs one command line; returns false once the run has ended.</summary>
+        public static bool Command(string line)
+        {
+            string[] w = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#")) return !Quit;
+            Console.WriteLine("> " + line.Trim());
+            switch (w[0])
+            {
+                case "scene": Boot(w[1]); break;
+                case "tap": Tap(w[1]); break;
+                case "hold": Hold(w[1], Number(w[2])); break;
+                case "key": Key(w[1]); break;
+                case "tilt": Input.acceleration = new Vector3(Number(w[1]), 0, 0); break;
+                case "dialog": Dialog(w[1] == "yes"); break;
+                case "send": Send(w[1], w[2], w.Length > 3 ? w[3] : ""); break;
+                case "wait": Wait(Number(w[1])); break;
+                case "show": Show(); break;
+                default: Console.WriteLine("[host] unknown command " + w[0]); break;
+            }
+            return !Quit;
+        }
+
+        static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+    }
+}

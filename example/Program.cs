@@ -1,0 +1,33 @@
+// The example: plays the Unity player's part. Reads commands (DESIGN.md) from a file given as the
+// argument or from standard input; with none it boots and shows the first screen that waits.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            IEnumerable<string> commands = args.Length > 0 ? File.ReadLines(args[0]) : ReadStdin();
+            Host.Boot();
+            bool any = false;
+            foreach (string line in commands)
+            {
+                any = true;
+                if (!Host.Command(line)) return;
+            }
+            if (!any) Host.Wait(5);
+            if (!Host.Quit) Host.Show();
+        }
+
+        static IEnumerable<string> ReadStdin()
+        {
+            if (!Console.IsInputRedirected) yield break;
+            string line;
+            while ((line = Console.ReadLine()) != null) yield return line;
+        }
+    }
+}

@@ -1,0 +1,177 @@
+// Stand-in for the Unity player's services: Application, Time, Input, Screen, PlayerPrefs, Debug.
+// Own code, written from what src calls (see DESIGN.md).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum SystemLanguage { English, Spanish, Unknown }
+
+    public static class Application
+    {
+        public static string loadedLevelName { get; internal set; }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        /// <summary>The data folder: the setting GAME_DATA_DIR names it (tests use a temporary one).</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Path.GetTempPath(), "mototraffic-data");
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+        public static void LoadLevel(string name) { Engine.RequestScene(name); }
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            Engine.RequestScene(name);
+            Engine.CancelSceneRequest();
+            return Engine.s_pendingAsync = new AsyncOperation { m_scene = name };
+        }
+        public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
+        public static void Quit() { Console.WriteLine("[quit]"); Engine.quitRequested = true; }
+    }
+
+    public static class Time
+    {
+        public static float timeScale = 1;
+        public static float fixedDeltaTime = 0.02f;
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float time { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad { get { return time; } }
+        public static int frameCount { get { return Engine.frameCount; } }
+        internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; }
+        internal static void BeginFrame(float step)
+        {
+            unscaledDeltaTime = step;
+            realtimeSinceStartup += step;
+            deltaTime = step * timeScale;
+            time += deltaTime;
+        }
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position, deltaPosition;
+        public TouchPhase phase;
+        public int tapCount;
+    }
+
+    public enum KeyCode { None, Escape, A, D, E, Q, S, W, N, Space, LeftArrow, RightArrow, UpArrow, DownArrow }
+
+    /// <summary>Input comes from the host: it sets the touches, keys and tilt before each frame.</summary>
+    public static class Input
+    {
+        static readonly HashSet<string> s_held = new HashSet<string>(), s_heldBefore = new HashSet<string>();
+        static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+        public static Touch[] touches { get; private set; } = new Touch[0];
+        public static int touchCount { get { return touches.Length; } }
+        public static Touch GetTouch(int i) { return touches[i]; }
+        public static Vector3 acceleration { get; set; }
+        public static Vector3 mousePosition { get; set; }
+        public static bool multiTouchEnabled = true;
+        static readonly HashSet<int> s_mouse = new HashSet<int>();
+
+        internal static void Reset() { touches = new Touch[0]; s_held.Clear(); s_heldBefore.Clear(); s_axes.Clear(); acceleration = Vector3.zero; s_mouse.Clear(); }
+        internal static void BeginFrame() { }
+
+        /// <summary>Host: the touches of the next frame.</summary>
+        public static void SetTouches(params Touch[] t) { touches = t; }
+        /// <summary>Host: the keys held in the next frame (by name, as KeyCode or as a string).</summary>
+        public static void SetKeys(params string[] keys)
+        {
+            s_heldBefore.Clear(); s_heldBefore.UnionWith(s_held);
+            s_held.Clear(); foreach (string k in keys) s_held.Add(k.ToLowerInvariant());
+        }
+        public static void SetAxis(string name, float value) { s_axes[name] = value; }
+        public static void SetMouseButton(int button, bool down) { if (down) s_mouse.Add(button); else s_mouse.Remove(button); }
+
+        public static bool GetKey(string name) { return s_held.Contains(name.ToLowerInvariant()); }
+        public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
+        public static bool GetKeyDown(string name) { return GetKey(name) && !s_heldBefore.Contains(name.ToLowerInvariant()); }
+        public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
+        public static bool GetKeyUp(KeyCode key) { return !GetKey(key) && s_heldBefore.Contains(key.ToString().ToLowerInvariant()); }
+        public static float GetAxis(string name) { float v; return s_axes.TryGetValue(name, out v) ? v : 0; }
+        public static bool GetMouseButton(int button) { return s_mouse.Contains(button); }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+    public static class Screen
+    {
+        public static int width = 1280, height = 720;
+        public static int sleepTimeout;
+    }
+
+    /// <summary>Kept in a file, prefs.txt, in the data folder.</summary>
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> s_values;
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "prefs.txt"); } }
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (s_values != null) return s_values;
+                s_values = new Dictionary<string, string>();
+                if (File.Exists(FilePath))
+                    foreach (string line in File.ReadAllLines(FilePath))
+                    {
+                        int eq = line.IndexOf('=');
+                        if (eq > 0) s_values[Uri.UnescapeDataString(line.Substring(0, eq))] = Uri.UnescapeDataString(line.Substring(eq + 1));
+                    }
+                return s_values;
+            }
+        }
+        internal static void Reload() { s_values = null; }
+        static void Set(string key, string value) { Values[key] = value; Save(); }
+        public static void Save()
+        {
+            File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value)));
+        }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+        public static void SetInt(string key, int value) { Set(key, value.ToString()); }
+        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
+        public static void SetString(string key, string value) { Set(key, value); }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int def) { string v; int r; return Values.TryGetValue(key, out v) && int.TryParse(v, out r) ? r : def; }
+        public static float GetFloat(string key) { return GetFloat(key, 0); }
+        public static float GetFloat(string key, float def)
+        {
+            string v; float r;
+            return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : def;
+        }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string def) { string v; return Values.TryGetValue(key, out v) ? v : def; }
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return false; } }
+        public static void Log(object message) { Console.WriteLine(message); }
+        public static void LogWarning(object message) { Console.WriteLine("[warning] " + message); }
+        public static void LogError(object message) { Console.WriteLine("[error] " + message); }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color;
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
+}

@@ -1,0 +1,42 @@
+// Test helpers: each test runs the player in its own data folder and reads what it printed.
+using System;
+using System.IO;
+using Example;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public abstract class Run : IDisposable
+    {
+        readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "mototraffic-test-" + Guid.NewGuid().ToString("N"));
+        readonly StringWriter m_out = new StringWriter();
+        readonly TextWriter m_console = Console.Out;
+
+        protected Run()
+        {
+            Directory.CreateDirectory(m_dataDir);
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_dataDir);
+            Environment.SetEnvironmentVariable("GAME_REMOTE_CONFIG", null);
+            Console.SetOut(m_out);
+        }
+
+        protected string DataDir { get { return m_dataDir; } }
+        protected string Output { get { return m_out.ToString(); } }
+
+        /// <summary>Boots the player and runs these host commands.</summary>
+        protected void Play(params string[] commands)
+        {
+            Host.Boot();
+            foreach (string c in commands) Host.Command(c);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(m_console);
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+            try { Directory.Delete(m_dataDir, true); } catch (IOException) { }
+        }
+    }
+}
