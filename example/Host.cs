@@ -18,6 +18,21 @@ namespace Example
         {
             Restart();
             Engine.LoadScene(firstScene);
+            // Runs until the first screen that waits for the player: no scene load for a second.
+            string scene = null;
+            for (float still = 0, total = 0; still < 1 && total < 20 && !Quit; total += Engine.Step)
+            {
+                still = scene == Application.loadedLevelName ? still + Engine.Step : 0;
+                scene = Application.loadedLevelName;
+                Engine.Frame();
+            }
+        }
+
+        /// <summary>What a scene showed last, printed as it is left.</summary>
+        static void Leaving(string scene)
+        {
+            foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+                if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("[" + scene + "] " + t.name + ": " + t.text.Replace("\n", " "));
         }
 
         static Dictionary<FieldInfo, object> s_statics;
@@ -32,6 +47,7 @@ namespace Example
             if (s_statics == null) s_statics = fields.ToDictionary(f => f, f => f.GetValue(null));
             else foreach (var kv in s_statics) kv.Key.SetValue(null, kv.Value);
             Engine.Reset();
+            Engine.SceneLeaving = Leaving;
             AndroidJavaObject.Device["isAlertDialogDismissed"] = false;
             AndroidJavaObject.Device["getAlertDialogResult"] = 0;
             Scenes.Register();

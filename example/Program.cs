@@ -13,14 +13,13 @@ namespace Example
         {
             IEnumerable<string> commands = args.Length > 0 ? File.ReadLines(args[0]) : ReadStdin();
             Host.Boot();
-            bool any = false;
+            string last = "";
             foreach (string line in commands)
             {
-                any = true;
                 if (!Host.Command(line)) return;
+                last = line.Trim();
             }
-            if (!any) Host.Wait(5);
-            if (!Host.Quit) Host.Show();
+            if (last != "show") Host.Show();
         }
 
         static IEnumerable<string> ReadStdin()

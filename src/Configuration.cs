@@ -493,8 +493,7 @@ public class Configuration
 
     public TimeSpan PlayedTime()
     {
-        // Uses Instance rather than this; if InitGameTime was never set it holds DateTime.MinValue
-        // and the span is huge.
+        // Uses Instance rather than this; Main sets InitGameTime when the game starts.
         TimeSpan tp = DateTime.Now - Instance.InitGameTime;
         return tp;
     }

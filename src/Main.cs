@@ -65,6 +65,8 @@ public class Main : MonoBehaviour {
 	{
 		// Keeps the screen awake during play.
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		// The played time that OnDestroy reports counts from here.
+		Configuration.Instance.InitGameTime = DateTime.Now;
 	}
 
 	void Start()

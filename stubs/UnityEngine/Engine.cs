@@ -43,6 +43,9 @@ namespace UnityEngine
             s_pendingScene = name;
         }
 
+        /// <summary>Host: called with the scene's name just before it is left.</summary>
+        public static Action<string> SceneLeaving;
+
         internal static void CancelSceneRequest() { s_pendingScene = null; }
 
         /// <summary>Loads a scene at once, as the player loads the first scene.</summary>
@@ -56,6 +59,7 @@ namespace UnityEngine
         {
             string name = s_pendingScene;
             s_pendingScene = null;
+            if (SceneLeaving != null && Application.loadedLevelName != "") SceneLeaving(Application.loadedLevelName);
             foreach (GameObject go in s_objects.Where(g => g.transform.parent == null && !g.m_keep).ToList()) DestroyNow(go);
             Application.loadedLevelName = name;
             Console.WriteLine("[scene] " + name);
@@ -266,37 +270,43 @@ namespace UnityEngine
                     yield return f;
         }
 
-        static void Remap(Component c, Dictionary<Object, Object> map)
+        static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>Points the copy's references into the copied hierarchy, and copies its arrays,
+        /// lists and serializable nested objects, as Unity's serialization does.</summary>
+        static void Remap(object target, Dictionary<Object, Object> map, int depth = 0)
         {
-            foreach (FieldInfo f in Fields(c.GetType()))
+            IEnumerable<FieldInfo> fields = target is Component ? Fields(target.GetType()) : target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            foreach (FieldInfo f in fields)
+                f.SetValue(target, Copied(f.GetValue(target), map, depth));
+        }
+
+        static object Copied(object v, Dictionary<Object, Object> map, int depth)
+        {
+            Object mapped;
+            if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
+            if (v is Object) return map.TryGetValue((Object)v, out mapped) ? mapped : v;
+            if (depth > 4) return v;
+            if (v is Array)
             {
-                object v = f.GetValue(c);
-                if (v is Object)
-                {
-                    Object mapped;
-                    if (map.TryGetValue((Object)v, out mapped)) f.SetValue(c, mapped);
-                }
-                else if (v is Array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
-                {
-                    Array a = (Array)((Array)v).Clone();
-                    for (int i = 0; i < a.Length; i++)
-                    {
-                        Object e = a.GetValue(i) as Object, mapped;
-                        if (e != null && map.TryGetValue(e, out mapped)) a.SetValue(mapped, i);
-                    }
-                    f.SetValue(c, a);
-                }
-                else if (v is IList && f.FieldType.IsGenericType && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
-                {
-                    IList l = (IList)Activator.CreateInstance(f.FieldType);
-                    foreach (object e in (IList)v)
-                    {
-                        Object mapped;
-                        l.Add(e is Object && map.TryGetValue((Object)e, out mapped) ? mapped : e);
-                    }
-                    f.SetValue(c, l);
-                }
+                Array a = (Array)((Array)v).Clone();
+                for (int i = 0; i < a.Length; i++) a.SetValue(Copied(a.GetValue(i), map, depth + 1), i);
+                return a;
             }
+            Type t = v.GetType();
+            if (v is IList && t.IsGenericType)
+            {
+                IList l = (IList)Activator.CreateInstance(t);
+                foreach (object e in (IList)v) l.Add(Copied(e, map, depth + 1));
+                return l;
+            }
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate) && (t.IsClass || !t.Namespace.StartsWith("UnityEngine")))
+            {
+                object copy = t.IsClass ? s_memberwiseClone.Invoke(v, null) : v;
+                Remap(copy, map, depth + 1);
+                return copy;
+            }
+            return v;
         }
 
         // ---------------- Invoke and coroutines ----------------
@@ -359,11 +369,17 @@ namespace UnityEngine
             frameCount++;
             Time.BeginFrame(Step);
             Input.BeginFrame();
-            foreach (Behaviour b in LiveMonoBehaviours().Where(b => !b.m_started).ToList())
+            // Objects made during a Start get theirs in the same frame, before any Update.
+            for (int round = 0; round < 10; round++)
             {
-                if (!b.IsLive || b.m_started) continue;
-                b.m_started = true;
-                Call(b, "Start", null);
+                List<Behaviour> due = LiveMonoBehaviours().Where(b => !b.m_started).ToList();
+                if (due.Count == 0) break;
+                foreach (Behaviour b in due)
+                {
+                    if (!b.IsLive || b.m_started) continue;
+                    b.m_started = true;
+                    Call(b, "Start", null);
+                }
             }
             foreach (Behaviour b in LiveMonoBehaviours()) if (b.IsLive && b.m_started) Call(b, "FixedUpdate", null);
             Physics.Step(Time.deltaTime);
@@ -384,6 +400,8 @@ namespace UnityEngine
                 if (s_pendingAsync.progress >= 0.9f && s_pendingAsync.allowSceneActivation) s_pendingScene = s_pendingAsync.m_scene;
             }
             if (s_pendingScene != null) DoSceneLoad();
+            // Quitting destroys every object, as the player does on its way out.
+            if (quitRequested) foreach (GameObject go in s_objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
         }
 
         static List<Behaviour> LiveMonoBehaviours()

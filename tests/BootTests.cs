@@ -1,0 +1,64 @@
+using System.Linq;
+using Example;
+using Market;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class BootTests : Run
+    {
+        [Fact]
+        public void BootsThroughTheLoadingBarToTheWorkshopMainMenu()
+        {
+            Play("tap btn_Motorcycle");
+            Assert.Contains("[SceneLoading] LoadingPercent: 100 %", Output);
+            Assert.Equal("SceneWorkShop", Application.loadedLevelName);
+            Assert.NotNull(Object.FindObjectOfType<GuiMainMenu>());
+            Assert.Equal(Store.Instance.FindCoin().Stock.ToString("n0"), GameObject.Find("TextCoin").GetComponent<TextMesh>().text);
+        }
+
+        [Fact]
+        public void RemoteConfigOpensTheHalloweenWorkshop()
+        {
+            string config = System.IO.Path.Combine(DataDir, "remote.txt");
+            System.IO.File.WriteAllText(config, "HalloweenEnabled=1");
+            System.Environment.SetEnvironmentVariable("GAME_REMOTE_CONFIG", config);
+            Play();
+            Assert.Equal("SceneWorkShopHalloween", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void PlayerPrefsAreKeptAcrossARestart()
+        {
+            Play();
+            int firstRun = Output.Split("[gpgs] Login").Length - 1;
+            Play();
+            // The main menu asks for the sign-in once ever: the second run finds its flag.
+            Assert.Equal(2, firstRun);
+            Assert.Equal(3, Output.Split("[gpgs] Login").Length - 1);
+        }
+
+        [Fact]
+        public void TheGarageCopyOfABikePointsAtItsOwnWheels()
+        {
+            Play();
+            GameObject bike = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected();
+            CarController copy = bike.GetComponent<CarController>();
+            Assert.Same(bike.transform, copy.wheelR.transform.parent);
+            Assert.Same(bike.transform, copy.wheelF.collider.transform.parent);
+        }
+
+        [Fact]
+        public void DestroyTakesEffectAtTheEndOfTheFrame()
+        {
+            Play();
+            GameObject button = GameObject.Find("btn_play");
+            Object.Destroy(button);
+            Assert.True(button != null);
+            Engine.Frame();
+            Assert.True(button == null);
+            Assert.Null(GameObject.Find("btn_play"));
+        }
+    }
+}
