@@ -130,10 +130,17 @@ namespace Example
                 Camera cam;
                 Vector2? p = ScreenPoint(c.name, out cam);
                 RaycastHit hit;
-                if (p != null && GameObject.Find(c.name) == c.gameObject && Physics.Raycast(cam.ScreenPointToRay(p.Value), out hit, 1000, cam.cullingMask) && hit.collider.gameObject == c.gameObject && !names.Contains(c.name))
-                    names.Add(c.name);
+                if (p != null && GameObject.Find(c.name) == c.gameObject && Physics.Raycast(cam.ScreenPointToRay(p.Value), out hit, 1000, cam.cullingMask) && hit.collider.gameObject == c.gameObject && !names.Any(n => n.Split(' ')[0] == c.name))
+                    names.Add(c.name + SpriteName(c.gameObject));
             }
             return names;
+        }
+
+        /// <summary>The name of the sprite an object shows, where its art has one (an on/off state).</summary>
+        static string SpriteName(GameObject go)
+        {
+            SpriteRenderer s = go.GetComponentsInChildren<SpriteRenderer>().FirstOrDefault(r => r.sprite != null && r.sprite.name != "");
+            return s == null ? "" : " [" + s.sprite.name + "]";
         }
 
         public static string Show()

@@ -113,6 +113,7 @@ public class Configuration
         // Any stored value other than 1 reads as disabled.
         _soundEnabled   = PlayerPrefs.GetInt("Sound", 1)    == 1 ? true : false;
         _musicEnabled   = PlayerPrefs.GetInt("Music", 1)    == 1 ? true : false;
+        _musicIngameEnabled = getMusicInGame();
     }
 
     public sInputMode getInputMode()

@@ -65,8 +65,6 @@ public class Main : MonoBehaviour {
 	{
 		// Keeps the screen awake during play.
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
-		// The played time that OnDestroy reports counts from here.
-		Configuration.Instance.InitGameTime = DateTime.Now;
 	}
 
 	void Start()
@@ -78,6 +76,9 @@ public class Main : MonoBehaviour {
 		});
 
 		GoogleAnalytics.instance.Initialize("UA-00000000-0");
+
+		// The played time that OnDestroy reports counts from here.
+		Configuration.Instance.InitGameTime = DateTime.Now;
 
 		// Inspector debug switch: resets saved progress and quits instead of running the game.
 		if (Reset)
