@@ -50,8 +50,33 @@ namespace Example
 
         static void SceneOptions() { Options(); }
 
+        static void SceneStore()
+        {
+            Component store = Menu(typeof(GuiStore), "Back", "BuyPack1", "BuyPack2", "BuyPack3", "Rewarded");
+            Set(store, "_btn_Back", Find(store, "Back"));
+            Set(store, "Rewarded", Find(store, "Rewarded"));
+            foreach (string label in new[] { "Coins", "Monto", "Price1", "Price2", "Price3" }) Set(store, label, Label(label, store.transform));
+            foreach (string panel in new[] { "PurchaseOk", "VideoOk", "VideoFailled" })
+            {
+                GameObject p = Obj(panel, store.transform);
+                Button(panel == "PurchaseOk" ? "bt-cierre" : "bt-cierre-video", p.transform);
+                p.SetActive(false);
+                Set(store, panel, p);
+            }
+            Set(store, "textAfterAd", Label("TextAfterAd", store.transform).gameObject);
+        }
+
+        /// <summary>The unlock-all offer, asked in the native dialog on its schedule.</summary>
+        static void UnlockAll()
+        {
+            GuiUnlockAll offer = Add<GuiUnlockAll>("GuiUnlockAll");
+            Set(offer, "Layer", (LayerMask)(1 << UILayer));
+            Set(offer, "Controls", Obj("Controls", offer.transform));
+        }
+
         static void SceneModeSelection()
         {
+            UnlockAll();
             Component menu = Menu(typeof(GuiModeSelection), "btn_back", "btn_oneway", "btn_twoway", "btn_race");
             Set(menu, "_button_Back", Find(menu, "btn_back"));
             Set(menu, "_button_OneWay", Find(menu, "btn_oneway"));

@@ -89,7 +89,7 @@ public class GuiConductorSelection : MonoBehaviour
 		{
 			if ( Configuration.Instance.getShowFullVersion() ) 
 			{
-				BxUtilsNative.ShowAlertDialog( "Race the Traffic Moto FULL", "Would you like to buy Race the Traffic Moto FULL + AD-FREE?", "Yes", "No", clickFullVersion );
+				StartCoroutine( BxUtilsNative.ShowAlertDialog( "Race the Traffic Moto FULL", "Would you like to buy Race the Traffic Moto FULL + AD-FREE?", "Yes", "No", clickFullVersion ) );
 			}
 			_orderCarType[0]=ePlayerCarType.MotoHarley;
 			_orderCarType[1]=ePlayerCarType.MotoDucati;

@@ -19,7 +19,7 @@ public class GuiUnlockAll : MonoBehaviour
 		Controls.SetActive (false);
 		if(_show)
 		{
-			BxUtilsNative.ShowAlertDialog("Unlock All","Would you like to unlock all items?","Yes","No", clickUnlockAll);
+			StartCoroutine(BxUtilsNative.ShowAlertDialog("Unlock All","Would you like to unlock all items?","Yes","No", clickUnlockAll));
 		}
 	}
 	

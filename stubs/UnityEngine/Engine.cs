@@ -369,18 +369,7 @@ namespace UnityEngine
             frameCount++;
             Time.BeginFrame(Step);
             Input.BeginFrame();
-            // Objects made during a Start get theirs in the same frame, before any Update.
-            for (int round = 0; round < 10; round++)
-            {
-                List<Behaviour> due = LiveMonoBehaviours().Where(b => !b.m_started).ToList();
-                if (due.Count == 0) break;
-                foreach (Behaviour b in due)
-                {
-                    if (!b.IsLive || b.m_started) continue;
-                    b.m_started = true;
-                    Call(b, "Start", null);
-                }
-            }
+            RunStarts();
             foreach (Behaviour b in LiveMonoBehaviours()) if (b.IsLive && b.m_started) Call(b, "FixedUpdate", null);
             Physics.Step(Time.deltaTime);
             foreach (Behaviour b in LiveMonoBehaviours()) if (b.IsLive && b.m_started) Call(b, "Update", null);
@@ -392,6 +381,8 @@ namespace UnityEngine
             }
             foreach (Coroutine c in s_coroutines.ToList())
                 if (!c.m_done && !c.m_owner.m_destroyed && Ready(c)) Advance(c);
+            // Objects made during this frame start before its LateUpdate and its destroys.
+            RunStarts();
             foreach (Behaviour b in LiveMonoBehaviours()) if (b.IsLive && b.m_started) Call(b, "LateUpdate", null);
             foreach (var d in s_destroys.Where(d => d.Value <= Time.time).ToList()) { s_destroys.Remove(d); DestroyNow(d.Key); }
             if (s_pendingAsync != null)
@@ -402,6 +393,22 @@ namespace UnityEngine
             if (s_pendingScene != null) DoSceneLoad();
             // Quitting destroys every object, as the player does on its way out.
             if (quitRequested) foreach (GameObject go in s_objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
+        }
+
+        /// <summary>Start for every live behaviour that has not had it; objects made during a Start get theirs too.</summary>
+        static void RunStarts()
+        {
+            for (int round = 0; round < 10; round++)
+            {
+                List<Behaviour> due = LiveMonoBehaviours().Where(b => !b.m_started).ToList();
+                if (due.Count == 0) break;
+                foreach (Behaviour b in due)
+                {
+                    if (!b.IsLive || b.m_started) continue;
+                    b.m_started = true;
+                    Call(b, "Start", null);
+                }
+            }
         }
 
         static List<Behaviour> LiveMonoBehaviours()

@@ -101,7 +101,16 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) { return GetKey(name) && !s_heldBefore.Contains(name.ToLowerInvariant()); }
         public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
         public static bool GetKeyUp(KeyCode key) { return !GetKey(key) && s_heldBefore.Contains(key.ToString().ToLowerInvariant()); }
-        public static float GetAxis(string name) { float v; return s_axes.TryGetValue(name, out v) ? v : 0; }
+        /// <summary>An axis the host set; on a touch screen the mouse axes follow the first finger's
+        /// movement (a tenth of its pixels), as the player maps them.</summary>
+        public static float GetAxis(string name)
+        {
+            float v;
+            if (s_axes.TryGetValue(name, out v)) return v;
+            if (touches.Length > 0 && touches[0].phase == TouchPhase.Moved && (name == "Mouse X" || name == "Mouse Y"))
+                return (name == "Mouse X" ? touches[0].deltaPosition.x : touches[0].deltaPosition.y) * 0.1f;
+            return 0;
+        }
         public static bool GetMouseButton(int button) { return s_mouse.Contains(button); }
     }
 

@@ -1,0 +1,157 @@
+using Example;
+using Market;
+using OnePF;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class WorkshopTests : Run
+    {
+        static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
+        static bool Active(string name) { return GameObject.Find(name) != null; }
+        static float Coins { get { return Store.Instance.FindCoin().Stock; } }
+
+        [Fact]
+        public void BrowsingShowsOwnedBikesOrTheirPriceAndTheCoins()
+        {
+            Play("tap btn_Motorcycle");
+            Assert.Equal("20,000", Text("TextCoin"));
+            Assert.True(Active("btn_Next"));
+            Assert.False(Active("Unlock"));
+            Host.Command("tap btn_NextCar");
+            Assert.Equal("15,000", Text("MotoPrice"));
+            Assert.True(Active("Unlock"));
+            Assert.False(Active("btn_UpgradeSpeed"));
+        }
+
+        [Fact]
+        public void ABikeBoughtWithCoinsStaysBoughtOnTheNextRun()
+        {
+            Play("tap btn_Motorcycle", "tap btn_NextCar", "tap Unlock", "tap btn_YesPopup");
+            Assert.Equal(5000, Coins);
+            Assert.Equal("5,000", Text("TextCoin"));
+            Play();
+            Assert.Equal(5000, Coins);
+            Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoChopper).IsBought());
+        }
+
+        [Fact]
+        public void TooFewCoinsOfferTheStore()
+        {
+            Play("tap btn_Motorcycle", "tap btn_PrevCar", "tap btn_PrevCar", "tap Unlock");
+            Assert.False(Active("btn_YesPopup"));
+            Host.Command("tap btn_StoreYes");
+            Assert.Equal("SceneStore", Application.loadedLevelName);
+            Assert.Equal(20000, Coins);
+        }
+
+        [Fact]
+        public void UpgradesStopAtLevelThree()
+        {
+            Play("tap btn_Motorcycle");
+            for (int i = 0; i < 3; i++) { Host.Command("tap btn_UpgradeSpeed"); Host.Command("tap btn_YesPopup"); }
+            Assert.Equal(3, Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel);
+            Assert.Equal(20000 - 1000 - 2500 - 5000, Coins);
+            Assert.False(Host.Command("tap btn_UpgradeSpeed") && Active("btn_YesPopup"));
+            Assert.Equal(3, Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel);
+        }
+
+        [Fact]
+        public void ThePaintIsKept()
+        {
+            Play("tap btn_Motorcycle", "tap btn_NextColor", "tap btn_Back");
+            Assert.Equal(1, PlayerPrefs.GetInt("PlayerCarColor_" + (int)ePlayerCarType.MotoBrough));
+            Play();
+            Material paint = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected().transform.Find("Body").GetComponent<Renderer>().sharedMaterial;
+            Assert.Equal("Paint1", paint.name);
+        }
+
+        [Fact]
+        public void TheChosenRiderSitsOnTheChosenBike()
+        {
+            Play("tap btn_Driver", "tap btn_NextDriver", "tap btn_Next");
+            Assert.Equal((int)ePlayerConductorType.GhostPumpkin, PlayerPrefs.GetInt("PlayerConductor"));
+            GameObject bike = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected();
+            AnimatorToRagdoll rider = bike.GetComponentInChildren<AnimatorToRagdoll>();
+            Assert.Equal(ePlayerConductorType.GhostPumpkin, rider.getConductorType());
+        }
+
+        [Fact]
+        public void DraggingTurnsTheBike()
+        {
+            Play();
+            Transform camera = GameObject.Find("Camera").transform;
+            float before = camera.eulerAngles.y;
+            Camera gui;
+            Vector2 p = Host.ScreenPoint("CameraDrag", out gui).Value;
+            Input.SetTouches(new Touch { position = p, phase = TouchPhase.Began });
+            Engine.Frame();
+            for (int i = 0; i < 10; i++)
+            {
+                Input.SetTouches(new Touch { position = p, deltaPosition = new Vector2(20, 0), phase = TouchPhase.Moved });
+                Engine.Frame();
+            }
+            Input.SetTouches();
+            Assert.True(Mathf.Abs(Mathf.DeltaAngle(before, camera.eulerAngles.y)) > 5);
+        }
+
+        [Fact]
+        public void CoinPacksGoToTheBillingWhichAnswersUnpaid()
+        {
+            Play("tap btn_store", "tap BuyPack2");
+            Assert.Contains("[billing] purchase of coins2 refused: unpaid", Output);
+            Assert.Equal("20,000", Text("Coins"));
+            Assert.False(Active("Rewarded"));
+            Assert.False(Active("PurchaseOk"));
+            Host.Command("tap Back");
+            Assert.Equal("SceneWorkShop", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void APurchaseTheBillingAcceptsCreditsItsCoinsAndRemovesAds()
+        {
+            Play("tap btn_store");
+            OpenIAB.SucceedNextPurchase();
+            Host.Command("tap BuyPack1");
+            Assert.Equal(40000, Coins);
+            Assert.True(Active("PurchaseOk"));
+            Assert.True(Store.Instance.FindTicket("removeads").IsBought());
+        }
+
+        [Fact]
+        public void TheUnlockAllOfferAsksInTheNativeDialogOnItsSchedule()
+        {
+            Play("tap btn_play", "tap btn_back");
+            Assert.DoesNotContain("showAlertDialog", Output);
+            Host.Command("tap btn_play");
+            Assert.Contains("showAlertDialog(Unlock All", Output);
+            Host.Command("dialog yes");
+            Host.Wait(1.5f);
+            Assert.Contains("[billing] purchase of unlockall refused: unpaid", Output);
+            Assert.False(Store.Instance.FindTicket("unlockall").IsBought());
+        }
+
+        [Fact]
+        public void NotEnoughCoinsLeaveCoinsAndTicketUnchanged()
+        {
+            Play();
+            TicketCar lotus = Store.Instance.FindCarTicket(ePlayerCarType.MotoLotus);
+            Store.Instance.buyCar(lotus);
+            Assert.Equal(20000, Coins);
+            Assert.False(lotus.IsBought());
+        }
+
+        [Fact]
+        public void ASaveFileWithAnotherKeyIsRefused()
+        {
+            Play();
+            Store.Instance.FindCoin().Stock = 1;
+            Store.Instance.Save();
+            string path = System.IO.Path.Combine(DataDir, "store.json");
+            System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("MotoTrafficRaceStore", "another"));
+            Play();
+            Assert.Equal(20000, Coins);
+        }
+    }
+}
