@@ -121,7 +121,7 @@ namespace Example
             Wait(Settle);
         }
 
-        /// <summary>The active objects a tap can reach: the ray through their screen point hits them first.</summary>
+        /// <summary>The active objects a tap on the GUI can reach: the ray through their screen point hits them first.</summary>
         public static List<string> Tappable()
         {
             var names = new List<string>();
@@ -130,7 +130,7 @@ namespace Example
                 Camera cam;
                 Vector2? p = ScreenPoint(c.name, out cam);
                 RaycastHit hit;
-                if (p != null && GameObject.Find(c.name) == c.gameObject && Physics.Raycast(cam.ScreenPointToRay(p.Value), out hit, 1000, cam.cullingMask) && hit.collider.gameObject == c.gameObject && !names.Any(n => n.Split(' ')[0] == c.name))
+                if (p != null && cam.name == "GUI Camera" && GameObject.Find(c.name) == c.gameObject && Physics.Raycast(cam.ScreenPointToRay(p.Value), out hit, 1000, cam.cullingMask) && hit.collider.gameObject == c.gameObject && !names.Any(n => n.Split(' ')[0] == c.name))
                     names.Add(c.name + SpriteName(c.gameObject));
             }
             return names;

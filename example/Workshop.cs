@@ -9,12 +9,13 @@ namespace Example
     public static partial class Scenes
     {
         static int s_cell;
+        static Vector3 s_gridOrigin;
 
         /// <summary>A button in the next free cell of the GUI's grid, so that a tap reaches each one.</summary>
         public static GameObject Button(string name, Transform parent)
         {
             int cell = s_cell++;
-            Vector3 world = new Vector3(1000 - 8.4f + (cell % 24) * 0.7f, 4.6f - (cell / 24) * 0.7f, 0);
+            Vector3 world = s_gridOrigin + new Vector3(-8.4f + (cell % 24) * 0.7f, 4.6f - (cell / 24) * 0.7f, 0);
             GameObject go = Button(name, parent, 0, 0, 0.5f);
             go.transform.position = world;
             return go;
@@ -24,6 +25,7 @@ namespace Example
         static GameObject Gui()
         {
             s_cell = 0;
+            s_gridOrigin = new Vector3(1000, 0, 0);
             GameObject root = GuiCamera();
             GameObject.Find("GUI Camera").transform.position = new Vector3(1000, 0, -5);
             root.transform.position = new Vector3(1000, 0, 0);
@@ -34,31 +36,46 @@ namespace Example
         /// engine, brakes, handling, paints and lights, ConfigCar, a Rigidbody and an AudioListener.</summary>
         public static GameObject Bike(ePlayerCarType type, Transform parent = null)
         {
-            GameObject go = Obj(type.ToString(), parent, typeof(Rigidbody), typeof(AudioSource), typeof(AudioListener), typeof(BoxCollider), typeof(ConfigCar), typeof(CarController));
+            GameObject go = Obj(type.ToString(), parent, typeof(Rigidbody), typeof(AudioSource), typeof(AudioListener), typeof(ConfigCar), typeof(CarController), typeof(ChoqueController));
             go.tag = "PlayerCar";
             go.layer = LayerMask.NameToLayer("Car");
-            go.GetComponent<BoxCollider>().size = new Vector3(0.8f, 1.2f, 2.2f);
-            go.GetComponent<BoxCollider>().center = new Vector3(0, 0.6f, 0);
-            go.GetComponent<Rigidbody>().mass = 200;
+            Rigidbody body = go.GetComponent<Rigidbody>();
+            body.mass = 200;
+            body.drag = 0.21f;
+            GameObject collider = Obj("Collider", go.transform, typeof(BoxCollider));
+            collider.tag = "PlayerCar";
+            collider.GetComponent<BoxCollider>().size = new Vector3(0.8f, 1.2f, 2.2f);
+            collider.GetComponent<BoxCollider>().center = new Vector3(0, 0.6f, 0);
+            GameObject overtake = Obj("OvertakeCollider", go.transform, typeof(BoxCollider), typeof(OvertakeCollider));
+            overtake.GetComponent<BoxCollider>().isTrigger = true;
+            overtake.GetComponent<BoxCollider>().size = new Vector3(RoadWidth * 2, 2, 1);
+            ChoqueController crash = go.GetComponent<ChoqueController>();
+            crash.enabled = false;
+            Set(crash, "_Overtake", overtake);
             CarController cc = go.GetComponent<CarController>();
             Set(cc, "_carType", type);
-            Set(cc, "_collider", go.GetComponent<BoxCollider>());
-            GameObject body = Obj("Body", go.transform, typeof(MeshRenderer));
-            Set(cc, "_body", new[] { body });
-            Set(cc, "_playerCarBody", body.transform);
+            Set(cc, "_collider", collider.GetComponent<BoxCollider>());
+            Set(cc, "_configCar", go.GetComponent<ConfigCar>());
+            GameObject paint = Obj("Body", go.transform, typeof(MeshRenderer));
+            Set(cc, "_body", new[] { paint });
+            Set(cc, "_playerCarBody", paint.transform);
             Set(cc, "_pinturas", Enumerable.Range(0, 4).Select(i => new Material { name = "Paint" + i }).ToArray());
             Set(cc, "_pinturaIACarRace", new Material { name = "PaintRival" });
             Set(cc, "_exhaust", new[] { Obj("Exhaust", go.transform).transform });
+            Set(cc, "_velocityReductionDistance", 30f);
+            Set(cc, "_velocityIncreaseDistance", 60f);
+            Set(cc, "_velocityReductionFactor", 0.5f);
+            Set(cc, "_velocityIncreaseFactor", 1f);
             cc.wheelF = Wheel(go.transform, "WheelFront", 0.9f, true);
             cc.wheelR = Wheel(go.transform, "WheelRear", -0.9f, false);
-            cc.engine = Set(Set(new CarController.Engine { gearRatios = new[] { 3.5f, 2.5f, 1.8f, 1.4f, 1.1f, 0.9f }, minRPM = 1000 }, "_force", 2500f + 100 * (int)type), "_maxRPM", 9000f + 200 * (int)type);
+            cc.engine = Set(Set(new CarController.Engine { gearRatios = new[] { 3.5f, 2.5f, 1.8f, 1.4f, 1.1f, 0.9f }, minRPM = 1000 }, "_force", 900f + 40 * (int)type), "_maxRPM", 9000f + 200 * (int)type);
             cc.breakSystem = Set(new CarController.BreakSystem(), "_breakForce", 10f);
             cc.handling = Set(new CarController.Handling(), "_handlingForce", 10f);
             cc.frontLights = new[] { Add<Light>("FrontLight", go.transform) };
             cc.rearLights = new[] { Add<Light>("RearLight", go.transform) };
             ConfigCar config = go.GetComponent<ConfigCar>();
             Set(config, "_MinVel", 10f);
-            Set(config, "_breakForce", 10f);
+            Set(config, "_breakForce", 3f);
             Set(config, "_volumeSound", 1f);
             Set(config, "_velocitiesLevel", new[] { 180, 200, 220, 240 });
             Set(config, "_engineThrottle", new AudioClip());
@@ -72,7 +89,8 @@ namespace Example
             w.layer = LayerMask.NameToLayer("Wheel");
             w.transform.localPosition = new Vector3(0, 0.33f, z);
             w.GetComponent<WheelCollider>().radius = 0.33f;
-            return new CarController.Wheel { transform = w.transform, collider = w.GetComponent<WheelCollider>(), isFront = front, psSmoke = Add<ParticleSystem>("Smoke", w.transform) };
+            Transform visual = Obj("Tyre", w.transform).transform;
+            return new CarController.Wheel { transform = visual, collider = w.GetComponent<WheelCollider>(), isFront = front, psSmoke = Add<ParticleSystem>("Smoke", w.transform) };
         }
 
         /// <summary>A rider: AnimatorToRagdoll with its Animator, the "hip", spine and head bodies.</summary>

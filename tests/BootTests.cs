@@ -45,7 +45,7 @@ namespace Tests
             Play();
             GameObject bike = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected();
             CarController copy = bike.GetComponent<CarController>();
-            Assert.Same(bike.transform, copy.wheelR.transform.parent);
+            Assert.Same(bike.transform, copy.wheelR.transform.root);
             Assert.Same(bike.transform, copy.wheelF.collider.transform.parent);
         }
 

@@ -16,11 +16,11 @@ namespace Tests
         public void BrowsingShowsOwnedBikesOrTheirPriceAndTheCoins()
         {
             Play("tap btn_Motorcycle");
-            Assert.Equal("20,000", Text("TextCoin"));
+            Assert.Equal("5,000", Text("TextCoin"));
             Assert.True(Active("btn_Next"));
             Assert.False(Active("Unlock"));
             Host.Command("tap btn_NextCar");
-            Assert.Equal("15,000", Text("MotoPrice"));
+            Assert.Equal("7,500", Text("MotoPrice"));
             Assert.True(Active("Unlock"));
             Assert.False(Active("btn_UpgradeSpeed"));
         }
@@ -28,22 +28,22 @@ namespace Tests
         [Fact]
         public void ABikeBoughtWithCoinsStaysBoughtOnTheNextRun()
         {
-            Play("tap btn_Motorcycle", "tap btn_NextCar", "tap Unlock", "tap btn_YesPopup");
-            Assert.Equal(5000, Coins);
-            Assert.Equal("5,000", Text("TextCoin"));
+            Play("tap btn_Motorcycle", "tap btn_PrevCar", "tap Unlock", "tap btn_YesPopup");
+            Assert.Equal(2500, Coins);
+            Assert.Equal("2,500", Text("TextCoin"));
             Play();
-            Assert.Equal(5000, Coins);
-            Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoChopper).IsBought());
+            Assert.Equal(2500, Coins);
+            Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoDucati).IsBought());
         }
 
         [Fact]
         public void TooFewCoinsOfferTheStore()
         {
-            Play("tap btn_Motorcycle", "tap btn_PrevCar", "tap btn_PrevCar", "tap Unlock");
+            Play("tap btn_Motorcycle", "tap btn_NextCar", "tap Unlock");
             Assert.False(Active("btn_YesPopup"));
             Host.Command("tap btn_StoreYes");
             Assert.Equal("SceneStore", Application.loadedLevelName);
-            Assert.Equal(20000, Coins);
+            Assert.Equal(5000, Coins);
         }
 
         [Fact]
@@ -52,7 +52,7 @@ namespace Tests
             Play("tap btn_Motorcycle");
             for (int i = 0; i < 3; i++) { Host.Command("tap btn_UpgradeSpeed"); Host.Command("tap btn_YesPopup"); }
             Assert.Equal(3, Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel);
-            Assert.Equal(20000 - 1000 - 2500 - 5000, Coins);
+            Assert.Equal(5000 - 500 - 1000 - 1500, Coins);
             Assert.False(Host.Command("tap btn_UpgradeSpeed") && Active("btn_YesPopup"));
             Assert.Equal(3, Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel);
         }
@@ -101,7 +101,7 @@ namespace Tests
         {
             Play("tap btn_store", "tap BuyPack2");
             Assert.Contains("[billing] purchase of coins2 refused: unpaid", Output);
-            Assert.Equal("20,000", Text("Coins"));
+            Assert.Equal("5,000", Text("Coins"));
             Assert.False(Active("Rewarded"));
             Assert.False(Active("PurchaseOk"));
             Host.Command("tap Back");
@@ -114,7 +114,7 @@ namespace Tests
             Play("tap btn_store");
             OpenIAB.SucceedNextPurchase();
             Host.Command("tap BuyPack1");
-            Assert.Equal(40000, Coins);
+            Assert.Equal(25000, Coins);
             Assert.True(Active("PurchaseOk"));
             Assert.True(Store.Instance.FindTicket("removeads").IsBought());
         }
@@ -138,7 +138,7 @@ namespace Tests
             Play();
             TicketCar lotus = Store.Instance.FindCarTicket(ePlayerCarType.MotoLotus);
             Store.Instance.buyCar(lotus);
-            Assert.Equal(20000, Coins);
+            Assert.Equal(5000, Coins);
             Assert.False(lotus.IsBought());
         }
 
@@ -151,7 +151,7 @@ namespace Tests
             string path = System.IO.Path.Combine(DataDir, "store.json");
             System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("MotoTrafficRaceStore", "another"));
             Play();
-            Assert.Equal(20000, Coins);
+            Assert.Equal(5000, Coins);
         }
     }
 }

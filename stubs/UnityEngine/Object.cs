@@ -48,7 +48,14 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, position, rotation); }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.AllComponents().Where(c => type.IsInstanceOfType(c)).ToArray(); }
+        /// <summary>The array is of the type asked for, so a caller may cast it to that type's array.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            Component[] found = Engine.AllComponents().Where(c => type.IsInstanceOfType(c)).ToArray();
+            Array typed = Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return (Object[])typed;
+        }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }

@@ -247,8 +247,12 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if (ra == null && rb == null) continue;
+                    if (ra != null && ra == rb) continue;
+                    // Solid contacts need a body that physics moves; triggers need any body.
+                    if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
+                    if (s_ignored.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer))) continue;
                     if (!Overlap(a.bounds, b.bounds)) continue;
                     now.Add(new KeyValuePair<Collider, Collider>(a, b));
                 }
@@ -285,9 +289,12 @@ namespace UnityEngine
             return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z;
         }
 
+        /// <summary>A ray that starts inside a box does not hit it, as in Unity.</summary>
         static bool RayBox(Ray ray, Bounds b, out float t, out Vector3 normal)
         {
             float tmin = 0, tmax = float.MaxValue; t = 0; normal = Vector3.zero;
+            Vector3 start = ray.origin, min = b.min, max = b.max;
+            if (start.x > min.x && start.x < max.x && start.y > min.y && start.y < max.y && start.z > min.z && start.z < max.z) return false;
             for (int i = 0; i < 3; i++)
             {
                 float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
@@ -351,6 +358,12 @@ namespace UnityEngine
                 return (q - p).sqrMagnitude <= radius * radius;
             }).ToArray();
         }
-        public static void IgnoreLayerCollision(int a, int b, bool ignore) { }
+        static readonly HashSet<int> s_ignored = new HashSet<int>();
+        static int LayerPair(int a, int b) { return Math.Min(a, b) * 32 + Math.Max(a, b); }
+        /// <summary>The layer collision matrix: pairs of layers whose colliders do not meet.</summary>
+        public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
+        {
+            if (ignore) s_ignored.Add(LayerPair(a, b)); else s_ignored.Remove(LayerPair(a, b));
+        }
     }
 }
