@@ -79,10 +79,10 @@ namespace Example
             game.ScoreWinRace = 10000;
             Set(game, "MaxHealth", 100f);
             Set(game, "MinVelocityOverTake", 60);
-            Set(game, "MinVelocityHighSpeed", 110);
+            Set(game, "MinVelocityHighSpeed", 100);
             Set(game, "MinVelocityOppositeDistance", 60);
             Set(game, "MaxIACarPool", 24);
-            Set(game, "InitialTime", 40f);
+            Set(game, "InitialTime", 45f);
             Set(game, "CheckpointTime", 20f);
             Set(game, "RaceDistance", 3000f);
             Set(game, "CoeficienteMoneyDay", 0.1f);

@@ -41,7 +41,7 @@ namespace Example
             go.layer = LayerMask.NameToLayer("Car");
             Rigidbody body = go.GetComponent<Rigidbody>();
             body.mass = 200;
-            body.drag = 0.21f;
+            body.drag = 0.25f;
             GameObject collider = Obj("Collider", go.transform, typeof(BoxCollider));
             collider.tag = "PlayerCar";
             collider.GetComponent<BoxCollider>().size = new Vector3(0.8f, 1.2f, 2.2f);

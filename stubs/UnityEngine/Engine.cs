@@ -18,7 +18,7 @@ namespace UnityEngine
         static readonly List<InvokeCall> s_invokes = new List<InvokeCall>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
         static int s_building;
         static string s_pendingScene;
         internal static AsyncOperation s_pendingAsync;
@@ -30,7 +30,7 @@ namespace UnityEngine
         /// <summary>Clears everything: a new run of the player.</summary>
         public static void Reset()
         {
-            s_objects.Clear(); s_pendingAwake.Clear(); s_destroys.Clear(); s_invokes.Clear(); s_coroutines.Clear();
+            s_objects.Clear(); Physics.s_components.Clear(); s_pendingAwake.Clear(); s_destroys.Clear(); s_invokes.Clear(); s_coroutines.Clear();
             s_pendingScene = null; s_pendingAsync = null; s_building = 0; frameCount = 0; quitRequested = false;
             Time.Reset(); Input.Reset(); Application.loadedLevelName = ""; PlayerPrefs.Reload();
         }
@@ -87,6 +87,7 @@ namespace UnityEngine
             {
                 s_objects.Remove(t.gameObject);
                 t.gameObject.m_asset = true;
+                Physics.s_components.RemoveAll(c => c.gameObject == t.gameObject);
                 foreach (Component c in t.gameObject.m_components) s_pendingAwake.Remove(c as Behaviour);
             }
             return go;
@@ -101,6 +102,8 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            Transform.s_structure++;
+            if ((c is Collider || c is Rigidbody) && !c.gameObject.m_asset) Physics.s_components.Add(c);
             Behaviour b = c as Behaviour;
             if (b == null || c.gameObject.m_asset) return;
             if (s_building > 0) { s_pendingAwake.Add(b); return; }
@@ -146,7 +149,7 @@ namespace UnityEngine
 
         internal static MethodInfo Find(Type type, string method)
         {
-            var key = new KeyValuePair<Type, string>(type, method);
+            var key = (type, method);
             MethodInfo m;
             if (s_methods.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
@@ -209,6 +212,8 @@ namespace UnityEngine
                 Call(b, "OnDestroy", null);
             }
             c.m_destroyed = true;
+            Transform.s_structure++;
+            if (c is Collider || c is Rigidbody) Physics.s_components.Remove(c);
             StopCoroutines(c as MonoBehaviour, x => true);
             s_invokes.RemoveAll(i => i.target == c);
         }
@@ -413,7 +418,17 @@ namespace UnityEngine
 
         static List<Behaviour> LiveMonoBehaviours()
         {
-            return s_objects.Where(g => g.activeInHierarchy).SelectMany(g => g.m_components).OfType<MonoBehaviour>().Where(b => b.IsLive && b.m_awoken).Cast<Behaviour>().ToList();
+            var live = new List<Behaviour>();
+            foreach (GameObject g in s_objects)
+            {
+                if (!g.activeInHierarchy) continue;
+                foreach (Component c in g.m_components)
+                {
+                    MonoBehaviour b = c as MonoBehaviour;
+                    if (b != null && b.enabled && !b.m_destroyed && b.m_awoken) live.Add(b);
+                }
+            }
+            return live;
         }
     }
 

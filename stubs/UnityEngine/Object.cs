@@ -92,6 +92,7 @@ namespace UnityEngine
             if (m_active == value) return;
             List<Behaviour> before = Engine.LiveBehaviours(this);
             m_active = value;
+            Transform.s_structure++;
             Engine.ActivationChanged(this, before);
         }
         public void SetActiveRecursively(bool value) { foreach (Transform t in GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(value); }
@@ -202,11 +203,18 @@ namespace UnityEngine
     {
         internal Transform m_parent;
         internal List<Transform> m_children = new List<Transform>();
-        public Vector3 localPosition;
+        Vector3 m_localPosition, m_localScale = Vector3.one;
         Quaternion m_localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
+        /// <summary>Bumped by every move, turn or scale of this transform, and (s_structure) by every
+        /// change of the hierarchy or its components, so derived data (a collider's world box, its
+        /// body) knows when to be worked out again.</summary>
+        int m_version;
+        internal static int s_structure;
+        internal int ChainVersion { get { int v = s_structure; for (Transform t = this; t != null; t = t.m_parent) v += t.m_version; return v; } }
 
-        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
+        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; m_version++; } }
+        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; m_version++; } }
+        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; m_version++; } }
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -214,6 +222,7 @@ namespace UnityEngine
             Vector3 pos = position; Quaternion rot = rotation;
             if (m_parent != null) m_parent.m_children.Remove(this);
             m_parent = p;
+            s_structure++;
             if (p != null) p.m_children.Add(this);
             if (worldPositionStays) { position = pos; rotation = rot; }
         }

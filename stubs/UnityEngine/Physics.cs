@@ -33,18 +33,39 @@ namespace UnityEngine
 
     public class PhysicMaterial : Object { public float dynamicFriction, staticFriction, bounciness; }
 
-    public class Collider : Component
+    public class Collider : Component, ICopyOwned
     {
-        public bool enabled = true;
+        bool m_enabled = true;
+        public bool enabled { get { return m_enabled; } set { m_enabled = value; Transform.s_structure++; } }
         public bool isTrigger;
         public PhysicMaterial material, sharedMaterial;
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        Rigidbody m_body;
+        int m_bodyVersion = -1, m_boundsVersion = -1;
+        Bounds m_bounds;
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                if (m_bodyVersion != Transform.s_structure) { m_body = GetComponentInParent<Rigidbody>(); m_bodyVersion = Transform.s_structure; }
+                return m_body;
+            }
+        }
         /// <summary>The world box round the collider.</summary>
         public Bounds bounds
         {
             get
+            {
+                int version = transform.ChainVersion;
+                if (m_boundsVersion != version) { m_bounds = WorldBox(); m_boundsVersion = version; }
+                return m_bounds;
+            }
+        }
+        void ICopyOwned.CopyOwned() { m_boundsVersion = m_bodyVersion = -1; }
+
+        Bounds WorldBox()
+        {
             {
                 Vector3 c = transform.TransformPoint(LocalCenter);
                 Vector3 half = Vector3.Scale(transform.lossyScale, LocalSize) * 0.5f;
@@ -219,17 +240,36 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
-        static List<Collider> Colliders() { return Engine.AllComponents().OfType<Collider>().Where(c => c.Live).ToList(); }
+        /// <summary>Every collider and body in the scene, kept as they are added and destroyed.</summary>
+        internal static readonly List<Component> s_components = new List<Component>();
+
+        static List<Collider> s_live = new List<Collider>();
+        static int s_liveVersion = -1;
+
+        /// <summary>The live colliders, worked out again only when objects come, go, or turn on or off.</summary>
+        static List<Collider> Colliders()
+        {
+            if (s_liveVersion == Transform.s_structure) return s_live;
+            s_live = new List<Collider>();
+            foreach (Component c in s_components)
+            {
+                Collider col = c as Collider;
+                if (col != null && col.Live) s_live.Add(col);
+            }
+            s_liveVersion = Transform.s_structure;
+            return s_live;
+        }
 
         internal static bool Grounded(Rigidbody rb)
         {
-            List<Collider> own = rb.GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
-            if (own.Count == 0) return false;
-            float bottom = own.Min(c => c.bounds.min.y);
+            float bottom = float.MaxValue;
+            foreach (Collider c in Colliders())
+                if (!c.isTrigger && !(c is WheelCollider) && c.attachedRigidbody == rb) bottom = Math.Min(bottom, c.bounds.min.y);
+            if (bottom == float.MaxValue) return false;
             Vector3 p = rb.transform.position;
             foreach (Collider c in Colliders())
             {
-                if (c.isTrigger || own.Contains(c) || c is WheelCollider) continue;
+                if (c.isTrigger || c.attachedRigidbody == rb || c is WheelCollider) continue;
                 Bounds b = c.bounds;
                 if (p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z && bottom <= b.max.y + 0.05f && bottom >= b.max.y - 0.5f) return true;
             }
@@ -238,15 +278,17 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            List<Rigidbody> bodies = Engine.AllComponents().OfType<Rigidbody>().ToList();
+            List<Rigidbody> bodies = s_components.OfType<Rigidbody>().Where(b => !b.m_destroyed && b.gameObject.activeInHierarchy).ToList();
             foreach (WheelCollider w in Colliders().OfType<WheelCollider>()) w.Drive(dt);
             foreach (Rigidbody rb in bodies) rb.Integrate(dt);
-            List<Collider> all = Colliders().Where(c => !(c is WheelCollider)).ToList();
+            // Boxes sorted along z, the road's length, so each is paired only with those it reaches.
+            List<Collider> all = Colliders().Where(c => !(c is WheelCollider)).OrderBy(c => c.bounds.min.z).ToList();
             var now = new HashSet<KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < all.Count; i++)
-                for (int j = i + 1; j < all.Count; j++)
+                for (int j = i + 1; j < all.Count && all[j].bounds.min.z <= all[i].bounds.max.z; j++)
                 {
-                    Collider a = all[i], b = all[j];
+                    // A pair is kept in one order whatever the sort gives, so it stays the same pair.
+                    Collider a = all[i].m_id < all[j].m_id ? all[i] : all[j], b = a == all[i] ? all[j] : all[i];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if (ra == null && rb == null) continue;
                     if (ra != null && ra == rb) continue;
@@ -312,25 +354,28 @@ namespace UnityEngine
 
         static bool InMask(Collider c, int mask) { return (mask & (1 << c.gameObject.layer)) != 0; }
 
-        static IEnumerable<RaycastHit> Hits(Ray ray, float max, int mask, float radius)
+        static List<RaycastHit> Hits(Ray ray, float max, int mask, float radius)
         {
+            var hits = new List<RaycastHit>();
             foreach (Collider c in Colliders())
             {
                 if (!InMask(c, mask)) continue;
                 Bounds b = c.bounds;
-                b.size += Vector3.one * radius * 2;
+                if (radius > 0) b.size += Vector3.one * radius * 2;
                 float t; Vector3 n;
                 if (RayBox(ray, b, out t, out n) && t <= max)
-                    yield return new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t, normal = n };
+                    hits.Add(new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t, normal = n });
             }
+            return hits;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hit, float max) { return Raycast(ray, out hit, max, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hit, float max, int mask)
         {
-            var hits = Hits(ray, max, mask, 0).OrderBy(h => h.distance).ToList();
-            hit = hits.FirstOrDefault();
+            List<RaycastHit> hits = Hits(ray, max, mask, 0);
+            hit = default(RaycastHit);
+            foreach (RaycastHit h in hits) if (hit.collider == null || h.distance < hit.distance) hit = h;
             return hits.Count > 0;
         }
         public static bool Raycast(Ray ray, float max) { RaycastHit h; return Raycast(ray, out h, max); }
