@@ -1,0 +1,110 @@
+using System;
+using System.Linq;
+using Example;
+using Market;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class RaceTests : Run
+    {
+        protected Game Game { get { return GameObject.Find("Game").GetComponent<Game>(); } }
+
+        /// <summary>From the workshop into a race with the button controls, past the tutorial and the countdown.</summary>
+        protected void StartRace(string mode = "btn_oneway", params string[] before)
+        {
+            Play(before.Concat(new[] { "tap btn_play", "tap " + mode, "tap btn_inputmode2", "tap btn_play", "tap Sprite_Tutorial", "wait 4" }).ToArray());
+            Assert.Equal(eGameState.play, Game.getGameState());
+        }
+
+        /// <summary>Holds the accelerator until the condition holds or the seconds run out.</summary>
+        protected void Accelerate(float seconds, Func<bool> until = null)
+        {
+            Camera cam;
+            Vector2 p = Host.ScreenPoint("btn_accelerate", out cam).Value;
+            for (int i = 0; i < seconds / Engine.Step && (until == null || !until()); i++)
+            {
+                Input.SetTouches(new Touch { position = p, phase = i == 0 ? TouchPhase.Began : TouchPhase.Stationary });
+                Engine.Frame();
+            }
+            Input.SetTouches();
+        }
+
+        [Fact]
+        public void AOneWayRunEndsWithItsCoinsSavedInTheStore()
+        {
+            StartRace();
+            float before = Store.Instance.FindCoin().Stock;
+            Accelerate(60);
+            Assert.True(Game.getScore() > 0);
+            Assert.Equal(1, Game.getCheckPointCount());
+            Host.Wait(10);
+            Assert.Equal(eGameState.end, Game.getGameState());
+            Assert.NotNull(GameObject.Find("GuiEndGame(Clone)"));
+            float after = Store.Instance.FindCoin().Stock;
+            Assert.True(after > before);
+            Assert.Contains("SubmitLeaderboardScore(LEADERBOARD_TOTAL_SCORE_ID", Output);
+            Play();
+            Assert.Equal(after, Store.Instance.FindCoin().Stock);
+        }
+
+        [Fact]
+        public void TheScoreAddsDistanceOvertakesAndHighSpeed()
+        {
+            StartRace();
+            Accelerate(25);
+            Game game = Game;
+            Assert.True(game.getOverTakes() > 0 && game.getTotalHighSpeedTime() > 0);
+            float expected = game.getDistance() * game.ScoreDistance + game.getOverTakes() * game.ScoreOverTake + game.getTotalHighSpeedTime() * game.ScoreHighSpeedTime;
+            Assert.Equal(expected, game.getScore(), 1);
+        }
+
+        [Fact]
+        public void TheCheckpointAddsTimeAndRaisesTheMultiplier()
+        {
+            StartRace();
+            Accelerate(60, () => Game.getCheckPointCount() > 0);
+            Assert.Equal(1.25f, Game.CheckpointInitialMultiplicator);
+            Assert.True(Game.getTimer() > 20);
+            Assert.True(GameObject.Find("CheckPointNotice") != null);
+        }
+
+        [Fact]
+        public void TimeUpEndsTheRunWithoutEnoughCoinsOrAnAd()
+        {
+            StartRace();
+            Scenes.Set(Game, "_timer", 0.1f);
+            Host.Wait(5);
+            Assert.Equal(eGameState.end, Game.getGameState());
+            Assert.Null(GameObject.Find("GuiRevive(Clone)"));
+        }
+
+        [Fact]
+        public void TimeUpOffersARevivalToWhoeverHasTheCoins()
+        {
+            StartRace();
+            Store.Instance.FindCoin().Stock = 20000;
+            Scenes.Set(Game, "_timer", 0.1f);
+            Host.Wait(5);
+            Assert.Equal(eGameState.revive, Game.getGameState());
+            Assert.NotNull(GameObject.Find("GuiRevive(Clone)"));
+        }
+
+        [Fact]
+        public void PauseStopsTimeAndResumeRestartsItAfterTheCountdown()
+        {
+            StartRace();
+            Host.Command("tap btn_pause");
+            Assert.Equal(eGameState.pause, Game.getGameState());
+            Assert.True(Time.timeScale < 0.001f);
+            Host.Command("tap btn_resume");
+            Assert.Equal(eGameState.begin, Game.getGameState());
+            Host.Wait(3);
+            Assert.Equal(1f, Time.timeScale);
+            Host.Command("key Escape");
+            Host.Command("tap btn_mainmenu");
+            Assert.Equal("SceneWorkShop", Application.loadedLevelName);
+        }
+    }
+}
