@@ -70,25 +70,17 @@ namespace Tests
             Assert.True(GameObject.Find("CheckPointNotice") != null);
         }
 
-        [Fact]
-        public void TimeUpEndsTheRunWithoutEnoughCoinsOrAnAd()
+        [Theory]
+        [InlineData(5000, eGameState.end)]
+        [InlineData(20000, eGameState.revive)]
+        public void TimeUpOffersARevivalOnlyToWhoeverHasTheCoins(float coins, eGameState next)
         {
             StartRace();
+            Store.Instance.FindCoin().Stock = coins;
             Scenes.Set(Game, "_timer", 0.1f);
             Host.Wait(5);
-            Assert.Equal(eGameState.end, Game.getGameState());
-            Assert.Null(GameObject.Find("GuiRevive(Clone)"));
-        }
-
-        [Fact]
-        public void TimeUpOffersARevivalToWhoeverHasTheCoins()
-        {
-            StartRace();
-            Store.Instance.FindCoin().Stock = 20000;
-            Scenes.Set(Game, "_timer", 0.1f);
-            Host.Wait(5);
-            Assert.Equal(eGameState.revive, Game.getGameState());
-            Assert.NotNull(GameObject.Find("GuiRevive(Clone)"));
+            Assert.Equal(next, Game.getGameState());
+            Assert.Equal(next == eGameState.revive, GameObject.Find("GuiRevive(Clone)") != null);
         }
 
         [Fact]
