@@ -13,11 +13,17 @@ namespace Example
     {
         const float Settle = 0.5f;
 
-        /// <summary>A new run of the player from the first scene (or from another, for `scene NAME`).</summary>
+        /// <summary>A new run of the player from the first scene; or, for `scene NAME`, a run whose
+        /// first scene sets up the objects kept for the whole run and then gives way to NAME.</summary>
         public static void Boot(string firstScene = "PreLoading")
         {
             Restart();
-            Engine.LoadScene(firstScene);
+            Engine.LoadScene("PreLoading");
+            if (firstScene != "PreLoading")
+            {
+                Engine.Frame();
+                Engine.LoadScene(firstScene);
+            }
             // Runs until the first screen that waits for the player: no scene load for a second.
             string scene = null;
             for (float still = 0, total = 0; still < 1 && total < 20 && !Quit; total += Engine.Step)

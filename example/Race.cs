@@ -22,7 +22,11 @@ namespace Example
             return go;
         }
 
-        static void SceneInGame()
+        static void SceneInGame() { Race(false); }
+        static void SceneInGameNight() { Race(true); }
+
+        /// <summary>The race; the night scene's clock starts at night, so Daylight sets night mode.</summary>
+        static void Race(bool night)
         {
             // The GUI camera: GUIController's screens place themselves in front of it.
             Camera gui = Add<Camera>("GUI Camera");
@@ -119,6 +123,8 @@ namespace Example
 
             GameObject daylight = Obj("Daylight", null, typeof(LightTunnel), typeof(Daylight));
             Set(daylight.GetComponent<Daylight>(), "m_lightIntensity", new AnimationCurve(new Keyframe(0, 0.2f), new Keyframe(12, 1), new Keyframe(24, 0.2f)));
+            Set(daylight.GetComponent<Daylight>(), "m_hour", night ? 23f : 12f);
+            Set(daylight.GetComponent<Daylight>(), "m_speed", 0.01f);
             Fill(daylight.GetComponent<LightTunnel>(), 2);
             Fill(daylight.GetComponent<Daylight>());
             Fill(Add<WeatherController>("Weather"));

@@ -68,6 +68,11 @@ public class DeterminateWinner : MonoBehaviour {
 	//------------------------------------------
 	void LlamarEndRace()
 	{
+		// A player who won has already ended the run at the checkpoint; a rival's win ends it here.
+		if (_game.getGameState() == eGameState.play)
+		{
+			_game.setGameState(eGameState.endRace);
+		}
 	}
 
 	//------------------------------------------

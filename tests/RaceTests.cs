@@ -7,14 +7,16 @@ using Xunit;
 
 namespace Tests
 {
-    public class RaceTests : Run
+    public abstract class RaceRun : Run
     {
         protected Game Game { get { return GameObject.Find("Game").GetComponent<Game>(); } }
 
-        /// <summary>From the workshop into a race with the button controls, past the tutorial and the countdown.</summary>
-        protected void StartRace(string mode = "btn_oneway", params string[] before)
+        /// <summary>From the workshop into a race of the mode the taps choose, with the controls
+        /// given, past the tutorial and the countdown.</summary>
+        protected void StartRace(string controls = "btn_inputmode2", params string[] mode)
         {
-            Play(before.Concat(new[] { "tap btn_play", "tap " + mode, "tap btn_inputmode2", "tap btn_play", "tap Sprite_Tutorial", "wait 4" }).ToArray());
+            if (mode.Length == 0) mode = new[] { "tap btn_oneway" };
+            Play(new[] { "tap btn_play" }.Concat(mode).Concat(new[] { "tap " + controls, "tap btn_play", "tap Sprite_Tutorial", "wait 4" }).ToArray());
             Assert.Equal(eGameState.play, Game.getGameState());
         }
 
@@ -30,7 +32,10 @@ namespace Tests
             }
             Input.SetTouches();
         }
+    }
 
+    public class RaceTests : RaceRun
+    {
         [Fact]
         public void AOneWayRunEndsWithItsCoinsSavedInTheStore()
         {

@@ -1,0 +1,154 @@
+using Example;
+using Market;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class RaceEventsTests : RaceRun
+    {
+        GameObject Bike { get { return Game.getPlayerCar(); } }
+
+        /// <summary>A traffic car from the pool, active and still, this far ahead of the bike and this far to its side.</summary>
+        IACarController CarAhead(float ahead, float side = 0)
+        {
+            GameObject car = Game.getIACar();
+            car.transform.position = Bike.transform.position + new Vector3(side, 0.2f, ahead);
+            IACarController ia = car.GetComponent<IACarController>();
+            ia.setIsActive(true);
+            return ia;
+        }
+
+        [Fact]
+        public void TwoWayScoresRidingInTheOncomingLanesOnly()
+        {
+            StartRace("btn_inputmode3", "tap btn_twoway");
+            Host.Wait(3);
+            Assert.Equal(0, Game.getOppositeDistance());
+            Host.Command("hold area_turn_left 0.5");
+            Host.Wait(1);
+            Assert.True(Bike.transform.position.x < Game.AnchoRoad * 0.4f);
+            Assert.True(Game.getOppositeDistance() > 0);
+        }
+
+        [Fact]
+        public void ARaceSetsTheRivalOnTheChosenLevel()
+        {
+            StartRace("btn_inputmode2", "tap btn_race", "tap btn_hard");
+            Assert.Contains("INTELIGENCIA HARD.", Output);
+            Assert.NotNull(GameObject.Find("IACarRace"));
+            Assert.Equal("3.0", GameObject.Find("LabelDistance").GetComponent<TextMesh>().text);
+        }
+
+        [Fact]
+        public void TheRivalPastTheCheckpointFirstWinsAndEndsTheRace()
+        {
+            StartRace("btn_inputmode2", "tap btn_race", "tap btn_easy");
+            GameObject.Find("IACarRace").transform.position = new Vector3(3.75f, 0, 3005);
+            Host.Wait(6);
+            Assert.Equal(eGameState.endRace, Game.getGameState());
+            Assert.Equal("You Lose", GameObject.Find("LabelGameOver").GetComponent<TextMesh>().text);
+        }
+
+        [Fact]
+        public void ThePlayerPastTheCheckpointFirstWinsTheBonus()
+        {
+            StartRace("btn_inputmode2", "tap btn_race", "tap btn_easy");
+            Bike.transform.position = new Vector3(5, 0, 2990);
+            Bike.rigidbody.velocity = new Vector3(0, 0, 40);
+            Host.Wait(1);
+            Assert.True(Game.getPlayerWinRace());
+            Assert.True(Game.getScore() >= 10000 * 1.3f);
+            Host.Wait(5);
+            Assert.Equal(eGameState.end, Game.getGameState());
+            Assert.Equal("You Win", GameObject.Find("LabelGameOver").GetComponent<TextMesh>().text);
+            Assert.Single(Object.FindObjectsOfType<GuiEndGame>());
+        }
+
+        [Fact]
+        public void ACrashThrowsTheRiderAndARevivalWithCoinsGoesOnPayingItsPrice()
+        {
+            StartRace();
+            Store.Instance.FindCoin().Stock = 20000;
+            Accelerate(3);
+            CarAhead(20);
+            Host.Wait(1);
+            Assert.Equal(0, Game.getHealth());
+            GameObject hip = GameObject.Find("hip");
+            Assert.Null(hip.transform.parent);
+            Host.Wait(5);
+            Host.Command("tap btn_reviveCoins_yes");
+            Assert.Equal(eGameState.begin, Game.getGameState());
+            Assert.Equal(100, Game.getHealth());
+            Play();
+            Assert.Equal(10000, Store.Instance.FindCoin().Stock);
+        }
+
+        [Fact]
+        public void NoRevivalEndsTheRun()
+        {
+            StartRace();
+            Store.Instance.FindCoin().Stock = 20000;
+            Scenes.Set(Game, "_timer", 0.1f);
+            Host.Wait(5);
+            Host.Command("tap btn_revive_no");
+            Assert.Equal(eGameState.end, Game.getGameState());
+            Assert.NotNull(GameObject.Find("GuiEndGame(Clone)"));
+        }
+
+        [Fact]
+        public void ASlowSideSwipeIsNoCrashButAStandingBlockIs()
+        {
+            StartRace();
+            Accelerate(1);
+            CarAhead(0.5f, 1.1f);
+            Host.Wait(0.5f);
+            Assert.Equal(100, Game.getHealth());
+            GameObject block = (GameObject)Object.Instantiate(GameObject.FindWithTag("PrefabsList").GetComponent<PrefabsList>().getBlockIACars(), new Vector3(0, 0, Bike.transform.position.z - 59.5f), Quaternion.identity);
+            Bike.transform.position = new Vector3(2, 0, Bike.transform.position.z);
+            Host.Wait(0.5f);
+            Assert.Equal(0, Game.getHealth());
+        }
+
+        [Fact]
+        public void TheEndScreenRestartsGoesBackOrAsksForRemoveAds()
+        {
+            StartRace();
+            Scenes.Set(Game, "_timer", 0.1f);
+            Host.Wait(5);
+            Assert.False(GameObject.Find("btn_AdsReward") != null);
+            Host.Command("tap btn_removeads");
+            Assert.Contains("[billing] purchase of removeads refused", Output);
+            Host.Command("tap btn_restart");
+            Assert.Equal(eGameState.begin, Game.getGameState());
+            Assert.Equal(0, Game.getScore());
+            Scenes.Set(Game, "_timer", 0.1f);
+            Host.Wait(7);
+            Host.Command("tap btn_mainmenu");
+            Assert.Equal("SceneWorkShop", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void TheCameraChoiceIsKeptAndTheWeatherToggles()
+        {
+            StartRace();
+            Host.Command("tap btn_camara");
+            Assert.Equal((int)eCamara.Camara2, PlayerPrefs.GetInt("Camara"));
+            Host.Command("tap btn_Snow");
+            Assert.NotNull(GameObject.Find("_Snow"));
+            Host.Command("tap btn_Snow");
+            Assert.Null(GameObject.Find("_Snow"));
+        }
+
+        [Fact]
+        public void AtNightTheBikesLightsComeOn()
+        {
+            StartRace();
+            Assert.False(Bike.GetComponent<CarController>().frontLights[0].enabled);
+            Host.Boot("SceneInGameNight");
+            Host.Wait(1);
+            Assert.True(Configuration.Instance.getNightMode());
+            Assert.True(Bike.GetComponent<CarController>().frontLights[0].enabled);
+        }
+    }
+}
