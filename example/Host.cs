@@ -11,20 +11,26 @@ namespace Example
 {
     public static class Host
     {
-        const float Settle = 0.5f;
+        const float AfterInput = 0.5f;
 
-        /// <summary>A new run of the player from the first scene; or, for `scene NAME`, a run whose
-        /// first scene sets up the objects kept for the whole run and then gives way to NAME.</summary>
-        public static void Boot(string firstScene = "PreLoading")
+        /// <summary>A new run of the player from the first scene, to the first screen that waits.</summary>
+        public static void Boot()
         {
             Restart();
             Engine.LoadScene("PreLoading");
-            if (firstScene != "PreLoading")
-            {
-                Engine.Frame();
-                Engine.LoadScene(firstScene);
-            }
-            // Runs until the first screen that waits for the player: no scene load for a second.
+            WaitForScreen();
+        }
+
+        /// <summary>`scene NAME`: NAME opens in the running player, with the objects kept for the run.</summary>
+        public static void Scene(string name)
+        {
+            Engine.LoadScene(name);
+            WaitForScreen();
+        }
+
+        /// <summary>Runs until the screen waits for the player: no scene load for a second.</summary>
+        static void WaitForScreen()
+        {
             string scene = null;
             for (float still = 0, total = 0; still < 1 && total < 20 && !Quit; total += Engine.Step)
             {
@@ -100,7 +106,7 @@ namespace Example
             Frame(TouchAt(p.Value, TouchPhase.Began));
             for (int i = 0; i < Math.Round(seconds / Engine.Step) && !Quit; i++) Frame(TouchAt(p.Value, TouchPhase.Stationary));
             Frame(TouchAt(p.Value, TouchPhase.Ended));
-            Wait(Settle);
+            Wait(AfterInput);
             return true;
         }
 
@@ -109,14 +115,14 @@ namespace Example
             Input.SetKeys(name);
             Engine.Frame();
             Input.SetKeys();
-            Wait(Settle);
+            Wait(AfterInput);
         }
 
         public static void Dialog(bool yes)
         {
             AndroidJavaObject.Device["isAlertDialogDismissed"] = true;
             AndroidJavaObject.Device["getAlertDialogResult"] = yes ? 1 : 2;
-            Wait(Settle);
+            Wait(AfterInput);
         }
 
         public static void Send(string obj, string method, string text)
@@ -124,7 +130,7 @@ namespace Example
             GameObject go = GameObject.Find(obj);
             if (go == null) Console.WriteLine("[host] no active object called " + obj);
             else go.SendMessage(method, text, SendMessageOptions.DontRequireReceiver);
-            Wait(Settle);
+            Wait(AfterInput);
         }
 
         /// <summary>The active objects a tap on the GUI can reach: the ray through their screen point hits them first.</summary>
@@ -167,7 +173,7 @@ namespace Example
             Console.WriteLine("> " + line.Trim());
             switch (w[0])
             {
-                case "scene": Boot(w[1]); break;
+                case "scene": Scene(w[1]); break;
                 case "tap": Tap(w[1]); break;
                 case "hold": Hold(w[1], Number(w[2])); break;
                 case "key": Key(w[1]); break;

@@ -145,7 +145,7 @@ namespace Tests
         {
             StartRace();
             Assert.False(Bike.GetComponent<CarController>().frontLights[0].enabled);
-            Host.Boot("SceneInGameNight");
+            Host.Command("scene SceneInGameNight");
             Host.Wait(1);
             Assert.True(Configuration.Instance.getNightMode());
             Assert.True(Bike.GetComponent<CarController>().frontLights[0].enabled);

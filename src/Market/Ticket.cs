@@ -61,7 +61,8 @@ namespace Market {
             quantity = node["Quantity"].AsFloat;
             if (quantity != 0) {
                 Debug.Log("Parse" + node["Id"]);
-                Store.Instance.Give(this, quantity);
+                // The saved quantity replaces the one the catalogue starts with.
+                Quantity = quantity;
             }
             if (equipped){
                 Store.Instance.Equip(this);

@@ -374,6 +374,7 @@ namespace UnityEngine
             frameCount++;
             Time.BeginFrame(Step);
             Input.BeginFrame();
+            EventSystems.PointerEvents.Dispatch();
             RunStarts();
             foreach (Behaviour b in LiveMonoBehaviours()) if (b.IsLive && b.m_started) Call(b, "FixedUpdate", null);
             Physics.Step(Time.deltaTime);
