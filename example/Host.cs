@@ -158,7 +158,7 @@ namespace Example
         public static string Show()
         {
             var lines = new List<string> { "[show] scene " + Application.loadedLevelName };
-            foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add("[show] " + t.name + ": " + t.text.Replace("\n", " "));
+            foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add("[show] " + t.name + ": " + (t.text ?? "").Replace("\n", " "));
             lines.Add("[show] tappable: " + string.Join(", ", Tappable()));
             string text = string.Join(Environment.NewLine, lines);
             Console.WriteLine(text);

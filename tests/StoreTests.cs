@@ -24,6 +24,8 @@ namespace Tests
             store = NewRunStore();
             Assert.Equal(4321, store.FindCoin().Stock);
             Assert.True(store.FindCarTicket(ePlayerCarType.MotoChopper).IsBought());
+            // The bike the catalogue starts with owned is not counted twice.
+            Assert.Equal(1, store.FindCarTicket(ePlayerCarType.MotoBrough).Quantity);
         }
     }
 }

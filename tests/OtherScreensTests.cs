@@ -1,0 +1,103 @@
+using System.IO;
+using Example;
+using Market;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class OtherScreensTests : Run
+    {
+        static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
+
+        [Fact]
+        public void Flow2TakesTheSavedWorkshopAndItsNextStoresTheRider()
+        {
+            File.WriteAllText(Path.Combine(DataDir, "prefs.txt"), "WorkShop=Flow2");
+            Play("tap btn_Driver", "tap btn_NextDriver", "tap btn_Next");
+            Assert.Equal((int)ePlayerConductorType.GhostPumpkin, PlayerPrefs.GetInt("PlayerConductor"));
+            Assert.Equal("SceneModeSelection", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void TimeSelectionSetsNightAndOpensTheNightRace()
+        {
+            Play("scene SceneTimeSelection", "tap btn_night");
+            Assert.True(Configuration.Instance.getNightMode());
+            Assert.Equal("SceneInputSelection", Application.loadedLevelName);
+            Host.Command("tap btn_back");
+            Play("scene SceneTimeSelection", "tap btn_back");
+            Assert.Equal("SceneModeSelection", Application.loadedLevelName);
+            Configuration.Instance.setInputSelectionShowed();
+            Play("scene SceneTimeSelection", "tap btn_night");
+            Assert.Equal("SceneInGameNight", Application.loadedLevelName);
+            Play("scene SceneTimeSelection", "tap btn_day");
+            Assert.Equal("SceneInGame", Application.loadedLevelName);
+            Assert.False(Configuration.Instance.getNightMode());
+        }
+
+        [Fact]
+        public void TheTournamentRivalFollowsTheTournamentLevel()
+        {
+            Play("scene SceneMode1Vs1");
+            Assert.Equal("Level 1", Text("Txt_Level"));
+            Host.Command("tap btn_Tournament");
+            Assert.Equal(eGameMode.RaceT, Configuration.Instance.getGameMode());
+            Assert.Equal(ePlayerCarType.MotoHarley, GameObject.Find("IACarRace").GetComponent<CarController>().getCarType());
+            Assert.Equal(eIALevel.Basic, Scenes.Get(GameObject.Find("IACarRace").GetComponent<CarController>(), "_IALevel"));
+        }
+
+        [Fact]
+        public void CarAndRiderSelectionBuyAndStoreTheChoice()
+        {
+            Play("scene SceneCarSelection", "tap btn_right");
+            Assert.Equal("2,500", Text("LabelCarPrice"));
+            Host.Command("tap btn_buy");
+            Host.Command("tap btn_confirm_yes");
+            Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoDucati).IsBought());
+            Assert.Equal("2,500", Text("LabelMoney"));
+            Host.Command("tap btn_play");
+            Assert.Equal((int)ePlayerCarType.MotoDucati, PlayerPrefs.GetInt("PlayerCar"));
+            Assert.Equal("SceneConductorSelection", Application.loadedLevelName);
+            Host.Command("tap btn_right");
+            Host.Command("tap btn_play");
+            Assert.Equal((int)ePlayerConductorType.SexyGirl, PlayerPrefs.GetInt("PlayerConductor"));
+            Assert.Equal("SceneModeSelection", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void TheBikeOwnedFromTheStartIsStillOwnedOnTheCarScreenAfterARelaunch()
+        {
+            Play();
+            Play("scene SceneCarSelection", "tap btn_left", "tap btn_left", "tap btn_left");
+            Assert.NotNull(GameObject.Find("btn_play"));
+        }
+
+        [Fact]
+        public void TheEndRacePanelGoesBackToTheWorkshop()
+        {
+            Play("scene SceneEndRace", "tap btn_back");
+            Assert.Equal("SceneWorkShop", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void TheSplashShowsTheAdsTheServiceSent()
+        {
+            Play("send CrossPromotionManager SetAds 2#com.example.game2#game2.png#com.example.game3#game3.png", "scene SceneCrossPromotion");
+            Assert.Contains("btn_ad1 [play2], btn_ad2 [play3]", Host.Show());
+            Host.Command("tap btn_ad2");
+            Assert.Contains("[url] market://details?id=com.example.game3", Output);
+            Host.Command("tap PanelInfo");
+            Assert.Null(GameObject.Find("PanelInfo"));
+            Host.Command("tap btn_bubble_close");
+            Assert.Null(GameObject.Find("Bubble"));
+        }
+
+        [Fact]
+        public void WithOneAdTheSplashHidesItsPanel()
+        {
+            Play("send CrossPromotionManager SetAds 1#com.example.game1#game1.png", "scene SceneCrossPromotion");
+            Assert.Null(GameObject.Find("PanelCrossPromotion"));
+        }
+    }
+}
