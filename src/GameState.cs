@@ -21,7 +21,7 @@ public class GameState
                 break;
 
             case eGameState.begin :
-                // Restores the volume muted by pause according to the sound setting; run does not
+                // Restores the volume muted by pause according to the sound setting; play does not
                 // touch volume.
                 if (Configuration.Instance.getSound())
                     AudioListener.volume = 1.0f;
