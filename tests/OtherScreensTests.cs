@@ -51,11 +51,11 @@ namespace Tests
         public void CarAndRiderSelectionBuyAndStoreTheChoice()
         {
             Play("scene SceneCarSelection", "tap btn_right");
-            Assert.Equal("2,500", Text("LabelCarPrice"));
+            Assert.Equal("4,000", Text("LabelCarPrice"));
             Host.Command("tap btn_buy");
             Host.Command("tap btn_confirm_yes");
             Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoDucati).IsBought());
-            Assert.Equal("2,500", Text("LabelMoney"));
+            Assert.Equal("1,000", Text("LabelMoney"));
             Host.Command("tap btn_play");
             Assert.Equal((int)ePlayerCarType.MotoDucati, PlayerPrefs.GetInt("PlayerCar"));
             Assert.Equal("SceneConductorSelection", Application.loadedLevelName);

@@ -20,7 +20,7 @@ namespace Tests
             Assert.True(Active("btn_Next"));
             Assert.False(Active("Unlock"));
             Host.Command("tap btn_NextCar");
-            Assert.Equal("7,500", Text("MotoPrice"));
+            Assert.Equal("5,000", Text("MotoPrice"));
             Assert.True(Active("Unlock"));
             Assert.False(Active("btn_UpgradeSpeed"));
         }
@@ -28,18 +28,18 @@ namespace Tests
         [Fact]
         public void ABikeBoughtWithCoinsStaysBoughtOnTheNextRun()
         {
-            Play("tap btn_Motorcycle", "tap btn_PrevCar", "tap Unlock", "tap btn_YesPopup");
-            Assert.Equal(2500, Coins);
-            Assert.Equal("2,500", Text("TextCoin"));
+            Play("tap btn_Motorcycle", "tap btn_NextCar", "tap Unlock", "tap btn_YesPopup");
+            Assert.Equal(0, Coins);
+            Assert.Equal("0", Text("TextCoin"));
             Play();
-            Assert.Equal(2500, Coins);
-            Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoDucati).IsBought());
+            Assert.Equal(0, Coins);
+            Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoChopper).IsBought());
         }
 
         [Fact]
         public void TooFewCoinsOfferTheStore()
         {
-            Play("tap btn_Motorcycle", "tap btn_NextCar", "tap Unlock");
+            Play("tap btn_Motorcycle", "tap btn_PrevCar", "tap btn_PrevCar", "tap Unlock");
             Assert.False(Active("btn_YesPopup"));
             Host.Command("tap btn_StoreYes");
             Assert.Equal("SceneStore", Application.loadedLevelName);
