@@ -320,7 +320,6 @@ namespace UnityEngine
             s_invokes.Add(new InvokeCall { target = b, method = method, due = Time.time + time, rate = rate });
         }
         internal static void CancelInvoke(MonoBehaviour b, string method) { s_invokes.RemoveAll(i => i.target == b && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour b, string method) { return s_invokes.Any(i => i.target == b && i.method == method); }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {

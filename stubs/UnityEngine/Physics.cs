@@ -9,15 +9,12 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     [Flags]
     public enum RigidbodyConstraints
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 
     public struct LayerMask
     {
@@ -31,14 +28,12 @@ namespace UnityEngine
         public static string LayerToName(int layer) { return s_layers.FirstOrDefault(kv => kv.Value == layer).Key ?? ""; }
     }
 
-    public class PhysicMaterial : Object { public float dynamicFriction, staticFriction, bounciness; }
 
     public class Collider : Component, ICopyOwned
     {
         bool m_enabled = true;
         public bool enabled { get { return m_enabled; } set { m_enabled = value; Transform.s_structure++; } }
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
         Rigidbody m_body;
@@ -94,34 +89,15 @@ namespace UnityEngine
         internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f, height = 2;
-        public int direction = 1;
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize { get { Vector3 s = Vector3.one * radius * 2; s[direction] = Math.Max(height, radius * 2); return s; } }
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-        public bool convex;
-    }
-
-    public struct WheelFrictionCurve { public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness; }
-    public struct WheelHit { public Vector3 point, normal; public Collider collider; public float force, forwardSlip, sidewaysSlip; }
 
     /// <summary>Turns motorTorque and brakeTorque into a force on its Rigidbody; reports rpm from the speed.</summary>
     public class WheelCollider : Collider
     {
         public Vector3 center;
-        public float radius = 0.5f, suspensionDistance = 0.3f, mass = 1, wheelDampingRate = 0.25f, forceAppPointDistance;
+        public float radius = 0.5f, suspensionDistance = 0.3f;
         public float motorTorque, brakeTorque, steerAngle;
-        public WheelFrictionCurve forwardFriction, sidewaysFriction;
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(0.1f, radius * 2, radius * 2); } }
-        public bool isGrounded { get { return true; } }
         public float rpm
         {
             get
@@ -131,7 +107,6 @@ namespace UnityEngine
                 return Vector3.Dot(rb.velocity, transform.forward) / (2 * (float)Math.PI * radius) * 60;
             }
         }
-        public bool GetGroundHit(out WheelHit hit) { hit = new WheelHit { point = transform.position - transform.up * radius, normal = Vector3.up }; return true; }
 
         internal void Drive(float dt)
         {
@@ -151,20 +126,17 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
-        public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7, sleepThreshold;
-        public bool isKinematic, useGravity = true, detectCollisions = true;
+        public float mass = 1, drag, angularDrag = 0.05f;
+        public bool isKinematic, useGravity = true;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
         Vector3 m_force, m_torque;
         public bool freezeRotation
         {
             get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
             set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
         }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode)
         {
@@ -176,16 +148,10 @@ namespace UnityEngine
                 default: velocity += f; break;
             }
         }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
         public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f)); }
         public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
         public void AddTorque(Vector3 t) { m_torque += t; }
         public void AddTorque(Vector3 t, ForceMode mode) { if (mode == ForceMode.Force) m_torque += t; else angularVelocity += t; }
-        public void AddRelativeTorque(Vector3 t) { AddTorque(transform.TransformDirection(t)); }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal void Integrate(float dt)
         {

@@ -45,8 +45,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static int frameCount { get { return Engine.frameCount; } }
         internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; }
         internal static void BeginFrame(float step)
         {
@@ -73,16 +71,13 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<string> s_held = new HashSet<string>(), s_heldBefore = new HashSet<string>();
-        static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
         public static Touch[] touches { get; private set; } = new Touch[0];
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int i) { return touches[i]; }
         public static Vector3 acceleration { get; set; }
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled = true;
-        static readonly HashSet<int> s_mouse = new HashSet<int>();
 
-        internal static void Reset() { touches = new Touch[0]; s_held.Clear(); s_heldBefore.Clear(); s_axes.Clear(); acceleration = Vector3.zero; s_mouse.Clear(); }
+        internal static void Reset() { touches = new Touch[0]; s_held.Clear(); s_heldBefore.Clear(); acceleration = Vector3.zero; }
         internal static void BeginFrame() { }
 
         /// <summary>Host: the touches of the next frame.</summary>
@@ -93,25 +88,22 @@ namespace UnityEngine
             s_heldBefore.Clear(); s_heldBefore.UnionWith(s_held);
             s_held.Clear(); foreach (string k in keys) s_held.Add(k.ToLowerInvariant());
         }
-        public static void SetAxis(string name, float value) { s_axes[name] = value; }
-        public static void SetMouseButton(int button, bool down) { if (down) s_mouse.Add(button); else s_mouse.Remove(button); }
 
         public static bool GetKey(string name) { return s_held.Contains(name.ToLowerInvariant()); }
         public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
         public static bool GetKeyDown(string name) { return GetKey(name) && !s_heldBefore.Contains(name.ToLowerInvariant()); }
         public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
         public static bool GetKeyUp(KeyCode key) { return !GetKey(key) && s_heldBefore.Contains(key.ToString().ToLowerInvariant()); }
-        /// <summary>An axis the host set; on a touch screen the mouse axes follow the first finger's
-        /// movement (a tenth of its pixels), as the player maps them.</summary>
+        /// <summary>On a touch screen the mouse axes follow the first finger's movement (a tenth of
+        /// its pixels), as the player maps them; the keyboard axes stay at rest.</summary>
         public static float GetAxis(string name)
         {
-            float v;
-            if (s_axes.TryGetValue(name, out v)) return v;
             if (touches.Length > 0 && touches[0].phase == TouchPhase.Moved && (name == "Mouse X" || name == "Mouse Y"))
                 return (name == "Mouse X" ? touches[0].deltaPosition.x : touches[0].deltaPosition.y) * 0.1f;
             return 0;
         }
-        public static bool GetMouseButton(int button) { return s_mouse.Contains(button); }
+        /// <summary>The first finger stands for the mouse's first button.</summary>
+        public static bool GetMouseButton(int button) { return button == 0 && touches.Length > 0; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
@@ -148,9 +140,7 @@ namespace UnityEngine
         {
             File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value)));
         }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value); }
@@ -175,7 +165,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Gizmos

@@ -7,26 +7,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object { public int width = 1, height = 1; }
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture : Object { }
     public class Mesh : Object { public Bounds bounds = new Bounds(Vector3.zero, Vector3.one); }
-    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
-    public class Font : Object { }
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-    public enum FontStyle { Normal, Bold }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum TextAlignment { Left, Center, Right }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
-        public Shader shader;
         public Material() { }
-        public Material(Material source) { if (source != null) { name = source.name; shader = source.shader; foreach (var kv in source.m_props) m_props[kv.Key] = kv.Value; } }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { if (source != null) { name = source.name; foreach (var kv in source.m_props) m_props[kv.Key] = kv.Value; } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetColor(string prop, Color c) { m_props[prop] = c; }
@@ -35,8 +24,6 @@ namespace UnityEngine
         public Texture GetTexture(string prop) { object v; return m_props.TryGetValue(prop, out v) ? (Texture)v : null; }
         public void SetFloat(string prop, float f) { m_props[prop] = f; }
         public float GetFloat(string prop) { object v; return m_props.TryGetValue(prop, out v) ? (float)v : 0; }
-        public Vector2 mainTextureOffset;
-        public Vector2 mainTextureScale = new Vector2(1, 1);
     }
 
     public class Renderer : Component, ICopyOwned
@@ -45,7 +32,6 @@ namespace UnityEngine
         Material[] m_materials = new Material[] { new Material() };
         bool m_instanced;
         public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { m_materials = new[] { value }; m_instanced = false; } }
-        public Material[] sharedMaterials { get { return m_materials; } set { m_materials = value; m_instanced = false; } }
         /// <summary>As in Unity, the first read makes this renderer's own copies of its materials.</summary>
         public Material material
         {
@@ -60,23 +46,14 @@ namespace UnityEngine
             m_materials = m_materials.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
         }
         void ICopyOwned.CopyOwned() { if (m_instanced) { m_instanced = false; Instance(); } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool castShadows, receiveShadows;
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
-    public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-    public class LineRenderer : Renderer { }
-    public class TrailRenderer : Renderer { public float time; }
 
     public class Sprite : Object
     {
         public Bounds bounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0.2f));
-        public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
     }
     public struct Rect
     {
@@ -88,7 +65,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
         public override Bounds bounds
         {
             get
@@ -103,36 +79,21 @@ namespace UnityEngine
     {
         public string text = "";
         public Color color = Color.white;
-        public int fontSize;
-        public float characterSize = 1, offsetZ, lineSpacing = 1;
-        public Font font;
-        public FontStyle fontStyle;
-        public TextAnchor anchor;
-        public TextAlignment alignment;
-        public bool richText = true;
-        public float tabSize = 4;
     }
 
     public enum LightType { Spot, Directional, Point }
-    public enum LightShadows { None, Hard, Soft }
     public class Light : Behaviour
     {
         public Color color = Color.white;
         public float intensity = 1, range = 10, spotAngle = 30, shadowStrength = 1;
         public LightType type = LightType.Point;
-        public LightShadows shadows;
         public int cullingMask = -1;
     }
     public class LensFlare : Behaviour { public float brightness = 1, fadeSpeed; public Color color = Color.white; }
-    public class Projector : Behaviour { }
-    public class Halo : Behaviour { }
 
     public static class RenderSettings
     {
         public static Color fogColor, ambientLight;
-        public static bool fog;
-        public static float fogDensity, fogStartDistance, fogEndDistance;
-        public static Material skybox;
     }
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -147,12 +108,9 @@ namespace UnityEngine
         float m_aspect;
         public float aspect { get { return m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; } set { m_aspect = value; } }
         public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
         public static Camera[] allCameras { get { return Engine.AllComponents().OfType<Camera>().OrderBy(c => c.depth).ToArray(); } }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         // Screen point in normalised units: x in [-aspect, aspect], y in [-1, 1].
         Vector2 Normalised(Vector3 p) { return new Vector2((p.x - Screen.width * 0.5f) / (Screen.height * 0.5f), (p.y - Screen.height * 0.5f) / (Screen.height * 0.5f)); }
@@ -179,21 +137,7 @@ namespace UnityEngine
             }
             return new Vector3(sx * Screen.height * 0.5f + Screen.width * 0.5f, sy * Screen.height * 0.5f + Screen.height * 0.5f, local.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Ray r = ScreenPointToRay(p);
-            if (orthographic) return r.origin + r.direction * p.z;
-            return r.origin + r.direction * (p.z / Math.Max(Vector3.Dot(r.direction, transform.forward), 1e-5f));
-        }
-        public Vector3 WorldToViewportPoint(Vector3 world)
-        {
-            Vector3 s = WorldToScreenPoint(world);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
     }
-    public class GUILayer : Behaviour { }
-    public class FlareLayer : Behaviour { }
 
     public class AudioClip : Object { public float length = 1; }
     public class AudioListener : Behaviour
@@ -208,13 +152,10 @@ namespace UnityEngine
         public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Play(ulong delay) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
     }
 
     public struct AnimatorStateInfo
@@ -224,7 +165,6 @@ namespace UnityEngine
         public bool IsName(string name) { return m_name == name || (m_name != null && m_name.EndsWith("." + name)); }
     }
     public class RuntimeAnimatorController : Object { }
-    public class Avatar : Object { }
     public class Animator : Behaviour, ICopyOwned
     {
         Dictionary<string, object> m_params = new Dictionary<string, object>();
@@ -232,24 +172,17 @@ namespace UnityEngine
         public float speed = 1;
         public bool applyRootMotion;
         public RuntimeAnimatorController runtimeAnimatorController;
-        public Avatar avatar;
         void ICopyOwned.CopyOwned() { m_params = new Dictionary<string, object>(m_params); }
         public void SetFloat(string name, float v) { m_params[name] = v; }
         public void SetFloat(string name, float v, float dampTime, float deltaTime) { m_params[name] = v; }
         public float GetFloat(string name) { object v; return m_params.TryGetValue(name, out v) && v is float ? (float)v : 0; }
         public void SetBool(string name, bool v) { m_params[name] = v; }
-        public bool GetBool(string name) { object v; return m_params.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public void SetInteger(string name, int v) { m_params[name] = v; }
-        public int GetInteger(string name) { object v; return m_params.TryGetValue(name, out v) && v is int ? (int)v : 0; }
         public void SetTrigger(string name) { m_params[name] = true; }
-        public void ResetTrigger(string name) { m_params.Remove(name); }
         public void Play(string state) { m_state = state; }
         public void Play(int stateNameHash) { m_state = stateNameHash.ToString(); }
         public void Play(string state, int layer) { m_state = state; }
         public void Play(string state, int layer, float normalizedTime) { m_state = state; }
-        public void CrossFade(string state, float duration) { m_state = state; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { m_name = m_state, length = 1 }; }
-        public void Rebind() { }
         public void SetLookAtPosition(Vector3 position) { }
         public void SetLookAtWeight(float weight) { }
     }
@@ -279,16 +212,12 @@ namespace UnityEngine
         public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { isPlaying = false; }
-        public void Clear() { }
-        public void Emit(int count) { }
     }
     public class ParticleEmitter : Component
     {
         public bool emit = true, enabled = true;
         public float minEmission, maxEmission, minSize, maxSize;
     }
-    public class ParticleAnimator : Component { public bool autodestruct; }
-    public class ParticleRenderer : Renderer { }
 
     [Serializable]
     public class Keyframe { public float time, value; public Keyframe(float time, float value) { this.time = time; this.value = value; } }
