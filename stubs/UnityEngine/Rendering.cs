@@ -85,25 +85,22 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1, range = 10, spotAngle = 30, shadowStrength = 1;
-        public LightType type = LightType.Point;
+        public float intensity = 1;
+        public LightType type;
         public int cullingMask = -1;
     }
-    public class LensFlare : Behaviour { public float brightness = 1, fadeSpeed; public Color color = Color.white; }
+    public class LensFlare : Behaviour { public float brightness = 1; }
 
     public static class RenderSettings
     {
         public static Color fogColor, ambientLight;
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+        public float fieldOfView = 60, orthographicSize = 5, farClipPlane = 1000, depth;
         public bool orthographic;
         public int cullingMask = -1;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Rect rect = new Rect(0, 0, 1, 1);
         float m_aspect;
         public float aspect { get { return m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; } set { m_aspect = value; } }
@@ -143,13 +140,12 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume = 1;
-        public static bool pause;
     }
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1, time, minDistance = 1, maxDistance = 500, spatialBlend, dopplerLevel = 1;
-        public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
+        public float volume = 1, pitch = 1, maxDistance = 500;
+        public bool loop, playOnAwake = true, ignoreListenerVolume;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
@@ -161,27 +157,22 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string m_name;
-        public float normalizedTime, length;
+        public float length;
         public bool IsName(string name) { return m_name == name || (m_name != null && m_name.EndsWith("." + name)); }
     }
-    public class RuntimeAnimatorController : Object { }
     public class Animator : Behaviour, ICopyOwned
     {
         Dictionary<string, object> m_params = new Dictionary<string, object>();
         string m_state;
         public float speed = 1;
-        public bool applyRootMotion;
-        public RuntimeAnimatorController runtimeAnimatorController;
         void ICopyOwned.CopyOwned() { m_params = new Dictionary<string, object>(m_params); }
         public void SetFloat(string name, float v) { m_params[name] = v; }
-        public void SetFloat(string name, float v, float dampTime, float deltaTime) { m_params[name] = v; }
         public float GetFloat(string name) { object v; return m_params.TryGetValue(name, out v) && v is float ? (float)v : 0; }
         public void SetBool(string name, bool v) { m_params[name] = v; }
         public void SetTrigger(string name) { m_params[name] = true; }
         public void Play(string state) { m_state = state; }
         public void Play(int stateNameHash) { m_state = stateNameHash.ToString(); }
         public void Play(string state, int layer) { m_state = state; }
-        public void Play(string state, int layer, float normalizedTime) { m_state = state; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { m_name = m_state, length = 1 }; }
         public void SetLookAtPosition(Vector3 position) { }
         public void SetLookAtWeight(float weight) { }
@@ -203,20 +194,14 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public float emissionRate = 10, startSize = 1, startSpeed = 5, startLifetime = 5, playbackSpeed = 1;
-        public Color startColor = Color.white;
-        public bool enableEmission = true, loop = true, playOnAwake = true;
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public void Play() { isPlaying = true; }
-        public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { isPlaying = false; }
     }
     public class ParticleEmitter : Component
     {
         public bool emit = true, enabled = true;
-        public float minEmission, maxEmission, minSize, maxSize;
+        public float minEmission, maxEmission;
     }
 
     [Serializable]
