@@ -127,8 +127,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, object value, SendMessageOptions options)
         {
             bool found = false;
@@ -142,9 +140,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
 
         public static GameObject Find(string name)
         {
@@ -174,14 +169,9 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return m_go.GetComponent(type); }
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
         public Component GetComponent(string type) { return m_go.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return m_go.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
-        public void SendMessage(string method) { m_go.SendMessage(method); }
-        public void SendMessage(string method, object value) { m_go.SendMessage(method, value); }
         public void SendMessage(string method, object value, SendMessageOptions options) { m_go.SendMessage(method, value, options); }
 
         public AudioSource audio { get { return m_go.audio; } }
@@ -189,9 +179,6 @@ namespace UnityEngine
         public Renderer renderer { get { return m_go.renderer; } }
         public Collider collider { get { return m_go.collider; } }
         public Camera camera { get { return m_go.camera; } }
-        public Light light { get { return m_go.light; } }
-        public ParticleSystem particleSystem { get { return m_go.particleSystem; } }
-        public Animation animation { get { return m_go.animation; } }
     }
 
     public class Transform : Component, IEnumerable
@@ -299,20 +286,15 @@ namespace UnityEngine
             }
         }
         internal bool IsLive { get { return m_enabled && !m_destroyed && m_go.activeInHierarchy; } }
-        public bool isActiveAndEnabled { get { return IsLive; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, -1); }
         public void InvokeRepeating(string method, float time, float rate) { Engine.AddInvoke(this, method, time, rate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)Engine.Find(GetType(), method).Invoke(this, null)); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_root == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string method) { Engine.StopCoroutines(this, c => c.m_method == method); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
     }
 

@@ -178,19 +178,7 @@ namespace UnityEngine
         public void SetLookAtWeight(float weight) { }
     }
 
-    public class AnimationClip : Object { public float length = 1; }
-    public class AnimationState { public float speed = 1, time, normalizedTime; public string name; }
-    public class Animation : Behaviour
-    {
-        public AnimationClip clip;
-        public bool isPlaying { get; private set; }
-        public bool playAutomatically = true;
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
-        public void CrossFade(string name) { isPlaying = true; }
-        public AnimationState this[string name] { get { return new AnimationState { name = name }; } }
-    }
+    public class Animation : Behaviour { }
 
     public class ParticleSystem : Component
     {
