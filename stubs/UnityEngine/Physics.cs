@@ -344,21 +344,13 @@ namespace UnityEngine
             foreach (RaycastHit h in hits) if (hit.collider == null || h.distance < hit.distance) hit = h;
             return hits.Count > 0;
         }
-        public static bool Raycast(Ray ray, float max) { RaycastHit h; return Raycast(ray, out h, max); }
-        public static bool Raycast(Ray ray, float max, int mask) { RaycastHit h; return Raycast(ray, out h, max, mask); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float max) { return Raycast(new Ray(origin, direction), out hit, max); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float max, int mask) { return Raycast(new Ray(origin, direction), out hit, max, mask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float max) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, max); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float max, int mask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, max, mask); }
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Ray ray, float max) { return RaycastAll(ray, max, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Ray ray, float max, int mask) { return Hits(ray, max, mask, 0).ToArray(); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float max) { return RaycastAll(new Ray(origin, direction), max); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float max, int mask) { return RaycastAll(new Ray(origin, direction), max, mask); }
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float max) { return Hits(ray, max, DefaultRaycastLayers, radius).ToArray(); }
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float max, int mask) { return Hits(ray, max, mask, radius).ToArray(); }
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float max, int mask) { return Hits(new Ray(origin, direction), max, mask, radius).ToArray(); }
         public static Collider[] OverlapSphere(Vector3 p, float radius) { return OverlapSphere(p, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 p, float radius, int mask)
         {
