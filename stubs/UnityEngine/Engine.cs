@@ -22,7 +22,6 @@ namespace UnityEngine
         static int s_building;
         static string s_pendingScene;
         internal static AsyncOperation s_pendingAsync;
-        public static int frameCount;
         public static bool quitRequested;
 
         class InvokeCall { public MonoBehaviour target; public string method; public float due, rate; }
@@ -31,7 +30,7 @@ namespace UnityEngine
         public static void Reset()
         {
             s_objects.Clear(); Physics.s_components.Clear(); s_pendingAwake.Clear(); s_destroys.Clear(); s_invokes.Clear(); s_coroutines.Clear();
-            s_pendingScene = null; s_pendingAsync = null; s_building = 0; frameCount = 0; quitRequested = false;
+            s_pendingScene = null; s_pendingAsync = null; s_building = 0; quitRequested = false;
             Time.Reset(); Input.Reset(); Application.loadedLevelName = ""; PlayerPrefs.Reload();
         }
 
@@ -370,9 +369,7 @@ namespace UnityEngine
         /// <summary>Runs one frame of the player loop at the fixed step.</summary>
         public static void Frame()
         {
-            frameCount++;
             Time.BeginFrame(Step);
-            Input.BeginFrame();
             EventSystems.PointerEvents.Dispatch();
             RunStarts();
             foreach (Behaviour b in LiveMonoBehaviours()) if (b.IsLive && b.m_started) Call(b, "FixedUpdate", null);

@@ -78,7 +78,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
 
         internal static void Reset() { touches = new Touch[0]; s_held.Clear(); s_heldBefore.Clear(); acceleration = Vector3.zero; }
-        internal static void BeginFrame() { }
 
         /// <summary>Host: the touches of the next frame.</summary>
         public static void SetTouches(params Touch[] t) { touches = t; }
