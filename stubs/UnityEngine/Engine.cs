@@ -93,7 +93,8 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) { s_objects.Add(go); }
-        internal static IEnumerable<GameObject> Objects() { return s_objects.Where(g => !g.m_destroyed).ToList(); }
+        /// <summary>The live objects; callers only read, so no copy is made.</summary>
+        internal static IEnumerable<GameObject> Objects() { return s_objects.Where(g => !g.m_destroyed); }
         internal static IEnumerable<Component> AllComponents()
         {
             return Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_components.Where(c => !c.m_destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled))).ToList();

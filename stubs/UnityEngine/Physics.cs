@@ -157,11 +157,12 @@ namespace UnityEngine
         {
             if (isKinematic) { m_force = m_torque = Vector3.zero; return; }
             Vector3 acc = m_force / Math.Max(mass, 1e-3f);
-            if (useGravity && !Physics.Grounded(this)) acc += Physics.gravity;
+            bool grounded = useGravity && Physics.Grounded(this);
+            if (useGravity && !grounded) acc += Physics.gravity;
             velocity = (velocity + acc * dt) * Math.Max(0, 1 - drag * dt);
             angularVelocity = (angularVelocity + m_torque / Math.Max(mass, 1e-3f) * dt) * Math.Max(0, 1 - angularDrag * dt);
             m_force = m_torque = Vector3.zero;
-            if (useGravity && Physics.Grounded(this) && velocity.y < 0) velocity.y = 0;
+            if (grounded && velocity.y < 0) velocity.y = 0;
             Vector3 v = velocity;
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
