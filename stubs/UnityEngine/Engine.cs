@@ -31,7 +31,7 @@ namespace UnityEngine
         {
             s_objects.Clear(); Physics.s_components.Clear(); s_pendingAwake.Clear(); s_destroys.Clear(); s_invokes.Clear(); s_coroutines.Clear();
             s_pendingScene = null; s_pendingAsync = null; s_building = 0; quitRequested = false;
-            Time.Reset(); Input.Reset(); Application.loadedLevelName = ""; PlayerPrefs.Reload();
+            Time.Reset(); Input.Reset(); Random.Reset(); Application.loadedLevelName = ""; PlayerPrefs.Reload();
         }
 
         public static void RegisterScene(string name, Action builder) { s_scenes[name] = builder; }

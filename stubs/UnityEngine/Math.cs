@@ -179,7 +179,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
+        static System.Random rng;
+        /// <summary>Each run of the player starts from the same seed, so a run repeats.</summary>
+        internal static void Reset() { rng = new System.Random(1); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
     }
