@@ -109,6 +109,7 @@ public class Configuration
 
         _score = PlayerPrefs.GetFloat("Score", 0.0f);
         _playerCarType = (ePlayerCarType)PlayerPrefs.GetInt("PlayerCar", (int)ePlayerCarType.MotoBrough);   //Default moto Brough
+        _playerConductorType = (ePlayerConductorType)PlayerPrefs.GetInt("PlayerConductor", (int)ePlayerConductorType.BikerMale);
 
         // Any stored value other than 1 reads as disabled.
         _soundEnabled   = PlayerPrefs.GetInt("Sound", 1)    == 1 ? true : false;

@@ -243,6 +243,7 @@ public class Game : MonoBehaviour
 			_timer = 0;
 		}
 		_checkPointCount = 0;
+		_CheckpointInThisGame = 0;
 		_score = 0;
 		_healt = MaxHealth;
 		_Nitrolevel = 0.0f;
@@ -901,6 +902,7 @@ public class Game : MonoBehaviour
 				if (_playerCar.transform.position.z > GameObject.FindWithTag("IACarRace").transform.position.z && !_playerWinRace)
 				{
 					_playerWinRace = true;
+					Configuration.Instance.setNextLevelTournament();
 
 					float multiplicador = 0f;
 					switch (PlayerCarType)

@@ -302,7 +302,7 @@ public class GuiMainMenu : MonoBehaviour
 
 	void goFreeCoins()
 	{
-		BxAds.instance.ShowRewardedAd(onAdRewardedClosed);
+		BxAds.instance.ShowRewardedAd(null, onAdRewardedClosed, null);
 	}
 
 	void goLeaderboard()
@@ -471,8 +471,9 @@ public class GuiMainMenu : MonoBehaviour
 		OnExitApplication();
 	}
 
-	public void onAdRewardedClosed ()
+	public void onAdRewardedClosed (bool sucess, double v, AdProviders p)
 	{
+		FreeCoinsOK(sucess);
 	}
 
 }

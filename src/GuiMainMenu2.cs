@@ -246,8 +246,7 @@ public class GuiMainMenu2 : MonoBehaviour {
 
 	void goFreeCoins()
 	{
-		// onAdRewardedClosed does nothing, and FreeCoinsOK opens the popup only when passed true.
-		BxLib.Ads.BxAds.instance.ShowRewardedAd (onAdRewardedClosed);
+		BxLib.Ads.BxAds.instance.ShowRewardedAd (null, onAdRewardedClosed, null);
 	}
 
 	void goLeaderboard()
@@ -386,6 +385,7 @@ public class GuiMainMenu2 : MonoBehaviour {
 		OnExitApplication ();
 	}
 
-	public void onAdRewardedClosed(){
+	public void onAdRewardedClosed(bool sucess, double v, BxLib.Ads.AdProviders p){
+		FreeCoinsOK(sucess);
 	}
 }

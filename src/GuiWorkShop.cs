@@ -310,6 +310,7 @@ public class GuiWorkShop : MonoBehaviour {
 		if(_colorChanged){
 			CarController cc = _selectedCar.GetComponent<CarController>();
 			Configuration.Instance.setPlayerCarColor(cc.getCarType(), _newColor);
+			_colorChanged = false;
 		}
 		_sceneController.InstanciarMotoSeleccionada();
 		_sceneController.setIrHacia("ToInitial",0,2f,false);
@@ -375,6 +376,7 @@ public class GuiWorkShop : MonoBehaviour {
 			if(_colorChanged){
 				CarController cc = _selectedCar.GetComponent<CarController>();
 				Configuration.Instance.setPlayerCarColor(cc.getCarType(), _newColor);
+				_colorChanged = false;
 			}
 			_sceneController.setIrHacia("ToInitial",0,2f,false);
 			_BotoneraPrincipal.SetActive(true);

@@ -98,6 +98,19 @@ namespace Tests
         }
 
         [Fact]
+        public void FreeCoinsOpenTheirPanelOnlyAfterARewardedAdAndItsClosingPays()
+        {
+            Play();
+            Scenes.Set(Object.FindObjectOfType<BxLib.Ads.BxAdsEditorPlatform>(), "m_IsRewardedAdAvailable", true);
+            foreach (string c in new[] { "scene SceneWorkShop", "tap btn_FreeCoins", "send BxAds onAdRewardedClosedResult" }) Host.Command(c);
+            Assert.False(Active("GUIFreeCoins"));
+            foreach (string c in new[] { "tap btn_FreeCoins", "send BxAds onAdRewardedSuccess 100", "send BxAds onAdRewardedClosedResult" }) Host.Command(c);
+            Assert.True(Active("GUIFreeCoins"));
+            Host.Command("tap btn_Ok_FreeCoin");
+            Assert.Equal(5100, Market.Store.Instance.FindCoin().Stock);
+        }
+
+        [Fact]
         public void TheTutorialShowsAndHidesOnATap()
         {
             Play("tap btn_Tutorial");

@@ -45,6 +45,15 @@ namespace Tests
             Assert.Equal(eGameMode.RaceT, Configuration.Instance.getGameMode());
             Assert.Equal(ePlayerCarType.MotoHarley, GameObject.Find("IACarRace").GetComponent<CarController>().getCarType());
             Assert.Equal(eIALevel.Basic, Scenes.Get(GameObject.Find("IACarRace").GetComponent<CarController>(), "_IALevel"));
+            Host.Command("tap Sprite_Tutorial");
+            Host.Wait(4);
+            GameObject bike = GameObject.Find("Game").GetComponent<Game>().getPlayerCar();
+            bike.transform.position = new Vector3(5, 0, 2990);
+            bike.rigidbody.velocity = new Vector3(0, 0, 40);
+            Host.Wait(1);
+            Assert.Equal(2, PlayerPrefs.GetInt("LevelTournament"));
+            Host.Command("scene SceneMode1Vs1");
+            Assert.Equal("Level 2", Text("Txt_Level"));
         }
 
         [Fact]

@@ -73,6 +73,12 @@ namespace Tests
             Assert.Equal(1.25f, Game.CheckpointInitialMultiplicator);
             Assert.True(Game.getTimer() > 20);
             Assert.True(GameObject.Find("CheckPointNotice") != null);
+            Host.Command("tap btn_pause");
+            Host.Command("tap btn_restart");
+            Host.Wait(4);
+            Accelerate(60, () => Game.getCheckPointCount() > 0);
+            Assert.Equal(2, Output.Split("UnlockAchievement(ACHIEVEMENT_ID_CHECKPOINT_X1)").Length - 1);
+            Assert.DoesNotContain("ACHIEVEMENT_ID_CHECKPOINT_X2", Output);
         }
 
         [Theory]

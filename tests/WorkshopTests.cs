@@ -65,6 +65,9 @@ namespace Tests
             Play();
             Material paint = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected().transform.Find("Body").GetComponent<Renderer>().sharedMaterial;
             Assert.Equal("Paint1", paint.name);
+            foreach (string c in new[] { "tap btn_Motorcycle", "tap btn_NextCar", "tap btn_NextColor", "tap btn_NextColor", "tap btn_Back", "tap btn_Motorcycle", "tap btn_Back" }) Host.Command(c);
+            Assert.Equal(2, PlayerPrefs.GetInt("PlayerCarColor_" + (int)ePlayerCarType.MotoChopper));
+            Assert.Equal(1, PlayerPrefs.GetInt("PlayerCarColor_" + (int)ePlayerCarType.MotoBrough));
         }
 
         [Fact]
@@ -75,6 +78,9 @@ namespace Tests
             GameObject bike = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected();
             AnimatorToRagdoll rider = bike.GetComponentInChildren<AnimatorToRagdoll>();
             Assert.Equal(ePlayerConductorType.GhostPumpkin, rider.getConductorType());
+            Play();
+            bike = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected();
+            Assert.Equal(ePlayerConductorType.GhostPumpkin, bike.GetComponentInChildren<AnimatorToRagdoll>().getConductorType());
         }
 
         [Fact]
