@@ -98,14 +98,39 @@ namespace Example
 
         public static bool Tap(string name) { return Hold(name, 0); }
 
-        public static bool Hold(string name, float seconds)
+        static Vector2? Touchable(string name)
         {
             Camera cam;
             Vector2? p = ScreenPoint(name, out cam);
-            if (p == null) { Console.WriteLine("[host] nothing to touch called " + name); return false; }
+            if (p == null) Console.WriteLine("[host] nothing to touch called " + name);
+            return p;
+        }
+
+        public static bool Hold(string name, float seconds)
+        {
+            Vector2? p = Touchable(name);
+            if (p == null) return false;
             Frame(TouchAt(p.Value, TouchPhase.Began));
             for (int i = 0; i < Math.Round(seconds / Engine.Step) && !Quit; i++) Frame(TouchAt(p.Value, TouchPhase.Stationary));
             Frame(TouchAt(p.Value, TouchPhase.Ended));
+            Wait(AfterInput);
+            return true;
+        }
+
+        /// <summary>`drag NAME DX SECONDS`: a touch that begins on NAME, moves DX pixels sideways over that time, and ends.</summary>
+        public static bool Drag(string name, float dx, float seconds)
+        {
+            Vector2? p = Touchable(name);
+            if (p == null) return false;
+            int frames = Math.Max(1, (int)Math.Round(seconds / Engine.Step));
+            Vector2 at = p.Value, step = new Vector2(dx / frames, 0);
+            Frame(TouchAt(at, TouchPhase.Began));
+            for (int i = 0; i < frames && !Quit; i++)
+            {
+                at += step;
+                Frame(new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved, tapCount = 1 });
+            }
+            Frame(TouchAt(at, TouchPhase.Ended));
             Wait(AfterInput);
             return true;
         }
@@ -125,10 +150,14 @@ namespace Example
             Wait(AfterInput);
         }
 
+        /// <summary>The objects whose names src hands to the native side: the ads object and the cross-promotion manager.</summary>
+        static readonly string[] NativeSide = { "BxAds", "CrossPromotionManager" };
+
         public static void Send(string obj, string method, string text)
         {
             GameObject go = GameObject.Find(obj);
-            if (go == null) Console.WriteLine("[host] no active object called " + obj);
+            if (!NativeSide.Contains(obj)) Console.WriteLine("[host] send refused: the native side knows no object called " + obj);
+            else if (go == null) Console.WriteLine("[host] no active object called " + obj);
             else go.SendMessage(method, text, SendMessageOptions.DontRequireReceiver);
             Wait(AfterInput);
         }
@@ -176,6 +205,7 @@ namespace Example
                 case "scene": Scene(w[1]); break;
                 case "tap": Tap(w[1]); break;
                 case "hold": Hold(w[1], Number(w[2])); break;
+                case "drag": Drag(w[1], Number(w[2]), Number(w[3])); break;
                 case "key": Key(w[1]); break;
                 case "tilt": Input.acceleration = new Vector3(Number(w[1]), 0, 0); break;
                 case "dialog": Dialog(w[1] == "yes"); break;

@@ -52,6 +52,9 @@ namespace Example
                 new CameraController.Camara { Altura = 2.5f, Inclinacion = 10, DesplazamientoZ = 6, PlayerPos = true },
                 new CameraController.Camara { Altura = 1.2f, Inclinacion = 5, DesplazamientoZ = 0.5f, PlayerPos = true },
             };
+            Set(follow, "_tiempoLerp", 5f);
+            Set(follow, "_TiempoInclinacion", 5f);
+            Set(follow, "_tiempoLerpChoque", 10f);
             Fill(follow);
 
             GameObject tutorial = Button("Sprite_Tutorial", null, 0, 10, 10);
@@ -116,9 +119,11 @@ namespace Example
             traffic.RaceModeOptions = new IACarSpawner.IACarSpawnerOptions { CantidadAutos = 2, LargoRoad = 300, DistanceSpawnBlockMin = 1500, DistanceSpawnBlockMax = 3000 };
             traffic.TimeModeOptions = new IACarSpawner.IACarSpawnerOptions { CantidadAutos = 3, LargoRoad = 300, DistanceSpawnBlockMin = 1500, DistanceSpawnBlockMax = 3000 };
 
-            GameObject delete = Obj("IACarDelete", null, typeof(BoxCollider), typeof(Rigidbody), typeof(IACarDelete));
+            // Traffic goes back to the pool as it passes a trigger that rides under the camera, behind the bike.
+            GameObject delete = Obj("IACarDelete", main.transform, typeof(BoxCollider), typeof(Rigidbody), typeof(IACarDelete));
+            delete.transform.localPosition = new Vector3(0, 0, -10);
             delete.GetComponent<BoxCollider>().isTrigger = true;
-            delete.GetComponent<BoxCollider>().size = new Vector3(RoadWidth * 3, 4, 4);
+            delete.GetComponent<BoxCollider>().size = new Vector3(RoadWidth * 3, 12, 4);
             delete.GetComponent<Rigidbody>().isKinematic = true;
 
             GameObject daylight = Obj("Daylight", null, typeof(LightTunnel), typeof(Daylight));

@@ -139,7 +139,6 @@ namespace Example
             GameObject[] bikes = order.Select((t, i) =>
             {
                 GameObject b = Bike(t, garage.transform);
-                b.tag = "Untagged";
                 b.transform.position = new Vector3(-4, 0, i * 3);
                 b.GetComponent<Rigidbody>().isKinematic = true;
                 return b;
@@ -195,9 +194,12 @@ namespace Example
             Set(shop, "btn_UpgradeSpeed", Button("btn_UpgradeSpeed", motos.transform));
             Set(shop, "btn_UpgradeHandling", Button("btn_UpgradeHandling", motos.transform));
             Set(shop, "btn_UpgradeBrake", Button("btn_UpgradeBrake", motos.transform));
-            Set(shop, "_Moto_Price", Label("MotoPrice", motos.transform));
+            Set(shop, "_Moto_Price", Label("MotoPrice", ((GameObject)Get(shop, "_btn_Unlock")).transform));
             Set(shop, "_TextCoin", Label("TextCoin", motos.transform));
-            foreach (string bar in new[] { "_BarSpeed", "_BarHandling", "_BarBrake", "_BarRepairs" }) Set(shop, bar, Bar(bar.Substring(1), motos.transform));
+            // Each bar spans its value from level 0 to level 3: the bike's speeds, and handling and brake (10 plus 2.5 a level).
+            Set(shop, "_BarSpeed", Bar("BarSpeed", motos.transform, 180, 240));
+            Set(shop, "_BarHandling", Bar("BarHandling", motos.transform, 10, 17.5f));
+            Set(shop, "_BarBrake", Bar("BarBrake", motos.transform, 10, 17.5f));
             GameObject drivers = Obj("BotoneraDriver", flow.transform);
             foreach (string b in new[] { "btn_PrevDriver", "btn_NextDriver", "btn_Next", "btn_Back" }) Button(b, drivers.transform);
             Set(shop, "_BotoneraMotos", motos);
@@ -208,14 +210,14 @@ namespace Example
             return flow;
         }
 
-        static YellowBarUpgrade Bar(string name, Transform parent)
+        static YellowBarUpgrade Bar(string name, Transform parent, float min, float max)
         {
             YellowBarUpgrade bar = Add<YellowBarUpgrade>(name, parent);
             Set(bar, "_PosLeftYellowBar", Obj("Left", parent));
             Set(bar, "_YellowBar", Obj("Yellow", bar.transform));
             Set(bar, "_GreyBar", Obj("Grey", bar.transform));
-            Set(bar, "_minLevel", 0f);
-            Set(bar, "_maxLevel", 300f);
+            Set(bar, "_minLevel", min);
+            Set(bar, "_maxLevel", max);
             return bar;
         }
 
@@ -237,7 +239,11 @@ namespace Example
             Set(gui, "Label2", Label("Label2", popup.transform));
             Set(gui, "Label3", Label("Label3", popup.transform));
             Set(gui, "_Text_Coin", Label("PopupCoins", popup.transform));
-            Set(gui, "_GameObject_BackGround", Obj("BackGround", popup.transform, typeof(SpriteRenderer)));
+            // The modal background covers the screen just behind the popup's buttons, so taps stop at it.
+            GameObject background = Obj("BackGround", popup.transform, typeof(SpriteRenderer), typeof(BoxCollider));
+            background.transform.localPosition = new Vector3(0, 0, 0.5f);
+            background.GetComponent<BoxCollider>().size = new Vector3(40, 20, 0.1f);
+            Set(gui, "_GameObject_BackGround", background);
             Fill(gui, 2);
             return Engine.MakePrefab(popup);
         }

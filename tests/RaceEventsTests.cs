@@ -41,6 +41,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TheRivalsPaceFollowsTheGapToThePlayer()
+        {
+            StartRace("btn_inputmode2", "tap btn_race", "tap btn_easy");
+            CarController rival = GameObject.Find("IACarRace").GetComponent<CarController>();
+            System.Func<float, float> pace = gap =>
+            {
+                rival.transform.position = new Vector3(3.75f, 0, Bike.transform.position.z + gap);
+                Host.Wait(0.2f);
+                return (float)Scenes.Get(rival, "m_engineRPMFactor");
+            };
+            Assert.True(pace(200) < 0.1f);
+            Assert.True(pace(-100) > 2);
+        }
+
+        [Fact]
         public void TheRivalPastTheCheckpointFirstWinsAndEndsTheRace()
         {
             StartRace("btn_inputmode2", "tap btn_race", "tap btn_easy");
@@ -132,6 +147,11 @@ namespace Tests
         public void TheCameraChoiceIsKeptAndTheWeatherToggles()
         {
             StartRace();
+            Accelerate(2);
+            Host.Command("hold btn_left 0.3");
+            Host.Wait(1);
+            Transform camera = GameObject.Find("Main Camera").transform;
+            Assert.True(Bike.transform.position.x < 4.5f && Mathf.Abs(camera.position.x - Bike.transform.position.x) < 0.3f);
             Host.Command("tap btn_camara");
             Assert.Equal((int)eCamara.Camara2, PlayerPrefs.GetInt("Camara"));
             Host.Command("tap btn_Snow");

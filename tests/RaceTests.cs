@@ -55,6 +55,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TrafficKeepsSpawningAheadPastThreeKilometres()
+        {
+            StartRace();
+            Scenes.Set(Game, "_timer", 1000f);
+            Transform bike = Game.getPlayerCar().transform;
+            Accelerate(120, () => bike.position.z > 4000);
+            Assert.True(bike.position.z > 4000);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<IACarController>(), car => car.getIsActive() && car.transform.position.z > bike.position.z);
+        }
+
+        [Fact]
         public void TheScoreAddsDistanceOvertakesAndHighSpeed()
         {
             StartRace();

@@ -13,17 +13,25 @@ namespace Tests
         static float Coins { get { return Store.Instance.FindCoin().Stock; } }
 
         [Fact]
-        public void BrowsingShowsOwnedBikesOrTheirPriceAndTheCoins()
+        public void BrowsingShowsOwnedBikesOrTheirPriceTheirUpgradesAndTheCoins()
         {
             Play("tap btn_Motorcycle");
             Assert.Equal("5,000", Text("TextCoin"));
             Assert.True(Active("btn_Next"));
             Assert.False(Active("Unlock"));
+            Host.Command("tap btn_UpgradeSpeed");
+            Host.Command("tap btn_YesPopup");
+            Assert.Equal(1 / 3f, SpeedBar, 2);
             Host.Command("tap btn_NextCar");
             Assert.Equal("5,000", Text("MotoPrice"));
             Assert.True(Active("Unlock"));
             Assert.False(Active("btn_UpgradeSpeed"));
+            Assert.Equal(0, SpeedBar, 2);
+            Host.Command("tap btn_PrevCar");
+            Assert.False(Active("MotoPrice"));
         }
+
+        static float SpeedBar { get { return GameObject.Find("BarSpeed").GetComponent<YellowBarUpgrade>()._ValorXNormalizadoYellow; } }
 
         [Fact]
         public void ABikeBoughtWithCoinsStaysBoughtOnTheNextRun()
@@ -49,12 +57,17 @@ namespace Tests
         [Fact]
         public void UpgradesStopAtLevelThree()
         {
-            Play("tap btn_Motorcycle");
+            Play("tap btn_Motorcycle", "tap btn_UpgradeSpeed", "tap btn_UpgradeSpeed");
+            Assert.Single(Object.FindObjectsOfType<GuiPopupBuy>());
+            Host.Command("tap btn_NoPopup");
             for (int i = 0; i < 3; i++) { Host.Command("tap btn_UpgradeSpeed"); Host.Command("tap btn_YesPopup"); }
             Assert.Equal(3, Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel);
             Assert.Equal(5000 - 500 - 1000 - 1500, Coins);
             Assert.False(Host.Command("tap btn_UpgradeSpeed") && Active("btn_YesPopup"));
             Assert.Equal(3, Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel);
+            // A rival on hard takes one engine level more than the player's bike, but not the garage's bikes.
+            foreach (string c in new[] { "tap btn_Back", "tap btn_play", "tap btn_race", "tap btn_hard", "tap btn_back", "tap btn_back", "tap btn_Motorcycle" }) Host.Command(c);
+            Assert.True(Active("btn_Next"));
         }
 
         [Fact]
@@ -89,16 +102,7 @@ namespace Tests
             Play();
             Transform camera = GameObject.Find("Camera").transform;
             float before = camera.eulerAngles.y;
-            Camera gui;
-            Vector2 p = Host.ScreenPoint("CameraDrag", out gui).Value;
-            Input.SetTouches(new Touch { position = p, phase = TouchPhase.Began });
-            Engine.Frame();
-            for (int i = 0; i < 10; i++)
-            {
-                Input.SetTouches(new Touch { position = p, deltaPosition = new Vector2(20, 0), phase = TouchPhase.Moved });
-                Engine.Frame();
-            }
-            Input.SetTouches();
+            Host.Command("drag CameraDrag 200 1");
             Assert.True(Mathf.Abs(Mathf.DeltaAngle(before, camera.eulerAngles.y)) > 5);
         }
 
@@ -135,6 +139,8 @@ namespace Tests
             Host.Command("dialog yes");
             Host.Wait(1.5f);
             Assert.Contains("[billing] purchase of unlockall refused: unpaid", Output);
+            Host.Command("send Store OnTransactionRestored unlockall");
+            Assert.Contains("[host] send refused", Output);
             Assert.False(Store.Instance.FindTicket("unlockall").IsBought());
         }
 

@@ -298,12 +298,13 @@ namespace UnityEngine
             return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z;
         }
 
-        /// <summary>A ray that starts inside a box does not hit it, as in Unity.</summary>
+        /// <summary>A ray that starts inside a box or on its faces does not hit it, as in Unity.</summary>
         static bool RayBox(Ray ray, Bounds b, out float t, out Vector3 normal)
         {
             float tmin = 0, tmax = float.MaxValue; t = 0; normal = Vector3.zero;
             Vector3 start = ray.origin, min = b.min, max = b.max;
-            if (start.x > min.x && start.x < max.x && start.y > min.y && start.y < max.y && start.z > min.z && start.z < max.z) return false;
+            const float face = 1e-4f;
+            if (start.x > min.x - face && start.x < max.x + face && start.y > min.y - face && start.y < max.y + face && start.z > min.z - face && start.z < max.z + face) return false;
             for (int i = 0; i < 3; i++)
             {
                 float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
