@@ -94,7 +94,7 @@ namespace Example
             return new Vector2(p.x, p.y);
         }
 
-        static Touch TouchAt(Vector2 p, TouchPhase phase) { return new Touch { position = p, phase = phase, tapCount = 1 }; }
+        static Touch TouchAt(Vector2 p, TouchPhase phase) { return new Touch { position = p, phase = phase }; }
 
         public static bool Tap(string name) { return Hold(name, 0); }
 
@@ -128,7 +128,7 @@ namespace Example
             for (int i = 0; i < frames && !Quit; i++)
             {
                 at += step;
-                Frame(new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved, tapCount = 1 });
+                Frame(new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved });
             }
             Frame(TouchAt(at, TouchPhase.Ended));
             Wait(AfterInput);

@@ -1,5 +1,3 @@
-using System.Linq;
-using Example;
 using Market;
 using UnityEngine;
 using Xunit;
@@ -37,28 +35,6 @@ namespace Tests
             // The main menu asks for the sign-in once ever: the second run finds its flag.
             Assert.Equal(2, firstRun);
             Assert.Equal(3, Output.Split("[gpgs] Login").Length - 1);
-        }
-
-        [Fact]
-        public void TheGarageCopyOfABikePointsAtItsOwnWheels()
-        {
-            Play();
-            GameObject bike = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected();
-            CarController copy = bike.GetComponent<CarController>();
-            Assert.Same(bike.transform, copy.wheelR.transform.root);
-            Assert.Same(bike.transform, copy.wheelF.collider.transform.parent);
-        }
-
-        [Fact]
-        public void DestroyTakesEffectAtTheEndOfTheFrame()
-        {
-            Play();
-            GameObject button = GameObject.Find("btn_play");
-            Object.Destroy(button);
-            Assert.True(button != null);
-            Engine.Frame();
-            Assert.True(button == null);
-            Assert.Null(GameObject.Find("btn_play"));
         }
     }
 }

@@ -31,10 +31,15 @@ namespace Tests
             Configuration.Instance.setInputSelectionShowed();
             Play("scene SceneTimeSelection", "tap btn_night");
             Assert.Equal("SceneInGameNight", Application.loadedLevelName);
+            Host.Wait(1);
+            Assert.True(FrontLight.enabled);
             Play("scene SceneTimeSelection", "tap btn_day");
             Assert.Equal("SceneInGame", Application.loadedLevelName);
             Assert.False(Configuration.Instance.getNightMode());
+            Assert.False(FrontLight.enabled);
         }
+
+        static Light FrontLight { get { return GameObject.Find("Game").GetComponent<Game>().getPlayerCar().GetComponent<CarController>().frontLights[0]; } }
 
         [Fact]
         public void TheTournamentRivalFollowsTheTournamentLevel()

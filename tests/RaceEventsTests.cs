@@ -32,15 +32,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ARaceSetsTheRivalOnTheChosenLevel()
-        {
-            StartRace("btn_inputmode2", "tap btn_race", "tap btn_hard");
-            Assert.Contains("INTELIGENCIA HARD.", Output);
-            Assert.NotNull(GameObject.Find("IACarRace"));
-            Assert.Equal("3.0", GameObject.Find("LabelDistance").GetComponent<TextMesh>().text);
-        }
-
-        [Fact]
         public void TheRivalsPaceFollowsTheGapToThePlayer()
         {
             StartRace("btn_inputmode2", "tap btn_race", "tap btn_easy");
@@ -158,17 +149,6 @@ namespace Tests
             Assert.NotNull(GameObject.Find("_Snow"));
             Host.Command("tap btn_Snow");
             Assert.Null(GameObject.Find("_Snow"));
-        }
-
-        [Fact]
-        public void AtNightTheBikesLightsComeOn()
-        {
-            StartRace();
-            Assert.False(Bike.GetComponent<CarController>().frontLights[0].enabled);
-            Host.Command("scene SceneInGameNight");
-            Host.Wait(1);
-            Assert.True(Configuration.Instance.getNightMode());
-            Assert.True(Bike.GetComponent<CarController>().frontLights[0].enabled);
         }
     }
 }

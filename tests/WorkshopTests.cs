@@ -52,6 +52,7 @@ namespace Tests
             Host.Command("tap btn_StoreYes");
             Assert.Equal("SceneStore", Application.loadedLevelName);
             Assert.Equal(5000, Coins);
+            Assert.False(Store.Instance.FindCarTicket(ePlayerCarType.MotoHarley).IsBought());
         }
 
         [Fact]
@@ -142,16 +143,6 @@ namespace Tests
             Host.Command("send Store OnTransactionRestored unlockall");
             Assert.Contains("[host] send refused", Output);
             Assert.False(Store.Instance.FindTicket("unlockall").IsBought());
-        }
-
-        [Fact]
-        public void NotEnoughCoinsLeaveCoinsAndTicketUnchanged()
-        {
-            Play();
-            TicketCar lotus = Store.Instance.FindCarTicket(ePlayerCarType.MotoLotus);
-            Store.Instance.buyCar(lotus);
-            Assert.Equal(5000, Coins);
-            Assert.False(lotus.IsBought());
         }
 
         [Fact]

@@ -7,8 +7,8 @@ using System.Collections.Generic;
 
 namespace OnePF
 {
-    public enum OptionsVerifyMode { VERIFY_EVERYTHING, VERIFY_SKIP, VERIFY_ONLY_KNOWN }
-    public enum SearchStrategy { INSTALLER, BEST_FIT, INSTALLER_THEN_BEST_FIT }
+    public enum OptionsVerifyMode { VERIFY_EVERYTHING }
+    public enum SearchStrategy { INSTALLER_THEN_BEST_FIT }
 
     public class Options
     {
@@ -21,7 +21,7 @@ namespace OnePF
     public static class OpenIAB_Android { public const string STORE_GOOGLE = "com.google.play"; }
 
     public class Purchase { public string Sku { get; internal set; } }
-    public class SkuDetails { public string Sku { get; internal set; } public string Price { get; internal set; } }
+    public class SkuDetails { public string Sku { get; } public string Price { get; } }
 
     public class Inventory
     {

@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games wrapper (sign-in, leaderboards, achievements): it prints each
-// call and keeps what was submitted.
+// call.
 using System;
 using System.Collections.Generic;
 
@@ -10,9 +10,6 @@ namespace SimpleGPGS
         static SimpleGooglePlayGames s_instance;
         public static SimpleGooglePlayGames instance { get { return s_instance ?? (s_instance = new SimpleGooglePlayGames()); } }
 
-        public readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
-        public readonly Dictionary<string, int> Achievements = new Dictionary<string, int>();
-
         static void Print(string call) { Console.WriteLine("[gpgs] " + call); }
 
         public void Init(bool debug) { Print("Init(" + debug + ")"); }
@@ -21,14 +18,13 @@ namespace SimpleGPGS
             Print("Login");
             if (callback != null) callback(false);
         }
-        public void SubmitLeaderboardScore(string id, int score) { Print("SubmitLeaderboardScore(" + id + ", " + score + ")"); Scores[id] = score; }
+        public void SubmitLeaderboardScore(string id, int score) { Print("SubmitLeaderboardScore(" + id + ", " + score + ")"); }
         public void ShowLeaderboardDefaultUI() { Print("ShowLeaderboardDefaultUI"); }
         public void ShowAchievementDefaultUI() { Print("ShowAchievementDefaultUI"); }
-        public void UnlockAchievement(string id) { Print("UnlockAchievement(" + id + ")"); Achievements[id] = 100; }
+        public void UnlockAchievement(string id) { Print("UnlockAchievement(" + id + ")"); }
         public void IncrementAchievement(string id, int steps)
         {
             Print("IncrementAchievement(" + id + ", " + steps + ")");
-            int v; Achievements.TryGetValue(id, out v); Achievements[id] = v + steps;
         }
     }
 }

@@ -324,7 +324,6 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine c = new Coroutine { m_owner = owner, m_root = routine };
-            if (routine != null) c.m_method = routine.GetType().Name.Split('<', '>').Where(s => s.Length > 0).FirstOrDefault();
             c.m_stack.Push(routine);
             s_coroutines.Add(c);
             Advance(c);

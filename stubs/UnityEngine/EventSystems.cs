@@ -17,8 +17,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public GameObject pointerEnter, pointerPress;
-        public Vector2 position, pressPosition;
-        public int pointerId;
     }
 
     /// <summary>What the event system does with touches: the object under a touch, as the
@@ -54,7 +52,7 @@ namespace UnityEngine.EventSystems
                 if (touch.phase == TouchPhase.Began)
                 {
                     GameObject under = Under(touch.position);
-                    var data = new PointerEventData { pointerEnter = under, position = touch.position, pressPosition = touch.position, pointerId = touch.fingerId };
+                    var data = new PointerEventData { pointerEnter = under };
                     data.pointerPress = under;
                     s_pressed[touch.fingerId] = data;
                     Handler<IPointerEnterHandler>(under)?.OnPointerEnter(data);
@@ -64,7 +62,6 @@ namespace UnityEngine.EventSystems
                 {
                     PointerEventData data = s_pressed[touch.fingerId];
                     s_pressed.Remove(touch.fingerId);
-                    data.position = touch.position;
                     data.pointerEnter = Under(touch.position);
                     Handler<IPointerUpHandler>(data.pointerPress)?.OnPointerUp(data);
                     IPointerClickHandler click = Handler<IPointerClickHandler>(data.pointerPress);
@@ -83,7 +80,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action> m_calls = new List<Action>();
         public void AddListener(Action call) { m_calls.Add(call); }
-        public void RemoveAllListeners() { m_calls.Clear(); }
         public void Invoke() { foreach (Action a in m_calls.ToArray()) a(); }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal bool m_destroyed;
         string m_name = "";
         public virtual string name { get { return m_name; } set { m_name = value; } }
-        public int GetInstanceID() { return m_id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
@@ -34,14 +33,11 @@ namespace UnityEngine
         internal Object CloneRaw() { Object o = (Object)MemberwiseClone(); o.m_id = ++s_nextId; return o; }
 
         public static void Destroy(Object o) { Engine.Destroy(o, 0); }
-        public static void Destroy(Object o, float t) { Engine.Destroy(o, t); }
-        public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o is Component ? ((Component)o).gameObject : o as GameObject;
             if (go != null) go.m_keep = true;
         }
-        public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, position, rotation); }
@@ -77,11 +73,10 @@ namespace UnityEngine
             Engine.Register(this);
             foreach (Type t in components) AddComponent(t);
         }
-        internal GameObject(Transform t) { transform = t; }
 
         public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy { get { return m_active && !m_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public bool active { get { return activeInHierarchy; } }
 
         public void SetActive(bool value)
         {
@@ -91,7 +86,6 @@ namespace UnityEngine
             Transform.s_structure++;
             Engine.ActivationChanged(this, before);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public Component AddComponent(Type type)
         {
@@ -166,11 +160,8 @@ namespace UnityEngine
         public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
         public bool CompareTag(string t) { return m_go.tag == t; }
 
-        public Component GetComponent(Type type) { return m_go.GetComponent(type); }
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_go.GetComponent(type); }
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
         public void SendMessage(string method, object value, SendMessageOptions options) { m_go.SendMessage(method, value, options); }
 
@@ -181,7 +172,7 @@ namespace UnityEngine
         public Camera camera { get { return m_go.camera; } }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal List<Transform> m_children = new List<Transform>();
@@ -198,7 +189,6 @@ namespace UnityEngine
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; m_version++; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; m_version++; } }
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position; Quaternion rot = rotation;
@@ -209,9 +199,6 @@ namespace UnityEngine
             if (worldPositionStays) { position = pos; rotation = rot; }
         }
         public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
-        public int childCount { get { return m_children.Count; } }
-        public Transform GetChild(int i) { return m_children[i]; }
-        public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -241,7 +228,6 @@ namespace UnityEngine
             set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
@@ -252,7 +238,6 @@ namespace UnityEngine
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
             return m_parent == null ? local : m_parent.TransformPoint(local);
         }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (m_parent != null) p = m_parent.InverseTransformPoint(p);
@@ -295,7 +280,6 @@ namespace UnityEngine
         public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_root == routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
     }
 
     public class YieldInstruction { }
@@ -308,7 +292,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_owner;
         internal IEnumerator m_root;
-        internal string m_method;
         internal Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal float m_resumeAt;
         internal object m_waitFor;

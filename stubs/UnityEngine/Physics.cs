@@ -8,12 +8,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezeRotation = 112
     }
 
     public struct LayerMask
@@ -25,7 +25,6 @@ namespace UnityEngine
         /// <summary>Host: names a layer of the project's layer table.</summary>
         public static void SetLayer(string name, int index) { s_layers[name] = index; }
         public static int NameToLayer(string name) { int i; return s_layers.TryGetValue(name, out i) ? i : -1; }
-        public static string LayerToName(int layer) { return s_layers.FirstOrDefault(kv => kv.Value == layer).Key ?? ""; }
     }
 
 
@@ -81,13 +80,7 @@ namespace UnityEngine
         internal override Vector3 LocalSize { get { return size; } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
-    }
+    public class SphereCollider : Collider { }
 
 
     /// <summary>Turns motorTorque and brakeTorque into a force on its Rigidbody; reports rpm from the speed.</summary>
@@ -95,7 +88,7 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f, suspensionDistance = 0.3f;
-        public float motorTorque, brakeTorque, steerAngle;
+        public float motorTorque, brakeTorque;
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(0.1f, radius * 2, radius * 2); } }
         public float rpm
@@ -132,11 +125,10 @@ namespace UnityEngine
         Vector3 m_force, m_torque;
         public bool freezeRotation
         {
-            get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
             set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
         }
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 position { get { return transform.position; } }
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode)
         {
@@ -148,10 +140,8 @@ namespace UnityEngine
                 default: velocity += f; break;
             }
         }
-        public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f)); }
         public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
         public void AddTorque(Vector3 t) { m_torque += t; }
-        public void AddTorque(Vector3 t, ForceMode mode) { if (mode == ForceMode.Force) m_torque += t; else angularVelocity += t; }
 
         internal void Integrate(float dt)
         {
@@ -178,17 +168,16 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
+        public Collider thisCollider;
     }
 
     public class Collision
@@ -198,7 +187,6 @@ namespace UnityEngine
         public ContactPoint[] contacts;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -281,8 +269,8 @@ namespace UnityEngine
             }
             Vector3 rel = (a.attachedRigidbody != null ? a.attachedRigidbody.velocity : Vector3.zero) - (b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector3.zero);
             Vector3 point = (a.bounds.center + b.bounds.center) * 0.5f;
-            Notify(a, "OnCollision" + phase, new Collision { collider = b, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = point, normal = (a.bounds.center - b.bounds.center).normalized, thisCollider = a, otherCollider = b } } });
-            Notify(b, "OnCollision" + phase, new Collision { collider = a, relativeVelocity = -rel, contacts = new[] { new ContactPoint { point = point, normal = (b.bounds.center - a.bounds.center).normalized, thisCollider = b, otherCollider = a } } });
+            Notify(a, "OnCollision" + phase, new Collision { collider = b, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = point, normal = (a.bounds.center - b.bounds.center).normalized, thisCollider = a } } });
+            Notify(b, "OnCollision" + phase, new Collision { collider = a, relativeVelocity = -rel, contacts = new[] { new ContactPoint { point = point, normal = (b.bounds.center - a.bounds.center).normalized, thisCollider = b } } });
         }
 
         static void Notify(Collider c, string message, object arg)
@@ -299,9 +287,9 @@ namespace UnityEngine
         }
 
         /// <summary>A ray that starts inside a box or on its faces does not hit it, as in Unity.</summary>
-        static bool RayBox(Ray ray, Bounds b, out float t, out Vector3 normal)
+        static bool RayBox(Ray ray, Bounds b, out float t)
         {
-            float tmin = 0, tmax = float.MaxValue; t = 0; normal = Vector3.zero;
+            float tmin = 0, tmax = float.MaxValue; t = 0;
             Vector3 start = ray.origin, min = b.min, max = b.max;
             const float face = 1e-4f;
             if (start.x > min.x - face && start.x < max.x + face && start.y > min.y - face && start.y < max.y + face && start.z > min.z - face && start.z < max.z + face) return false;
@@ -310,9 +298,8 @@ namespace UnityEngine
                 float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
                 if (Math.Abs(d) < 1e-8f) { if (o < lo || o > hi) return false; continue; }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                Vector3 n = Vector3.zero; n[i] = -Math.Sign(d);
                 if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
-                if (t1 > tmin) { tmin = t1; normal = n; }
+                if (t1 > tmin) tmin = t1;
                 tmax = Math.Min(tmax, t2);
                 if (tmin > tmax) return false;
             }
@@ -330,14 +317,13 @@ namespace UnityEngine
                 if (!InMask(c, mask)) continue;
                 Bounds b = c.bounds;
                 if (radius > 0) b.size += Vector3.one * radius * 2;
-                float t; Vector3 n;
-                if (RayBox(ray, b, out t, out n) && t <= max)
-                    hits.Add(new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t, normal = n });
+                float t;
+                if (RayBox(ray, b, out t) && t <= max)
+                    hits.Add(new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t });
             }
             return hits;
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hit, float max) { return Raycast(ray, out hit, max, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hit, float max, int mask)
         {

@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
-    public enum SystemLanguage { English, Spanish, Unknown }
+    public enum RuntimePlatform { LinuxPlayer, Android }
+    public enum SystemLanguage { English }
 
     public static class Application
     {
@@ -42,30 +42,27 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; }
+        internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = time = realtimeSinceStartup = 0; }
         internal static void BeginFrame(float step)
         {
-            unscaledDeltaTime = step;
             realtimeSinceStartup += step;
             deltaTime = step * timeScale;
             time += deltaTime;
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
         public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
-    public enum KeyCode { None, Escape, A, D, E, Q, S, W, N, Space, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { Escape, A, D, E, Q, S, W }
 
     /// <summary>Input comes from the host: it sets the touches, keys and tilt before each frame.</summary>
     public static class Input
@@ -75,7 +72,7 @@ namespace UnityEngine
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int i) { return touches[i]; }
         public static Vector3 acceleration { get; set; }
-        public static Vector3 mousePosition { get; set; }
+        public static Vector3 mousePosition { get; }
 
         internal static void Reset() { touches = new Touch[0]; s_held.Clear(); s_heldBefore.Clear(); acceleration = Vector3.zero; }
 
@@ -92,7 +89,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
         public static bool GetKeyDown(string name) { return GetKey(name) && !s_heldBefore.Contains(name.ToLowerInvariant()); }
         public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
-        public static bool GetKeyUp(KeyCode key) { return !GetKey(key) && s_heldBefore.Contains(key.ToString().ToLowerInvariant()); }
         /// <summary>On a touch screen the mouse axes follow the first finger's movement (a tenth of
         /// its pixels), as the player maps them; the keyboard axes stay at rest.</summary>
         public static float GetAxis(string name)
@@ -151,7 +147,6 @@ namespace UnityEngine
             string v; float r;
             return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : def;
         }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def) { string v; return Values.TryGetValue(key, out v) ? v : def; }
     }
 
@@ -159,16 +154,7 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("[warning] " + message); }
         public static void LogError(object message) { Console.WriteLine("[error] " + message); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-    }
-
-    public static class Gizmos
-    {
-        public static Color color;
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 }

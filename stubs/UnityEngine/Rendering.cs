@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public class Texture : Object { }
-    public class Mesh : Object { public Bounds bounds = new Bounds(Vector3.zero, Vector3.one); }
+    public class Mesh : Object { }
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
     public class Material : Object
@@ -17,21 +17,19 @@ namespace UnityEngine
         public Material() { }
         public Material(Material source) { if (source != null) { name = source.name; foreach (var kv in source.m_props) m_props[kv.Key] = kv.Value; } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture mainTexture { set { SetTexture("_MainTex", value); } }
         public void SetColor(string prop, Color c) { m_props[prop] = c; }
         public Color GetColor(string prop) { object v; return m_props.TryGetValue(prop, out v) ? (Color)v : Color.white; }
         public void SetTexture(string prop, Texture t) { m_props[prop] = t; }
-        public Texture GetTexture(string prop) { object v; return m_props.TryGetValue(prop, out v) ? (Texture)v : null; }
         public void SetFloat(string prop, float f) { m_props[prop] = f; }
         public float GetFloat(string prop) { object v; return m_props.TryGetValue(prop, out v) ? (float)v : 0; }
     }
 
     public class Renderer : Component, ICopyOwned
     {
-        public bool enabled = true;
         Material[] m_materials = new Material[] { new Material() };
         bool m_instanced;
-        public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { m_materials = new[] { value }; m_instanced = false; } }
+        public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } }
         /// <summary>As in Unity, the first read makes this renderer's own copies of its materials.</summary>
         public Material material
         {
@@ -55,11 +53,6 @@ namespace UnityEngine
     {
         public Bounds bounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0.2f));
     }
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-    }
 
     public class SpriteRenderer : Renderer
     {
@@ -81,7 +74,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public enum LightType { Spot, Directional, Point }
+    public enum LightType { Spot }
     public class Light : Behaviour
     {
         public Color color = Color.white;
@@ -101,12 +94,10 @@ namespace UnityEngine
         public float fieldOfView = 60, orthographicSize = 5, farClipPlane = 1000, depth;
         public bool orthographic;
         public int cullingMask = -1;
-        public Rect rect = new Rect(0, 0, 1, 1);
-        float m_aspect;
-        public float aspect { get { return m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; } set { m_aspect = value; } }
-        public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
+        /// <summary>Nothing is drawn, so the aspect that src sets is not kept.</summary>
+        public float aspect { set { } }
+        public bool isOrthoGraphic { get { return orthographic; } }
 
-        public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
         public static Camera[] allCameras { get { return Engine.AllComponents().OfType<Camera>().OrderBy(c => c.depth).ToArray(); } }
 
         // Screen point in normalised units: x in [-aspect, aspect], y in [-1, 1].
@@ -136,7 +127,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object { public float length = 1; }
+    public class AudioClip : Object { }
     public class AudioListener : Behaviour
     {
         public static float volume = 1;
@@ -149,46 +140,35 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public struct AnimatorStateInfo
     {
         internal string m_name;
-        public float length;
         public bool IsName(string name) { return m_name == name || (m_name != null && m_name.EndsWith("." + name)); }
     }
     public class Animator : Behaviour, ICopyOwned
     {
         Dictionary<string, object> m_params = new Dictionary<string, object>();
         string m_state;
-        public float speed = 1;
         void ICopyOwned.CopyOwned() { m_params = new Dictionary<string, object>(m_params); }
         public void SetFloat(string name, float v) { m_params[name] = v; }
         public float GetFloat(string name) { object v; return m_params.TryGetValue(name, out v) && v is float ? (float)v : 0; }
-        public void SetBool(string name, bool v) { m_params[name] = v; }
         public void SetTrigger(string name) { m_params[name] = true; }
         public void Play(string state) { m_state = state; }
         public void Play(int stateNameHash) { m_state = stateNameHash.ToString(); }
         public void Play(string state, int layer) { m_state = state; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { m_name = m_state, length = 1 }; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { m_name = m_state }; }
         public void SetLookAtPosition(Vector3 position) { }
         public void SetLookAtWeight(float weight) { }
     }
 
     public class Animation : Behaviour { }
 
-    public class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-    }
+    public class ParticleSystem : Component { }
     public class ParticleEmitter : Component
     {
-        public bool emit = true, enabled = true;
         public float minEmission, maxEmission;
     }
 
