@@ -38,7 +38,6 @@ namespace UnityEngine
             GameObject go = o is Component ? ((Component)o).gameObject : o as GameObject;
             if (go != null) go.m_keep = true;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, position, rotation); }
         /// <summary>The array is of the type asked for, so a caller may cast it to that type's array.</summary>
