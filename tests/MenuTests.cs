@@ -102,9 +102,9 @@ namespace Tests
         {
             Play();
             Scenes.Set(Object.FindObjectOfType<BxLib.Ads.BxAdsEditorPlatform>(), "m_IsRewardedAdAvailable", true);
-            foreach (string c in new[] { "scene SceneWorkShop", "tap btn_FreeCoins", "send BxAds onAdRewardedClosedResult" }) Host.Command(c);
+            Commands("scene SceneWorkShop", "tap btn_FreeCoins", "send BxAds onAdRewardedClosedResult");
             Assert.False(Active("GUIFreeCoins"));
-            foreach (string c in new[] { "tap btn_FreeCoins", "send BxAds onAdRewardedSuccess 100", "send BxAds onAdRewardedClosedResult" }) Host.Command(c);
+            Commands("tap btn_FreeCoins", "send BxAds onAdRewardedSuccess 100", "send BxAds onAdRewardedClosedResult");
             Assert.True(Active("GUIFreeCoins"));
             Host.Command("tap btn_Ok_FreeCoin");
             Assert.Equal(5100, Market.Store.Instance.FindCoin().Stock);

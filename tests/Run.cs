@@ -29,6 +29,12 @@ namespace Tests
         protected void Play(params string[] commands)
         {
             Host.Boot();
+            Commands(commands);
+        }
+
+        /// <summary>Runs these host commands in the running player.</summary>
+        protected static void Commands(params string[] commands)
+        {
             foreach (string c in commands) Host.Command(c);
         }
 

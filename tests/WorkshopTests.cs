@@ -67,7 +67,7 @@ namespace Tests
             Assert.False(Host.Command("tap btn_UpgradeSpeed") && Active("btn_YesPopup"));
             Assert.Equal(3, Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel);
             // A rival on hard takes one engine level more than the player's bike, but not the garage's bikes.
-            foreach (string c in new[] { "tap btn_Back", "tap btn_play", "tap btn_race", "tap btn_hard", "tap btn_back", "tap btn_back", "tap btn_Motorcycle" }) Host.Command(c);
+            Commands("tap btn_Back", "tap btn_play", "tap btn_race", "tap btn_hard", "tap btn_back", "tap btn_back", "tap btn_Motorcycle");
             Assert.True(Active("btn_Next"));
         }
 
@@ -79,7 +79,7 @@ namespace Tests
             Play();
             Material paint = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected().transform.Find("Body").GetComponent<Renderer>().sharedMaterial;
             Assert.Equal("Paint1", paint.name);
-            foreach (string c in new[] { "tap btn_Motorcycle", "tap btn_NextCar", "tap btn_NextColor", "tap btn_NextColor", "tap btn_Back", "tap btn_Motorcycle", "tap btn_Back" }) Host.Command(c);
+            Commands("tap btn_Motorcycle", "tap btn_NextCar", "tap btn_NextColor", "tap btn_NextColor", "tap btn_Back", "tap btn_Motorcycle", "tap btn_Back");
             Assert.Equal(2, PlayerPrefs.GetInt("PlayerCarColor_" + (int)ePlayerCarType.MotoChopper));
             Assert.Equal(1, PlayerPrefs.GetInt("PlayerCarColor_" + (int)ePlayerCarType.MotoBrough));
         }
