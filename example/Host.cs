@@ -188,6 +188,19 @@ namespace Example
         {
             var lines = new List<string> { "[show] scene " + Application.loadedLevelName };
             foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add("[show] " + t.name + ": " + (t.text ?? "").Replace("\n", " "));
+            foreach (LevelBarNitro bar in UnityEngine.Object.FindObjectsOfType<LevelBarNitro>()) lines.Add("[show] " + bar.name + " fill: " + bar.health.ToString("0.00", CultureInfo.InvariantCulture));
+            Game game = UnityEngine.Object.FindObjectOfType<Game>();
+            if (game != null && game.getPlayerCar() != null)
+            {
+                // What the race shows ahead: the bike's place, the traffic within 100 m of it and the rival.
+                Vector3 bike = game.getPlayerCar().transform.position;
+                Func<Transform, string> place = t => "x " + t.position.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + (t.position.z - bike.z).ToString("0", CultureInfo.InvariantCulture) + " m ahead";
+                lines.Add("[show] bike: x " + bike.x.ToString("0.0", CultureInfo.InvariantCulture) + ", z " + bike.z.ToString("0", CultureInfo.InvariantCulture));
+                foreach (IACarController car in UnityEngine.Object.FindObjectsOfType<IACarController>().Where(c => c.transform.position.z > bike.z && c.transform.position.z < bike.z + 100))
+                    lines.Add("[show] traffic: " + car.name + " " + place(car.transform));
+                GameObject rival = GameObject.FindWithTag("IACarRace");
+                if (rival != null) lines.Add("[show] rival: " + place(rival.transform));
+            }
             lines.Add("[show] tappable: " + string.Join(", ", Tappable()));
             string text = string.Join(Environment.NewLine, lines);
             Console.WriteLine(text);

@@ -41,7 +41,7 @@ namespace Example
             go.layer = LayerMask.NameToLayer("Car");
             Rigidbody body = go.GetComponent<Rigidbody>();
             body.mass = 200;
-            body.drag = 0.25f;
+            body.drag = 0.1f;
             GameObject collider = Obj("Collider", go.transform, typeof(BoxCollider));
             collider.tag = "PlayerCar";
             collider.GetComponent<BoxCollider>().size = new Vector3(0.8f, 1.2f, 2.2f);
@@ -68,7 +68,8 @@ namespace Example
             Set(cc, "_velocityIncreaseFactor", 1f);
             cc.wheelF = Wheel(go.transform, "WheelFront", 0.9f, true);
             cc.wheelR = Wheel(go.transform, "WheelRear", -0.9f, false);
-            cc.engine = Set(Set(new CarController.Engine { gearRatios = new[] { 3.5f, 2.5f, 1.8f, 1.4f, 1.1f, 0.9f }, minRPM = 1000 }, "_force", 900f + 40 * (int)type), "_maxRPM", 9000f + 200 * (int)type);
+            // The engine's max RPM in top gear sets the top speed (about 55 m/s); the drag alone would allow far more, which the nitro uses.
+            cc.engine = Set(Set(new CarController.Engine { gearRatios = new[] { 45f, 32f, 23f, 18f, 14f, 11.5f }, minRPM = 1000 }, "_force", 900f + 40 * (int)type), "_maxRPM", 9000f + 200 * (int)type);
             cc.breakSystem = Set(new CarController.BreakSystem(), "_breakForce", 10f);
             cc.handling = Set(new CarController.Handling(), "_handlingForce", 10f);
             cc.frontLights = new[] { Add<Light>("FrontLight", go.transform) };

@@ -783,6 +783,45 @@ public class CarController : MonoBehaviour {
                 _playSkidSound = true;
                 _skidSoundTime = 0;
             }
+
+            if (inputer.horn)
+            {
+                tocarBocina();
+                inputer.SetHorn(false);
+            }
+
+            // Nitro: a full bar (100) burns in 5 s while the engine's max RPM is 4500 higher.
+            // timerNitro counts the seconds of the current boost.
+            const float nitroRPM = 4500f;
+            const float nitroPerSecond = 20f;
+
+            if (inputer.nitro && _game.getNitro() > 0)
+            {
+                if (timerNitro == 0)
+                {
+                    engine.setmaxRPM(nitroRPM);
+                    _game.playBackNitroSound();
+
+                    foreach (Transform t in _exhaust)
+                    {
+                        GameObject instantiatedParticleFlame = (GameObject)Instantiate(_FlamesNitroPrefab, t.position, t.rotation);
+                        instantiatedParticleFlame.transform.parent = gameObject.transform;
+                    }
+                }
+
+                timerNitro += Time.deltaTime;
+                _game.setNitro(-Mathf.Clamp(nitroPerSecond * Time.deltaTime, 0, _game.getNitro()));
+            }
+            else if (_inGame)
+            {
+                if (timerNitro > 0)
+                {
+                    engine.setmaxRPM(-nitroRPM);
+                    timerNitro = 0;
+                }
+
+                _game.StopBackNitroSound();
+            }
         }
 
         if (inputer.vertical < 0 || Configuration.Instance.getNightMode())

@@ -16,7 +16,7 @@ public class LevelBarNitro : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The setter only clamps its argument; the material is never written.
+	/// Fill level is the material's _Height value, clamped to 0..1.
 	/// </summary>
 	public float health{
 	    get{
@@ -24,6 +24,7 @@ public class LevelBarNitro : MonoBehaviour {
 		}
 		set { 			
 			value = Mathf.Clamp01(value);
+			_NitroBar.SetFloat("_Height",value);
 		}
 	}
 }

@@ -150,5 +150,39 @@ namespace Tests
             Host.Command("tap btn_Snow");
             Assert.Null(GameObject.Find("_Snow"));
         }
+
+        [Fact]
+        public void TheHornMovesTheCarAheadToTheOtherLaneOfItsPair()
+        {
+            StartRace();
+            Bike.transform.position = new Vector3(6.25f, 0, Bike.transform.position.z);
+            IACarController car = CarAhead(15);
+            car.setNumeroCarril(3);
+            Host.Command("tap btn_horn");
+            Host.Wait(1.5f);
+            Assert.Equal(4, Scenes.Get(car, "_numeroCarril"));
+            Assert.True(car.transform.position.x > 7.5f);
+        }
+
+        [Fact]
+        public void NitroRunsFurtherThanTheAcceleratorUntilTheBarIsEmptyOrLetGo()
+        {
+            StartRace();
+            Accelerate(10);
+            CarController.Engine engine = Bike.GetComponent<CarController>().getEngine();
+            float topRPM = engine.maxRPM, z = Bike.transform.position.z;
+            Host.Command("hold btn_accelerate 2");
+            float plain = Bike.transform.position.z - z;
+            Game.setNitro(100);
+            z = Bike.transform.position.z;
+            Host.Command("hold btn_nitro 2");
+            Assert.True(Bike.transform.position.z - z > plain + 10);
+            Assert.InRange(Game.getNitro(), 1, 70);
+            Assert.Equal(Game.getNitro() / 100, Object.FindObjectOfType<LevelBarNitro>().health, 3);
+            Assert.Equal(topRPM, engine.maxRPM);
+            Accelerate(10, () => Game.getNitro() == 0 && engine.maxRPM == topRPM, "btn_nitro");
+            Assert.Equal(0, Game.getNitro());
+            Assert.Equal(topRPM, engine.maxRPM);
+        }
     }
 }

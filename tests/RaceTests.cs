@@ -20,11 +20,11 @@ namespace Tests
             Assert.Equal(eGameState.play, Game.getGameState());
         }
 
-        /// <summary>Holds the accelerator until the condition holds or the seconds run out.</summary>
-        protected void Accelerate(float seconds, Func<bool> until = null)
+        /// <summary>Holds the accelerator (or the button given) until the condition holds or the seconds run out.</summary>
+        protected void Accelerate(float seconds, Func<bool> until = null, string button = "btn_accelerate")
         {
             Camera cam;
-            Vector2 p = Host.ScreenPoint("btn_accelerate", out cam).Value;
+            Vector2 p = Host.ScreenPoint(button, out cam).Value;
             for (int i = 0; i < seconds / Engine.Step && (until == null || !until()); i++)
             {
                 Input.SetTouches(new Touch { position = p, phase = i == 0 ? TouchPhase.Began : TouchPhase.Stationary });
