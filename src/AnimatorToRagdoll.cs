@@ -157,6 +157,12 @@ public class AnimatorToRagdoll : MonoBehaviour {
 			// Moves the gaze point part of the way each frame instead of snapping, so the head
 			// turns smoothly.
 			targetPoint.transform.position = Vector3.Lerp(targetPoint.transform.position,target.transform.position,Time.deltaTime*_velMirada);
+		}
+	}
+
+	// Look-at IK only takes effect when it is set from the animator's IK pass.
+	private void OnAnimatorIK(int layerIndex) {
+		if (target != null){
 			_animador.SetLookAtPosition(targetPoint.transform.position);
 			_animador.SetLookAtWeight(_importancia);
 		}

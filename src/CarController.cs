@@ -1053,7 +1053,7 @@ public class CarController : MonoBehaviour {
                     }
                     else
                     {
-                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityReductionDistance) * _velocityIncreaseFactor;
+                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityIncreaseDistance) * _velocityIncreaseFactor;
 
                         if (m_engineRPMFactor < 1)
                             m_engineRPMFactor = 1;
@@ -1125,7 +1125,7 @@ public class CarController : MonoBehaviour {
                     }
                     else
                     {
-                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityReductionDistance) * _velocityIncreaseFactor;
+                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityIncreaseDistance) * _velocityIncreaseFactor;
 
                         if (m_engineRPMFactor < 1)
                             m_engineRPMFactor = 1;
@@ -1187,7 +1187,7 @@ public class CarController : MonoBehaviour {
                     }
                     else
                     {
-                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityReductionDistance) * _velocityIncreaseFactor;
+                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityIncreaseDistance) * _velocityIncreaseFactor;
 
                         if (m_engineRPMFactor < 1)
                             m_engineRPMFactor = 1;
@@ -1244,7 +1244,7 @@ public class CarController : MonoBehaviour {
                     }
                     else
                     {
-                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityReductionDistance) * _velocityIncreaseFactor;
+                        m_engineRPMFactor = (Mathf.Abs(distanceBetweenCars) / _velocityIncreaseDistance) * _velocityIncreaseFactor;
 
                         if (m_engineRPMFactor < 1)
                             m_engineRPMFactor = 1;
@@ -1478,7 +1478,7 @@ public class CarController : MonoBehaviour {
             wheel.transform.position = wheelPos - (wheel.collider.transform.up * transform.localScale.y * wheel.collider.suspensionDistance);
 		}
 
-		wheel.rotationValue += wheel.collider.rpm * 6 * Time.fixedDeltaTime;
+		wheel.rotationValue += wheel.collider.rpm * 6 * Time.deltaTime;
 
 		if (wheel.isFront)
         {
@@ -1494,7 +1494,7 @@ public class CarController : MonoBehaviour {
             // braking stops, the timer halves each call.
             if (inputer.vertical < 0 && speedometer.KPH > 75)
             {
-                wheel.skidmarkTime += Time.fixedDeltaTime;
+                wheel.skidmarkTime += Time.deltaTime;
 
                 if (wheel.skidmarkTime > 0.3f)
                 {
@@ -2053,7 +2053,7 @@ public class CarController : MonoBehaviour {
                                 sideAccident = col.gameObject.GetComponent<IaCarBlockController>().IsStaticBlock();
                             }
 
-                            if (sideAccident || ((velocity > 0 || !iaCarController.getForward()) && (!contactLateral || velocity > 80)))
+                            if (sideAccident || ((velocity > 0 || (iaCarController != null && !iaCarController.getForward())) && (!contactLateral || velocity > 80)))
                             {
                                 if (EsMoto == true && ChocoLaMoto == false)
                                 {

@@ -48,6 +48,7 @@ public class IACarController : MonoBehaviour
 	{
 		_game = GameObject.Find("Game").GetComponent<Game>();
 		_gameMode = Configuration.Instance.getGameMode();
+		_nightMode = Configuration.Instance.getNightMode();
 		
 		// Half a lane width, used to put a car in the middle of its lane. With a road 20 wide and
 		// 4 lanes: 20 / 4 * 0.5 = 2.5.
@@ -129,10 +130,10 @@ public class IACarController : MonoBehaviour
 			if (detectForwardCars())
 			{
 				// A crossing vehicle brakes ten times harder. The flag is cleared only while the
-				// car still has positive speed.
+				// car still moves, in either direction.
 				if (transversaldetect)
 				{
-					if (getVelocity() > 0f)
+					if (getVelocity() != 0f)
 					{
 						reduceVelocity(Time.deltaTime*10f);
 						transversaldetect = false;
@@ -148,7 +149,7 @@ public class IACarController : MonoBehaviour
 			{
 				if (detectCows())
 				{
-					if (getVelocity() > 0f)
+					if (getVelocity() != 0f)
 					{
 						reduceVelocity(Time.deltaTime * 10f);
 						transversaldetect = false;
@@ -177,11 +178,11 @@ public class IACarController : MonoBehaviour
 			{
 				if (transform.rotation.eulerAngles.y <= 25f)
 				{
-					transform.rotation = Quaternion.Euler(transform.rotation.x, 25f, transform.rotation.z);
+					transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, 25f, transform.rotation.eulerAngles.z);
 				}
 				else if (transform.rotation.eulerAngles.y >= 335f) 
 				{
-					transform.rotation = Quaternion.Euler(transform.rotation.x, 335f, transform.rotation.z);
+					transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, 335f, transform.rotation.eulerAngles.z);
 				}
 			}
 			if(transform.position.y > 0.1f)
@@ -511,10 +512,10 @@ public class IACarController : MonoBehaviour
 					Debug.DrawRay(position, directionVector * maxDistance, Color.red);
 					result = true;
 				}
-			}
-			else if (hit.collider.gameObject.tag == "PlayerCar")
-			{
-				result = true;
+				else if (hit.collider.gameObject.tag == "PlayerCar")
+				{
+					result = true;
+				}
 			}
 		}
 
@@ -832,10 +833,6 @@ public class IACarController : MonoBehaviour
 			_blinkTurnLigths 	= false;
 			_hornTimer 			= 0.5f;
 			_ligthsTimer 		= 0f;
-
-			// Disabling the component stops Update and FixedUpdate. The pool's init turns it back
-			// on.
-			enabled = false;
 		}
 	}
 

@@ -326,7 +326,7 @@ public class IACarSpawner : MonoBehaviour
         _iacar = (GameObject)Instantiate(
             getRandomBlockIACar(),
                 new Vector3(0, 0, z),
-                new Quaternion(0, 0, 0, 0));
+                Quaternion.identity);
         _iacar.GetComponent<IaCarBlockController>().setVelocity(0f);
         this.transform.parent = _iacar.transform;
         this.transform.localPosition = new Vector3(0, 0, _iacar.GetComponent<IaCarBlockController>().getFinalPos().z - 50);

@@ -22,7 +22,7 @@ public class IACarsPool {
 			{
 				if (i < pCant)
 				{
-					pool[i] = (GameObject) Object.Instantiate(o, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0f,0f,0f,0f));
+					pool[i] = (GameObject) Object.Instantiate(o, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 					pool[i].transform.parent = parentObject.transform;
 				}
 				i += 1;
@@ -67,10 +67,10 @@ public class IACarsPool {
 	{
 		foreach(GameObject o in pool)
 		{
-			o.GetComponent<IACarController>().enabled = true; // solo en el inicial (a veces queda desactivado despues de un choque)
+			o.GetComponent<IACarController>().enabled = true;
 			o.GetComponent<IACarController>().setIsActive(false);
 			o.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
-			o.transform.rotation =  new Quaternion(0f,0f,0f,0f);
+			o.transform.rotation =  Quaternion.identity;
 		}
 	}
 

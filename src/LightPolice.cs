@@ -19,7 +19,7 @@ public class LightPolice : MonoBehaviour
 	{
 		// Blue follows the positive half of a sine wave, capped at 0.5.
 		_LightBlue.brightness = Mathf.Clamp(Mathf.Sin(Time.time*5),0,0.5f);
-		_LightRed.brightness = Mathf.Clamp(Mathf.Sin(Time.time*5),0.5f,0);
+		_LightRed.brightness = Mathf.Clamp(Mathf.Sin(Time.time*5),0,0.5f);
 	}
 		      
 	

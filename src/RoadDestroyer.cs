@@ -17,8 +17,8 @@ public class RoadDestroyer : MonoBehaviour
     void Update()
     {
         // The car is fetched once it exists, and the removal check waits for that frame.
-        if (_game.getPlayerCar() != null && _car == null){
-            _car = _game.getPlayerCar().GetComponent<CarController>();
+        if (_car == null){
+            if (_game.getPlayerCar() != null) _car = _game.getPlayerCar().GetComponent<CarController>();
         }else{
             if (_game.getGameMode() != eGameMode.Race && _game.getGameMode() != eGameMode.RaceT){
                 // Outside race modes, a piece more than 1000 units behind the player is removed,

@@ -17,7 +17,7 @@ public class RotateWhellsCocechadora : MonoBehaviour
 	{
 		
 
-		rot += Vector3.left * velocity;
-		transform.rotation = Quaternion.Euler (rot);
+		rot += Vector3.left * velocity * Time.deltaTime;
+		transform.localRotation = Quaternion.Euler (rot);
 	}
 }

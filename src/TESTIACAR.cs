@@ -231,6 +231,7 @@ public class TESTIACAR : MonoBehaviour
         if (pValue == false)
         {
             this.gameObject.transform.position = new Vector3(0, 0, 0);
+            if (initialVelocityZ > 0) velocityZ = initialVelocityZ;
             Start();
         }
     }

@@ -109,8 +109,6 @@ public class UnscaledPhysicsObject : MonoBehaviour
 	/// </summary>
 	void Start ()
     {
-        _velocity = Vector3.zero;
-
         if (UnscaledPhysicsController.instance)
         {
             UnscaledPhysicsController.instance.AddPhysicsObject(this);
@@ -156,11 +154,11 @@ public class UnscaledPhysicsObject : MonoBehaviour
     /// </summary>
     public void SetCollisionDisabled (bool value)
     {
-        if (!value && this)
+        if (!value && this && UnscaledPhysicsController.instance)
         {
             UnscaledPhysicsController.instance.AddPhysicsObject(this);
         }
-        else
+        else if (UnscaledPhysicsController.instance)
         {
             UnscaledPhysicsController.instance.RemovePhysicsObject(this);
         }
@@ -383,6 +381,8 @@ public class UnscaledPhysicsObject : MonoBehaviour
                                         { 
                                             ray.direction = Vector3.up;
                                         }
+                                        // Each cast starts one radius behind the centre, against its own direction.
+                                        ray.origin = capsuleColliderCenter - ray.direction * capsuleColliderScaledRadius;
                                     }
                         
                                     // When none of the four casts hits the box, a collision is

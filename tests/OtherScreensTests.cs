@@ -33,6 +33,7 @@ namespace Tests
             Assert.Equal("SceneInGameNight", Application.loadedLevelName);
             Host.Wait(1);
             Assert.True(FrontLight.enabled);
+            Assert.All(Object.FindObjectsOfType<IACarController>(), car => Assert.True(car._lights.BrakeLeft.activeSelf));
             Play("scene SceneTimeSelection", "tap btn_day");
             Assert.Equal("SceneInGame", Application.loadedLevelName);
             Assert.False(Configuration.Instance.getNightMode());

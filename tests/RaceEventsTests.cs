@@ -43,7 +43,8 @@ namespace Tests
                 return (float)Scenes.Get(rival, "m_engineRPMFactor");
             };
             Assert.True(pace(200) < 0.1f);
-            Assert.True(pace(-100) > 2);
+            // Behind, the catch-up grows with the gap over the increase distance (60 m here).
+            Assert.InRange(pace(-100), 1.5f, 1.8f);
         }
 
         [Fact]
@@ -77,9 +78,11 @@ namespace Tests
             StartRace();
             Store.Instance.FindCoin().Stock = 20000;
             Accelerate(3);
-            CarAhead(20);
+            IACarController car = CarAhead(20);
             Host.Wait(1);
             Assert.Equal(0, Game.getHealth());
+            // The crashed car keeps running: its brake lights stay on and it moves again once the pool hands it out.
+            Assert.True(car.getCollision() && car.enabled && car._lights.BrakeLeft.activeSelf);
             GameObject hip = GameObject.Find("hip");
             Assert.Null(hip.transform.parent);
             Host.Wait(5);
@@ -114,6 +117,19 @@ namespace Tests
             Bike.transform.position = new Vector3(2, 0, Bike.transform.position.z);
             Host.Wait(0.5f);
             Assert.Equal(0, Game.getHealth());
+        }
+
+        [Fact]
+        public void AMovingBlockThatRunsIntoTheStandingBikeIsNoCrash()
+        {
+            StartRace();
+            GameObject block = (GameObject)Object.Instantiate(GameObject.FindWithTag("PrefabsList").GetComponent<PrefabsList>().getBlockIACars(), new Vector3(0, 0, Bike.transform.position.z - 64), Quaternion.identity);
+            block.GetComponent<IaCarBlockController>().setVelocity(5);
+            Bike.transform.position = new Vector3(2, 0, Bike.transform.position.z);
+            Bike.rigidbody.velocity = Vector3.zero;
+            Host.Wait(1);
+            Assert.DoesNotContain("[exception]", Output);
+            Assert.Equal(100, Game.getHealth());
         }
 
         [Fact]
