@@ -90,6 +90,7 @@ public class GuiCarSelection : MonoBehaviour {
 	
 	#region Touch event system
 	private void OnPointerDown(Vector3 position) {
+		_ObjectPressed = null;
 		_lastX=position.x;
 		foreach (Camera _c in Camera.allCameras) {
 			if(_c.name=="GUI Camera"){
@@ -161,6 +162,8 @@ public class GuiCarSelection : MonoBehaviour {
 				if (Physics.Raycast(_r, out _hit, 10, Layer)) {
 					GameObject _obj= _hit.transform.gameObject;
 					
+					// Only the button the press began on, and the finger did not leave, acts.
+					if(_ObjectPressed==_obj)
 					switch(_obj.name)
 					{
 					case "btn_right":			
@@ -241,11 +244,13 @@ public class GuiCarSelection : MonoBehaviour {
 					// the release animation and clears the press, so the button does not stay
 					// drawn as pressed.
 					if(_ObjectPressed!=null && _obj.name!=_ObjectPressed.name){
-						_TimerInvoke=GameObject.Find(_ObjectPressed.name).GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
+						if(_ObjectPressed.GetComponent<ButtonEffect>())
+							_TimerInvoke=_ObjectPressed.GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
 						_ObjectPressed=null;
 					}
 				} else if(_ObjectPressed!=null){
-					_TimerInvoke=GameObject.Find(_ObjectPressed.name).GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
+					if(_ObjectPressed.GetComponent<ButtonEffect>())
+						_TimerInvoke=_ObjectPressed.GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
 					_ObjectPressed=null;
 				}
 			}

@@ -59,10 +59,9 @@ public class GuiConductorSelection : MonoBehaviour
 		private Transform _base;
 
 		/// <summary>
-		/// Six slots but Start fills only three. Slots 3 to 5 keep the enum's default value, and
-		/// next/prev cycling walks through all six.
+		/// The three riders Start fills in; next/prev cycling walks through them.
 		/// </summary>
-		private ePlayerConductorType[] _orderConductorType = new ePlayerConductorType[6];
+		private ePlayerConductorType[] _orderConductorType = new ePlayerConductorType[3];
 		private ePlayerConductorType _selectedConductorType;
 		private GameObject _selectedConductor;
 		private GameObject _guiConfirm;
@@ -119,6 +118,8 @@ public class GuiConductorSelection : MonoBehaviour
 			// Gives the bike a downward push from its spawn height so it drops onto the stand.
 			// Both rider switches repeat this after respawning.
 			_selectedCar.rigidbody.velocity = new Vector3(0,-5,0);
+			// The white panel fades out from its material's own colour.
+			color = Panel_Blanco.renderer.material.color;
 		}
 
 		/// <summary>
@@ -159,9 +160,7 @@ public class GuiConductorSelection : MonoBehaviour
 		
 		public void FadeOut()
 		{
-			// color starts at its default value with alpha 0, so the panel is hidden on the first
-			// faded frame unless alpha was raised elsewhere. Otherwise alpha drops by about 1 per
-			// second.
+			// Alpha drops by about 1 per second, then the panel is hidden.
 			if(color.a>=0.01f){
 				color.a -= Time.deltaTime;
 				Panel_Blanco.renderer.material.color=color;
@@ -180,6 +179,7 @@ public class GuiConductorSelection : MonoBehaviour
 		private void OnPointerDown( Vector3 position )
 		{
 			_lastX = position.x;
+			_ObjectPressed = null;
 			foreach( Camera cam in Camera.allCameras )
 			{
 				if( cam.name == "GUI Camera" )
@@ -239,6 +239,8 @@ public class GuiConductorSelection : MonoBehaviour
 					if( IsHit )
 					{
 						GameObject HittedObject = hit.transform.gameObject;
+						// Only the button the press began on, and the finger did not leave, acts.
+						if(_ObjectPressed == HittedObject)
 						switch( HittedObject.name )
 						{
 							case "btn_right":
@@ -290,16 +292,17 @@ public class GuiConductorSelection : MonoBehaviour
 						GameObject HittedObject = hit.transform.gameObject;
 						if((_ObjectPressed != null)&&(HittedObject.name != _ObjectPressed.name))
 						{
-							if(GameObject.Find(_ObjectPressed.name).GetComponent<ButtonEffect>())
+							if(_ObjectPressed.GetComponent<ButtonEffect>())
 							{
-								_TimerInvoke = GameObject.Find(_ObjectPressed.name).GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
+								_TimerInvoke = _ObjectPressed.GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
 							}
 							_ObjectPressed = null;
 						}
 					}
 					// if we didnt touch something, but we saved the object pressed
 					else if(_ObjectPressed != null){ 
-						_TimerInvoke = GameObject.Find(_ObjectPressed.name).GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
+						if(_ObjectPressed.GetComponent<ButtonEffect>())
+							_TimerInvoke = _ObjectPressed.GetComponent<ButtonEffect>().setAnimacionBotonEnd(true);
 						_ObjectPressed = null;
 					}
 				}

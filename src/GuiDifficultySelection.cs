@@ -53,6 +53,7 @@ public class GuiDifficultySelection : MonoBehaviour
         /// </summary>
         void OnPointerDown( Vector3 position )
         {
+            _InitialSelection = null;
             foreach( Camera cam in Camera.allCameras )
             {
                 if( cam.name == "GUI Camera" )
@@ -64,8 +65,6 @@ public class GuiDifficultySelection : MonoBehaviour
                     if( IsHit )
                     {
                         GameObject HittedObject = hit.transform.gameObject;
-                        // Never cleared, so a later release on the same object still counts even
-                        // after the finger slid away in between.
                         _InitialSelection = HittedObject;
                     }
                 }

@@ -152,6 +152,7 @@ public class GuiEndGame : MonoBehaviour
   /// </summary>
   void OnPointerDown(Vector3 position)
   {
+    _ObjectPressed = null;
     touched = false;
     foreach(Camera c in Camera.allCameras)
     {
@@ -204,8 +205,9 @@ public class GuiEndGame : MonoBehaviour
               ActivarBotones();            
             }
           }
-          else
+          else if(_ObjectPressed == target)
           {
+            // A button fires only for the press that began on it.
             switch(target.name)
             {
               case "btn_restart":

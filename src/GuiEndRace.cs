@@ -229,6 +229,7 @@ public class GuiEndRace : MonoBehaviour
   
   void OnPointerDown(Vector3 position)
   {
+    _InitialSelection = null;
     foreach(Camera c in Camera.allCameras)
     {
       if(c.name == "GUI Camera")

@@ -86,8 +86,7 @@ public class GuiInGameOptions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only modes 1 and 2 ever get highlighted. After choosing mode 3 both show off, and the third
-	/// button's sprite is never changed here.
+	/// Highlights the button of the chosen control mode.
 	/// </summary>
 	void loadBtn_modes()
 	{
@@ -98,6 +97,7 @@ public class GuiInGameOptions : MonoBehaviour
 
 		sprite1.changeSprite(false);
 		sprite2.changeSprite(false);
+		sprite3.changeSprite(false);
 
 		if(input.turnMode == eInputMode.turnAccelerometer && input.accelerateMode == eInputMode.accelerateTouchArea)
 		{
@@ -106,6 +106,10 @@ public class GuiInGameOptions : MonoBehaviour
 		if(input.turnMode == eInputMode.turnTouchButton && input.accelerateMode == eInputMode.accelerateTouchButton)
 		{
 			sprite2.changeSprite(true);
+		}
+		if(input.turnMode == eInputMode.turnTouchArea && input.accelerateMode == eInputMode.accelerateAutomatic)
+		{
+			sprite3.changeSprite(true);
 		}
 	}
 
@@ -191,6 +195,7 @@ public class GuiInGameOptions : MonoBehaviour
 	// metodo que recibe el evento de inicio de click sobre la camara del juego
 	private void OnPointerDown(Vector3 position)
 	{
+		_InitialSelection = null;
 		// busco la camara relacionada a la posicion del tocue 
 		foreach(Camera camera in Camera.allCameras)
 		{

@@ -56,6 +56,7 @@ public class GuiInputSelection : MonoBehaviour
 		
 		sprite1.changeSprite(false);
 		sprite2.changeSprite(false);
+		sprite3.changeSprite(false);
 		
 		if(input.turnMode == eInputMode.turnAccelerometer && input.accelerateMode == eInputMode.accelerateTouchArea)
 		{
@@ -65,11 +66,16 @@ public class GuiInputSelection : MonoBehaviour
 		{
 			sprite2.changeSprite(true);
 		}
+		if(input.turnMode == eInputMode.turnTouchArea && input.accelerateMode == eInputMode.accelerateAutomatic)
+		{
+			sprite3.changeSprite(true);
+		}
 	}
 
 	// metodo que recibe el evento de inicio de click sobre la camara del juego
 	private void OnPointerDown(Vector3 position)
 	{
+		_ObjectPressed = null;
 		// busco la camara relacionada a la posicion del tocue 
 		foreach(Camera camera in Camera.allCameras)
 		{
@@ -83,7 +89,7 @@ public class GuiInputSelection : MonoBehaviour
 				if(bHit)
 				{
 					GameObject selectedGo = guiRaycastHit.transform.gameObject;	
-					// Only Play and Back are recorded on press.
+					_ObjectPressed = selectedGo;
 					switch(selectedGo.name)
 					{
 					case "btn_play":
@@ -122,8 +128,8 @@ public class GuiInputSelection : MonoBehaviour
 				{
 					GameObject selectedGo = guiRaycastHit.transform.gameObject;	
 
-						// The release handler does not compare against the pressed object, so any
-						// release over a button triggers it, even if the touch began elsewhere.
+						// Only a release over the object the touch began on, and did not leave, acts.
+						if(_ObjectPressed == selectedGo)
 						switch(selectedGo.name)
 						{
 							case "btn_play":

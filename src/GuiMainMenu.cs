@@ -113,6 +113,7 @@ public class GuiMainMenu : MonoBehaviour
 	// metodo que recibe el evento de inicio de click sobre la camara del juego
 	private void OnPointerDown(Vector3 position)
 	{
+		_ObjectPressed = null;
 
 		// busco la camara relacionada a la posicion del tocue 
 		foreach(Camera camera in Camera.allCameras)
@@ -347,6 +348,7 @@ public class GuiMainMenu : MonoBehaviour
 
 	void goBackTutorial()
 	{
+		_tutorialSprite.SetActive(false);
 		BxAds.instance.ShowBanner(opendBanner, errorBanner);
 	}
 
@@ -384,7 +386,7 @@ public class GuiMainMenu : MonoBehaviour
 			}
 			else if(_tutorialSprite.activeSelf)
 			{
-				_tutorialSprite.SetActive(false);
+				goBackTutorial();
 			}
 
 			else if( _GUIAreYouSure.activeSelf)

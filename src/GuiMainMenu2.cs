@@ -108,6 +108,7 @@ public class GuiMainMenu2 : MonoBehaviour {
     /// </summary>
     /// <param name="position">Posicion del touch.</param>
     void OnPointerDown(Vector3 position) {
+        _ObjectPressed = null;
         foreach (Camera aCam in Camera.allCameras)
         {
             if (aCam.name == "GUI Camera")
@@ -285,10 +286,11 @@ public class GuiMainMenu2 : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shows the banner that goTutorial hid.
+	/// Hides the tutorial and shows the banner that goTutorial hid.
 	/// </summary>
 	void goBackTutorial()
 	{
+		_tutorialSprite.SetActive(false);
 		BxLib.Ads.BxAds.instance.ShowBanner(opendBanner,errorBanner);
 	}
 
@@ -325,7 +327,7 @@ public class GuiMainMenu2 : MonoBehaviour {
             }
             else if (_tutorialSprite.activeSelf)
             {
-                _tutorialSprite.SetActive(false);
+                goBackTutorial();
 
             }
             else if (_GUIAreYouSure.activeSelf)

@@ -43,6 +43,7 @@ public class GuiMode1Vs1 : MonoBehaviour {
 	/// </summary>
 	/// <param name="position">Posicion del touch.</param>
 	void OnPointerDown(Vector3 position) {
+		_ObjectPressed=null;
 		foreach (Camera aCam in Camera.allCameras) {
 			if(aCam.name=="GUI Camera")
 			{
@@ -84,13 +85,13 @@ public class GuiMode1Vs1 : MonoBehaviour {
 				Ray ray = aCam.ScreenPointToRay(position);
 				RaycastHit hit = new RaycastHit();
 				
-				// Unlike the main menu, any release over a button fires its action, even if the
-				// press began elsewhere. The action waits for the length the release animation
-				// returns.
+				// As in the main menu, a release fires only the button the press began on. The
+				// action waits for the length the release animation returns.
 				bool isCollider = Physics.Raycast(ray, out hit, 10,Layer);
 				if (isCollider)
 				{
 					GameObject objectHit = hit.transform.gameObject;
+					if(_ObjectPressed==objectHit)
 					switch(objectHit.name)
 					{
 						case "btn_Mirror":

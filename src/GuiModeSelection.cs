@@ -32,6 +32,7 @@ public class GuiModeSelection : MonoBehaviour {
 	/// </summary>
 	/// <param name="position">Posicion del touch.</param>
 	void OnPointerDown(Vector3 position) {
+		_InitialSelection = null;
 		foreach (Camera aCam in Camera.allCameras) {
 			if(aCam.name=="GUI Camera")
 			{

@@ -113,6 +113,7 @@ public class GuiPopupBuy : MonoBehaviour {
     }
     void OnPointerDown(Vector3 position)
     {
+        _InitialSelection = null;
         foreach (Camera cam in Camera.allCameras)
         {
             if (cam.name == "GUI Camera")
@@ -123,8 +124,6 @@ public class GuiPopupBuy : MonoBehaviour {
                 if (collision)
                 {
                     GameObject Selection = hit.transform.gameObject;
-                    // Kept until the next press that hits something. A press on empty space keeps
-                    // the old value.
                     _InitialSelection = Selection;
 
                 }

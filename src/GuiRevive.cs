@@ -100,6 +100,7 @@ public class GuiRevive : MonoBehaviour {
     void OnPointerDown(Vector3 position)
     {
         touched = false;
+        _ObjectPressed = null;
         foreach (Camera aCam in Camera.allCameras)
         {
             if (aCam.name == "GUI Camera")
@@ -132,6 +133,8 @@ public class GuiRevive : MonoBehaviour {
                 {
                     GameObject objectHit = hit.transform.gameObject;
 
+                    // Only the button the press began on, and the finger did not leave, acts.
+                    if (_ObjectPressed == objectHit)
                     switch (objectHit.name)
                     {
                         // Disabled buttons still take rays, so the enabled flag is checked here

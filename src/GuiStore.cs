@@ -41,8 +41,8 @@ public class GuiStore : MonoBehaviour
 
 	void Start()
 	{
-		// The rewarded button is shown only when an ad is ready; otherwise a load is requested so
-		// a later check can show it.
+		// The rewarded button is shown only when an ad is ready; otherwise a load is requested for
+		// the next visit.
 		bool ad = BxAds.instance.IsRewardedAdAvailableToShow();
 		Rewarded.SetActive(false);
 		if(ad)
@@ -172,14 +172,15 @@ public class GuiStore : MonoBehaviour
 
 	void OnPointerDown(Vector3 pointer)
 	{
+		_btnPressed = null;
 		foreach (Camera c in Camera.allCameras)
 		{
 			if (c.name == "GUI Camera")
 			{
 				Ray ray = c.ScreenPointToRay(pointer);
 				RaycastHit hit = new RaycastHit();
-				// Only hits on Layer within 10 units of the GUI camera count; a miss leaves the
-				// last pressed button unchanged.
+				// Only hits on Layer within 10 units of the GUI camera count; a miss leaves no
+				// button pressed.
 				if (Physics.Raycast(ray, out hit, 10, Layer))
 				{
 					_btnPressed=hit.transform.gameObject;

@@ -27,6 +27,7 @@ public class GuiTimeSelection : MonoBehaviour {
 
 	void OnPointerDown(Vector3 position)
 	{
+		_ObjectPressed = null;
 		foreach (Camera c in Camera.allCameras)
 		{
 			if (c.name == "GUI Camera")
@@ -78,8 +79,9 @@ public class GuiTimeSelection : MonoBehaviour {
 				{
 					
 					GameObject obj = hit.transform.gameObject;
-					// The release fires whichever button is under the finger, even if the press
-					// began on another.
+					// The release fires only the button the press began on, if the finger did not
+					// leave it.
+					if (_ObjectPressed == obj)
 					switch (obj.name)
 					{
 						case "btn_day":

@@ -89,6 +89,7 @@ public class GuiWorkShop : MonoBehaviour {
 	// Touch
 
 	void OnPointerDown(Vector3 position) {
+		_InitialSelection = null;
 
 		foreach(Camera c in Camera.allCameras){
 			if(c.name == "GUI Camera"){
@@ -741,9 +742,9 @@ public class GuiWorkShop : MonoBehaviour {
 		bool brake = false;
 		bool handling = false;
 		int quantity = 0;
-		// Index 0 is skipped, and the loop stops one short of the enum's name count, so the last
-		// enum name is also excluded from the scan.
-		for(int i = 1 ; i < Enum.GetNames(typeof(ePlayerCarType)).Length-1; i++){
+		// Every bike is scanned; the loop stops one short of the enum's name count, which leaves
+		// out MaxCars.
+		for(int i = 0 ; i < Enum.GetNames(typeof(ePlayerCarType)).Length-1; i++){
 			TicketCar tc = Store.Instance.FindCarTicket((ePlayerCarType)i);
 			if(tc.Quantity > 0){
 				TicketCarUpgrade tUpgrade = Store.Instance.FindUpgradeTicket((ePlayerCarType)i, eUpgradeType.Engine);
@@ -773,9 +774,8 @@ public class GuiWorkShop : MonoBehaviour {
 		if(quantity == 4){
 			SimpleGooglePlayGames.instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_FOUR_MOTOS");
 		}
-		// The all-bikes check compares against the name count minus one. With nine enum names, for
-		// example, that requires eight fully upgraded bikes, one more than the loop above can
-		// visit.
+		// The all-bikes check compares against the name count minus one (MaxCars), the number of
+		// bikes.
 		if(quantity == Enum.GetNames(typeof(ePlayerCarType)).Length - 1){
 			SimpleGooglePlayGames.instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_ALL_MOTOS");	
 		}

@@ -92,6 +92,7 @@ public class GuiWorkShop2:MonoBehaviour {
     }
     //Metodos Input-----------------------
     void OnPointerDown(Vector3 position) {
+        _InitialSelection = null;
         foreach (var camera in Camera.allCameras) {
             if (camera.name == "GUI Camera") {
                 var ray = camera.ScreenPointToRay(position);
@@ -776,9 +777,9 @@ public class GuiWorkShop2:MonoBehaviour {
         bool tuneBrake = false;
         int totalBoughts = 0;
         
-        // The loop skips enum value 0 and the last enum value. For example, with 10 names it
-        // checks values 1 to 8.
-        for (int i = 1; i < System.Enum.GetNames(typeof(ePlayerCarType)).Length -1; i++) {
+        // The loop checks every bike and skips the last enum value, MaxCars. For example, with 10
+        // names it checks values 0 to 8.
+        for (int i = 0; i < System.Enum.GetNames(typeof(ePlayerCarType)).Length -1; i++) {
             Market.TicketCar carTicket = Market.Store.Instance.FindCarTicket( (ePlayerCarType) i );
             if( carTicket.Quantity > 0f ){
                 Market.TicketCarUpgrade upgradeTicket = Market.Store.Instance.FindUpgradeTicket(  ( ePlayerCarType ) i , eUpgradeType.Engine );

@@ -248,10 +248,6 @@ public class ScenesController : MonoBehaviour {
                             break;
                     }
                    
-                    // This unconditional assignment overrides the distance checks above, so after
-                    // any motorcycle move MoverCamera reports true.
-                    _AceptarNuevoToque = true;
-
                     _CamAnimator.SetFloat("X", valX);
                     _CamAnimator.SetFloat("Y", valY);
                     _State = eWorkShopState.Motorcycle;

@@ -13,6 +13,8 @@ namespace Tests
         {
             Play("tap btn_play", "tap btn_oneway");
             Assert.Equal("SceneInputSelection", Application.loadedLevelName);
+            Host.Command("tap btn_inputmode3");
+            Assert.Contains("btn_inputmode1 [off], btn_inputmode2 [off], btn_inputmode3 [on]", Host.Show());
             Host.Command("tap btn_inputmode1");
             Assert.Equal((int)eInputMode.turnAccelerometer, PlayerPrefs.GetInt("TurnMode"));
             Assert.Equal((int)eInputMode.accelerateTouchArea, PlayerPrefs.GetInt("AccelerationMode"));
@@ -59,15 +61,20 @@ namespace Tests
         public void PressAndReleaseOnDifferentButtonsDoNothing()
         {
             Play("tap btn_play");
-            Camera cam;
-            Vector2 from = Host.ScreenPoint("btn_oneway", out cam).Value, to = Host.ScreenPoint("btn_twoway", out cam).Value;
-            Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
-            Engine.Frame();
-            Input.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
-            Engine.Frame();
-            Input.SetTouches();
-            Host.Wait(0.5f);
+            PressAndRelease("btn_oneway", "btn_twoway");
+            // A press that began on nothing does not count a button pressed before.
+            PressAndRelease("btn_oneway", null);
+            PressAndRelease(null, "btn_oneway");
             Assert.Equal("SceneModeSelection", Application.loadedLevelName);
+            Host.Command("tap btn_race");
+            PressAndRelease("btn_easy", null);
+            PressAndRelease(null, "btn_easy");
+            Assert.Equal("SceneDifficultySelection", Application.loadedLevelName);
+            Host.Command("tap btn_easy");
+            PressAndRelease("btn_inputmode1", "btn_inputmode3");
+            PressAndRelease("btn_inputmode3", "btn_play");
+            Assert.Equal("SceneInputSelection", Application.loadedLevelName);
+            Assert.Equal(-1, PlayerPrefs.GetInt("TurnMode", -1));
         }
 
         [Fact]
@@ -76,8 +83,8 @@ namespace Tests
             Play("tap btn_Option", "tap btn_music", "tap btn_sound");
             Assert.Equal(0, PlayerPrefs.GetInt("MusicInGame"));
             Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
-            Play("tap btn_Option");
-            Assert.Contains("btn_sound [off], btn_music [off]", Host.Show());
+            Play("tap btn_Option", "tap btn_inputmode3");
+            Assert.Contains("btn_inputmode3 [on], btn_sound [off], btn_music [off]", Host.Show());
             Host.Command("tap btn_music");
             Assert.Equal(1, PlayerPrefs.GetInt("MusicInGame"));
             Host.Command("key Escape");
@@ -117,6 +124,12 @@ namespace Tests
             Assert.True(Active("Sprite_Tutorial"));
             Host.Command("tap Sprite_Tutorial");
             Assert.False(Active("Sprite_Tutorial"));
+            // Escape closes it too, and the banner it hid comes back.
+            Host.Command("tap btn_Tutorial");
+            int banners = Output.Split("ShowBanner").Length;
+            Host.Command("key Escape");
+            Assert.False(Active("Sprite_Tutorial") || Active("btn_confirm_yes"));
+            Assert.True(Output.Split("ShowBanner").Length > banners);
         }
 
         [Fact]

@@ -66,7 +66,9 @@ namespace Tests
         public void CarAndRiderSelectionBuyAndStoreTheChoice()
         {
             Play("scene SceneCarSelection", "tap btn_right");
+            PressAndRelease("btn_left", "btn_buy");
             Assert.Equal("4,000", Text("LabelCarPrice"));
+            Assert.Null(GameObject.Find("btn_confirm_yes"));
             Host.Command("tap btn_buy");
             Host.Command("tap btn_confirm_yes");
             Assert.True(Store.Instance.FindCarTicket(ePlayerCarType.MotoDucati).IsBought());
@@ -78,6 +80,15 @@ namespace Tests
             Host.Command("tap btn_play");
             Assert.Equal((int)ePlayerConductorType.SexyGirl, PlayerPrefs.GetInt("PlayerConductor"));
             Assert.Equal("SceneModeSelection", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void TheRidersCycleAndTheTurntableCanBeLetGoAnywhere()
+        {
+            Play("scene SceneConductorSelection", "drag area_rotation 2000 0.2", "tap btn_right", "tap btn_right", "tap btn_right", "tap btn_play");
+            Assert.DoesNotContain("[exception]", Output);
+            Assert.Equal(0, PlayerPrefs.GetInt("IndexConductorSelection"));
+            Assert.Equal((int)ePlayerConductorType.BikerMale, PlayerPrefs.GetInt("PlayerConductor"));
         }
 
         [Fact]

@@ -139,6 +139,8 @@ namespace Tests
             Scenes.Set(Game, "_timer", 0.1f);
             Host.Wait(5);
             Assert.False(GameObject.Find("btn_AdsReward") != null);
+            PressAndRelease("btn_restart", "btn_mainmenu");
+            Assert.Equal(eGameState.end, Game.getGameState());
             Host.Command("tap btn_removeads");
             Assert.Contains("[billing] purchase of removeads refused", Output);
             Host.Command("tap btn_restart");

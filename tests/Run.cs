@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using Example;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -30,6 +31,20 @@ namespace Tests
         {
             Host.Boot();
             Commands(commands);
+        }
+
+        /// <summary>A touch that begins on one object and ends on another the next frame; null is a
+        /// corner of the screen with nothing to touch.</summary>
+        protected static void PressAndRelease(string from, string to)
+        {
+            foreach (var step in new[] { (from, TouchPhase.Began), (to, TouchPhase.Ended) })
+            {
+                Camera cam;
+                Input.SetTouches(new Touch { position = step.Item1 == null ? new Vector2(2, 2) : Host.ScreenPoint(step.Item1, out cam).Value, phase = step.Item2 });
+                Engine.Frame();
+            }
+            Input.SetTouches();
+            Host.Wait(0.5f);
         }
 
         /// <summary>Runs these host commands in the running player.</summary>

@@ -15,7 +15,8 @@ namespace Tests
         [Fact]
         public void BrowsingShowsOwnedBikesOrTheirPriceTheirUpgradesAndTheCoins()
         {
-            Play("tap btn_Motorcycle");
+            // The arrows wait until the camera has reached the bike.
+            Play("tap btn_Motorcycle", "tap btn_NextCar");
             Assert.Equal("5,000", Text("TextCoin"));
             Assert.True(Active("btn_Next"));
             Assert.False(Active("Unlock"));
@@ -36,7 +37,7 @@ namespace Tests
         [Fact]
         public void ABikeBoughtWithCoinsStaysBoughtOnTheNextRun()
         {
-            Play("tap btn_Motorcycle", "tap btn_NextCar", "tap Unlock", "tap btn_YesPopup");
+            Play("tap btn_Motorcycle", "wait 2", "tap btn_NextCar", "tap Unlock", "tap btn_YesPopup");
             Assert.Equal(0, Coins);
             Assert.Equal("0", Text("TextCoin"));
             Play();
@@ -47,7 +48,7 @@ namespace Tests
         [Fact]
         public void TooFewCoinsOfferTheStore()
         {
-            Play("tap btn_Motorcycle", "tap btn_PrevCar", "tap btn_PrevCar", "tap Unlock");
+            Play("tap btn_Motorcycle", "wait 2", "tap btn_PrevCar", "tap btn_PrevCar", "tap Unlock");
             Assert.False(Active("btn_YesPopup"));
             Host.Command("tap btn_StoreYes");
             Assert.Equal("SceneStore", Application.loadedLevelName);
@@ -72,6 +73,20 @@ namespace Tests
         }
 
         [Fact]
+        public void EveryBikeOwnedAndFullyUpgradedUnlocksTheAllBikesAchievement()
+        {
+            Play();
+            for (int i = 0; i < (int)ePlayerCarType.MaxCars; i++)
+            {
+                Store.Instance.FindCarTicket((ePlayerCarType)i).Quantity = 1;
+                foreach (eUpgradeType u in System.Enum.GetValues(typeof(eUpgradeType))) Store.Instance.FindUpgradeTicket((ePlayerCarType)i, u).upgradeLevel = 3;
+            }
+            Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel = 2;
+            Commands("tap btn_Motorcycle", "tap btn_UpgradeSpeed", "tap btn_YesPopup");
+            Assert.Contains("UnlockAchievement(YOUR_ACHIEVEMENT_ID_ALL_MOTOS)", Output);
+        }
+
+        [Fact]
         public void ThePaintIsKept()
         {
             Play("tap btn_Motorcycle", "tap btn_NextColor", "tap btn_Back");
@@ -79,7 +94,7 @@ namespace Tests
             Play();
             Material paint = GameObject.Find("Camera").GetComponent<ScenesController>().getMotoSelected().transform.Find("Body").GetComponent<Renderer>().sharedMaterial;
             Assert.Equal("Paint1", paint.name);
-            Commands("tap btn_Motorcycle", "tap btn_NextCar", "tap btn_NextColor", "tap btn_NextColor", "tap btn_Back", "tap btn_Motorcycle", "tap btn_Back");
+            Commands("tap btn_Motorcycle", "wait 2", "tap btn_NextCar", "tap btn_NextColor", "tap btn_NextColor", "tap btn_Back", "tap btn_Motorcycle", "tap btn_Back");
             Assert.Equal(2, PlayerPrefs.GetInt("PlayerCarColor_" + (int)ePlayerCarType.MotoChopper));
             Assert.Equal(1, PlayerPrefs.GetInt("PlayerCarColor_" + (int)ePlayerCarType.MotoBrough));
         }
@@ -111,7 +126,8 @@ namespace Tests
         public void CoinPacksGoToTheBillingWhichAnswersUnpaid()
         {
             Play("tap btn_store", "tap BuyPack2");
-            Assert.Contains("[billing] purchase of coins2 refused: unpaid", Output);
+            PressAndRelease(null, "BuyPack2");
+            Assert.Equal(2, Output.Split("[billing] purchase of coins2 refused: unpaid").Length);
             Assert.Equal("5,000", Text("Coins"));
             Assert.False(Active("Rewarded"));
             Assert.False(Active("PurchaseOk"));
