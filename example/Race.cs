@@ -108,7 +108,8 @@ namespace Example
                 t.text = n.ToUpper();
                 Set(count, "_count_" + n, t.gameObject);
             }
-            Fill(Add<SoundController>("SoundController"), 2);
+            // Unity's serializer gives the public engine field a default instance.
+            Fill(Add<SoundController>("SoundController"), 2)._engine = new CarController.Engine();
 
             GameObject spawner = Obj("IACarSpawner", null, typeof(BoxCollider), typeof(IACarSpawner));
             spawner.GetComponent<BoxCollider>().isTrigger = true;

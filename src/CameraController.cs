@@ -135,10 +135,11 @@ public class CameraController : MonoBehaviour {
 
 		_VelocityEffect = (GameObject)Instantiate(_PrefabsList.getVelocityEffect(),transform.position,new Quaternion(0,0,0,0));
 		// Only the last emitter found stays referenced in _VelocityEffectParticle; every emitter
-		// still gets the same starting emission values.
+		// still gets the same starting emission values. With no floor, the emission follows
+		// maxEmission down to none.
 		foreach(ParticleEmitter _particle in _VelocityEffect.GetComponentsInChildren<ParticleEmitter>()){
 			_VelocityEffectParticle=_particle;
-			_VelocityEffectParticle.minEmission=50;
+			_VelocityEffectParticle.minEmission=0;
 			_VelocityEffectParticle.maxEmission=0.1f;
 		}
 	}
@@ -236,12 +237,14 @@ public class CameraController : MonoBehaviour {
 						Camaras[(int)_camaraActual].maxPosY-=Time.deltaTime*Camaras[(int)_camaraActual]._velocidadMovimientoYFin*Camaras[(int)_camaraActual]._FvelocidadMovimientoIni;
 						_TimerPosZ=Mathf.Abs(maxPosZ/Camaras[(int)_camaraActual]._velocidadMovimientoIni);
 						
-						// Multiplied by the negative brake speed, so subtracting it widens the
-						// view; the clamp then holds it at _FOVMaxVal.
+						// Multiplied by the negative brake speed, so adding it narrows the view
+						// toward _FOVMinVal.
 						float desacelerado=((Camaras[(int)_camaraActual]._FOVMaxVal-Camaras[(int)_camaraActual]._FOVNormalVal)/Camaras[(int)_camaraActual]._TimeMovZFin)*Camaras[(int)_camaraActual]._FvelocidadMovimientoIni;
-						gameObject.GetComponent<Camera>().fieldOfView=Mathf.Clamp(gameObject.GetComponent<Camera>().fieldOfView-Time.deltaTime*desacelerado,Camaras[(int)_camaraActual]._FOVNormalVal,Camaras[(int)_camaraActual]._FOVMaxVal);
+						gameObject.GetComponent<Camera>().fieldOfView=Mathf.Clamp(gameObject.GetComponent<Camera>().fieldOfView+Time.deltaTime*desacelerado,Camaras[(int)_camaraActual]._FOVMinVal,Camaras[(int)_camaraActual]._FOVMaxVal);
 						
-						_TimerPosVuelta+=Time.deltaTime*Camaras[(int)_camaraActual]._FvelocidadMovimientoIni;
+						// The timer counts up at the brake's speed, so the brake ends the ramp's
+						// hold after _TimeMovZFin / 3 seconds with the defaults.
+						_TimerPosVuelta-=Time.deltaTime*Camaras[(int)_camaraActual]._FvelocidadMovimientoIni;
 						if(_TimerPosVuelta>Camaras[(int)_camaraActual]._TimeMovZFin){
 							_TiempoIdaOk=false;
 						}
@@ -389,7 +392,7 @@ public class CameraController : MonoBehaviour {
 
 	/// <summary>
 	/// Parented views run Update once to place the camera, then disable this component so the
-	/// parent transform carries it.
+	/// parent transform carries it; the other views turn it back on.
 	/// </summary>
 	private void ParentControl(){
 		if(Camaras[(int)_camaraActual]._ParentCar){
@@ -399,6 +402,7 @@ public class CameraController : MonoBehaviour {
 
 		}else{
 			gameObject.transform.parent=null;
+			enabled=true;
 		}
 	}
 

@@ -375,6 +375,7 @@ public class HUD : MonoBehaviour {
 		if( _game.getGameState()==eGameState.play )
 		{
 			leerTouch();
+			leerEjes();
 			actualizarEjes();
 			// Must run after actualizarEjes so tilt steering is not overwritten.
 			leerAcelerometro();
@@ -385,7 +386,7 @@ public class HUD : MonoBehaviour {
 			ejeY = 0.0f;
 		}
 		
-		car = _game.getPlayerCar().GetComponent<CarController>();
+		car = _game.getPlayerCar() ? _game.getPlayerCar().GetComponent<CarController>() : null;
 		if(car!=null && car.getInputer() != null)
 		{
 			car.getInputer().SetAxis(ejeY,ejeX);

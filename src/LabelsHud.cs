@@ -200,7 +200,7 @@ public class LabelsHud : MonoBehaviour {
 			showBarOvertakes();
 		}
 		
-		CarController car = _game.getPlayerCar().gameObject.GetComponent<CarController>();
+		CarController car = _game.getPlayerCar() ? _game.getPlayerCar().gameObject.GetComponent<CarController>() : null;
 		if(car && car.speedometer != null)
 			LabelSpeed.text = car.speedometer.KPH.ToString("n0");
 		

@@ -94,7 +94,8 @@ public class SoundController : MonoBehaviour
 		// created after that.
 		while (_car == null) 
 		{
-			_car = GameObject.FindGameObjectWithTag("PlayerCar").GetComponent<CarController>();
+			GameObject playerCar = GameObject.FindGameObjectWithTag("PlayerCar");
+			if (playerCar != null) _car = playerCar.GetComponent<CarController>();
 			yield return null;
 		}
 		
@@ -143,7 +144,8 @@ public class SoundController : MonoBehaviour
 		}
 		else if(_car == null)
 		{
-			_car = GameObject.FindGameObjectWithTag("PlayerCar").GetComponent<CarController>();
+			GameObject playerCar = GameObject.FindGameObjectWithTag("PlayerCar");
+			_car = playerCar != null ? playerCar.GetComponent<CarController>() : null;
 			if(_car == null)
 			{
 				stopAllSound();
@@ -174,7 +176,7 @@ public class SoundController : MonoBehaviour
 			{
 				// At full input, factor 0.35 and rpm 0.5: 0.5 + 0.175 + 0.175 = 0.85.
 				engineThrottleSource.volume = Mathf.Clamp01(0.5f+getInput() * engineThrottleVolume*rpm + engineThrottleVolume*rpm);
-				engineThrottleSource.pitch = Mathf.Clamp(engineNoThrottlePitchFactor * rpm * 3.0f, 0.0f, 3.0f);
+				engineThrottleSource.pitch = Mathf.Clamp(engineThrottlePitchFactor * rpm * 3.0f, 0.0f, 3.0f);
 			}
 			
 			
@@ -281,8 +283,10 @@ public class SoundController : MonoBehaviour
 		GameObject[] allSounds = GameObject.FindGameObjectsWithTag("audio");
 		foreach (GameObject audioObj in allSounds)
 		{
-			// Calls Play on every tagged source, the one-shot crash and shift clips included.
-			audioObj.GetComponent<AudioSource>().Play();
+			// Only the looping sources play again; the one-shot crash, scrape and shift clips wait
+			// for their events.
+			if (audioObj.GetComponent<AudioSource>().loop)
+				audioObj.GetComponent<AudioSource>().Play();
 		}
 	}
 	

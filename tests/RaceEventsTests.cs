@@ -161,12 +161,48 @@ namespace Tests
             Host.Wait(1);
             Transform camera = GameObject.Find("Main Camera").transform;
             Assert.True(Bike.transform.position.x < 4.5f && Mathf.Abs(camera.position.x - Bike.transform.position.x) < 0.3f);
+            CameraController follow = camera.GetComponent<CameraController>();
+            follow.Camaras[1]._ParentCar = true;
             Host.Command("tap btn_camara");
             Assert.Equal((int)eCamara.Camara2, PlayerPrefs.GetInt("Camara"));
+            Assert.True(camera.parent == Bike.transform && !follow.enabled);
+            // Back on a view of its own, the camera follows the bike again.
+            Host.Command("tap btn_camara");
+            Assert.True(camera.parent == null && follow.enabled);
             Host.Command("tap btn_Snow");
             Assert.NotNull(GameObject.Find("_Snow"));
             Host.Command("tap btn_Snow");
             Assert.Null(GameObject.Find("_Snow"));
+        }
+
+        [Fact]
+        public void BrakingNarrowsTheViewEndsTheRampsHoldAndStopsTheSpeedParticles()
+        {
+            StartRace();
+            Accelerate(3);
+            Camera camera = GameObject.Find("Main Camera").GetComponent<Camera>();
+            float wide = camera.fieldOfView;
+            Accelerate(3, null, "btn_brake");
+            Assert.True(camera.fieldOfView < wide);
+            CameraController follow = camera.GetComponent<CameraController>();
+            Assert.False((bool)Scenes.Get(follow, "_TiempoIdaOk"));
+            ParticleEmitter particles = (ParticleEmitter)Scenes.Get(follow, "_VelocityEffectParticle");
+            Assert.True(particles.maxEmission == 0 && particles.minEmission == 0);
+        }
+
+        [Fact]
+        public void TheEngineLayersTakeTheirOwnPitchAndAResumePlaysNoCrashClip()
+        {
+            StartRace();
+            SoundController sound = Object.FindObjectOfType<SoundController>();
+            sound.engineThrottlePitchFactor = 0.5f;
+            Accelerate(2);
+            AudioSource throttle = (AudioSource)Scenes.Get(sound, "engineThrottleSource"), idle = (AudioSource)Scenes.Get(sound, "engineNoThrottleSource");
+            Assert.True(idle.pitch > 0);
+            Assert.Equal(idle.pitch / 2, throttle.pitch, 3);
+            Commands("tap btn_pause", "tap btn_resume");
+            Assert.False(((AudioSource)Scenes.Get(sound, "crashHiSpeedSource")).isPlaying);
+            Assert.False(((AudioSource)Scenes.Get(sound, "shiftTriggerSource")).isPlaying);
         }
 
         [Fact]
@@ -201,6 +237,12 @@ namespace Tests
             Accelerate(10, () => Game.getNitro() == 0 && engine.maxRPM == topRPM, "btn_nitro");
             Assert.Equal(0, Game.getNitro());
             Assert.Equal(topRPM, engine.maxRPM);
+            // The keyboard's N key is the nitro button too.
+            Game.setNitro(100);
+            Input.SetKeys("n");
+            Host.Wait(1);
+            Input.SetKeys();
+            Assert.True(Game.getNitro() < 100);
         }
     }
 }
