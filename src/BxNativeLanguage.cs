@@ -31,8 +31,8 @@ public class BxNativeLanguage : MonoBehaviour
         if (s_instance == null)
 		{
 			s_instance = this;
-			DontDestroyOnLoad(gameObject);
 			Initialize();
+			DontDestroyOnLoad(gameObject);
 		}
 		else
 		{

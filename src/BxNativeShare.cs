@@ -21,8 +21,8 @@ public class BxNativeShare : MonoBehaviour
         if (s_instance == null)
 		{
 			s_instance = this;
-			DontDestroyOnLoad(gameObject);
 			Initialize();
+			DontDestroyOnLoad(gameObject);
 		}
 		else
 		{

@@ -29,6 +29,9 @@ public class GoogleAnalytics {
         // The native side returns the tracker object that all later event, screen and dimension
         // calls are sent to.
         androidObj = analyticsClass.CallStatic<AndroidJavaObject>("initializeInstance", activity, id);
+        // The activity wrappers are needed only to hand the activity over.
+        activity.Dispose();
+        playerActivity.Dispose();
     }
 
     public void SaveEvent(string aCategory, string aAction, string aLabel)

@@ -42,6 +42,9 @@ public class Main : MonoBehaviour {
 
     private void OnDestroy()
     {
+		// A duplicate that destroyed itself in Awake ends no session.
+		if (s_instance != this) return;
+
 		// Logs the exit event with the played time, tagging the mode by whether the stored
 		// WorkShop value is still its default.
 		if ( PlayerPrefs.GetString("WorkShop","SceneWorkShop") == "SceneWorkShop" )

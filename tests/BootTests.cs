@@ -27,6 +27,14 @@ namespace Tests
         }
 
         [Fact]
+        public void TheFirstSceneLoadedAgainEndsNoSession()
+        {
+            Play("scene PreLoading");
+            Assert.Equal("SceneWorkShop", Application.loadedLevelName);
+            Assert.DoesNotContain("User_ends_session", Output);
+        }
+
+        [Fact]
         public void PlayerPrefsAreKeptAcrossARestart()
         {
             Play();

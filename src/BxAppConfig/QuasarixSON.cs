@@ -219,8 +219,8 @@ namespace BxAppConfig
 			{
 				rawArray.Add(Serialize(map[i]));
 			}
-			// Yields "[[A=1,B=2],[C=3]]", the shape ParseArrayMap reads back.
-			return SerializeArray(rawArray);
+			// Yields "[A=1,B=2],[C=3]", the shape ParseArrayMap reads back.
+			return string.Join(",", rawArray.ConvertAll(Encapsulate).ToArray());
 		}
 
 		/// <summary>
@@ -262,6 +262,7 @@ namespace BxAppConfig
 		/// <summary>
 		/// Encode the specified data.
 		/// e.g.)
+		/// 0. '%' to '%037', so that Decode gives back a '%' that the text already had
 		/// 1. '[' to '%091'
 		/// 2. ']' to '%093'
 		/// 3. ',' to '%044'
@@ -270,7 +271,8 @@ namespace BxAppConfig
 		/// <param name="data">Data.</param>
 		public static string Encode(string data)
 		{
-			return data.Replace("[", "%091")
+			return data.Replace("%", "%037")
+				 .Replace("[", "%091")
 				 .Replace("]", "%093")
 				 .Replace(",", "%044")
 				 .Replace("=", "%061");
@@ -283,6 +285,7 @@ namespace BxAppConfig
 		/// 2. '%093' to ']'
 		/// 3. '%044' to ','
 		/// 4. '%061' to '='
+		/// 5. '%037' to '%'
 		/// </summary>
 		/// <returns>The decode.</returns>
 		/// <param name="data">Data.</param>
@@ -291,7 +294,8 @@ namespace BxAppConfig
 			return data.Replace("%091", "[")
 				 .Replace("%093", "]")
 				 .Replace("%044", ",")
-				 .Replace("%061", "=");
+				 .Replace("%061", "=")
+				 .Replace("%037", "%");
 		}
 	 }
 }

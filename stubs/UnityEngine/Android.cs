@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         /// <summary>The stand-in device's answers by method name; the host sets the alert dialog's.</summary>
         public static readonly Dictionary<string, object> Device = new Dictionary<string, object>
@@ -35,6 +35,8 @@ namespace UnityEngine
         public void CallStatic(string method, params object[] args) { Answer(null, method, args); }
         public T CallStatic<T>(string method, params object[] args) { return (T)Answer(typeof(T), method, args); }
         public T GetStatic<T>(string field) { return (T)Answer(typeof(T), field, new object[0]); }
+        /// <summary>Releases the Java reference; the stand-in holds none.</summary>
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

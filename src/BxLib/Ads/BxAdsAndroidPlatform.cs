@@ -505,12 +505,11 @@ namespace BxLib.Ads
 
             if (ShouldAdBeShownByFrecuency())
             {
-                // Here a skipped ad goes down the not-opened path instead of the closed path, so
-                // the caller's error callback runs instead of its closed callback.
                 androidClass.CallStatic("onMoreGames");
             }
             else
-                onInterstitialNotOpened(string.Empty);
+                // A skipped ad ends through the closed path, as in the other flows.
+                onInterstitialClosed(string.Empty);
         }
 
         public void SetAdsEnabled(bool enabled)
@@ -712,9 +711,8 @@ namespace BxLib.Ads
             if (json.TryGetValue("closed", out s))
             {
                 m_closeNativeAdCallback?.Invoke();
-                // On close this clears the show callback, not the close callback, so the close
-                // callback stays set and can fire again on a later close event.
-                m_showNativeAdCallback = null;
+                // A close answers its own request once; a later close event finds no callback.
+                m_closeNativeAdCallback = null;
             }
         }
 

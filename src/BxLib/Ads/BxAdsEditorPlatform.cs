@@ -553,9 +553,8 @@ namespace BxLib.Ads
                 {
                     m_closeNativeAdCallback();
                 }
-                // Clears the show callback, not the close callback. m_closeNativeAdCallback stays
-                // set and runs again on the next "closed" event.
-                m_showNativeAdCallback = null;
+                // A close answers its own request once; a later close event finds no callback.
+                m_closeNativeAdCallback = null;
             }
         }
 
