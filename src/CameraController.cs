@@ -186,9 +186,10 @@ public class CameraController : MonoBehaviour {
 					if(gameObject.GetComponent<Camera>().fieldOfView>=Camaras[(int)_camaraActual]._FOVMinVal && gameObject.GetComponent<Camera>().fieldOfView<Camaras[(int)_camaraActual]._FOVNormalVal || _FTiempoIdaOk){
 						maxPosZ+=Time.deltaTime*_FvelocidadMovimientoFin*Camaras[(int)_camaraActual]._velocidadMovimientoIni;
 						_TimerPosZ=Mathf.Abs(maxPosZ/Camaras[(int)_camaraActual]._FvelocidadMovimientoIni);
-						// With defaults (20-5)/5*3 = 9 degrees per second.
+						// The view widens back toward normal, with defaults (20-5)/5*3 = 9 degrees per
+						// second.
 						float desacelerado=((Camaras[(int)_camaraActual]._FOVNormalVal-Camaras[(int)_camaraActual]._FOVMinVal)/Camaras[(int)_camaraActual]._FTimeMovZFin)*Camaras[(int)_camaraActual]._velocidadMovimientoIni;
-						gameObject.GetComponent<Camera>().fieldOfView=Mathf.Clamp(gameObject.GetComponent<Camera>().fieldOfView-Time.deltaTime*desacelerado,Camaras[(int)_camaraActual]._FOVMinVal,Camaras[(int)_camaraActual]._FOVNormalVal);
+						gameObject.GetComponent<Camera>().fieldOfView=Mathf.Clamp(gameObject.GetComponent<Camera>().fieldOfView+Time.deltaTime*desacelerado,Camaras[(int)_camaraActual]._FOVMinVal,Camaras[(int)_camaraActual]._FOVNormalVal);
 						
 						_FTimerPosVuelta+=Time.deltaTime*Camaras[(int)_camaraActual]._FvelocidadMovimientoIni;
 						if(_FTimerPosVuelta>Camaras[(int)_camaraActual]._FTimeMovZFin){

@@ -188,6 +188,12 @@ namespace Tests
             Assert.False((bool)Scenes.Get(follow, "_TiempoIdaOk"));
             ParticleEmitter particles = (ParticleEmitter)Scenes.Get(follow, "_VelocityEffectParticle");
             Assert.True(particles.maxEmission == 0 && particles.minEmission == 0);
+            // A brake early in the ramp narrows below normal; the throttle then widens it back to normal.
+            Accelerate(0.5f);
+            Accelerate(2, null, "btn_brake");
+            Assert.True(camera.fieldOfView < 20);
+            Accelerate(3);
+            Assert.Equal(20, camera.fieldOfView);
         }
 
         [Fact]
