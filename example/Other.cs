@@ -50,7 +50,9 @@ namespace Example
         /// <summary>A selection screen: the bike shown on its "Base", the buttons, prices and levels.</summary>
         static Component Selection(Type gui, string[] buttons, Dictionary<string, string> fields)
         {
-            Component menu = EffectMenu(gui, buttons.Concat(new[] { "area_rotation" }).ToArray());
+            Component menu = EffectMenu(gui, buttons);
+            // The turntable's drag area is no button: it has no press effect.
+            Button("area_rotation", menu.transform);
             Obj("Base");
             Obj("garage new");
             Set(menu, "_base", GameObject.Find("Base").transform);

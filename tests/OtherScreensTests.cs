@@ -65,7 +65,8 @@ namespace Tests
         [Fact]
         public void CarAndRiderSelectionBuyAndStoreTheChoice()
         {
-            Play("scene SceneCarSelection", "tap btn_right");
+            Play("scene SceneCarSelection", "tap btn_right", "drag area_rotation 2000 0.2");
+            Assert.DoesNotContain("[exception]", Output);
             PressAndRelease("btn_left", "btn_buy");
             Assert.Equal("4,000", Text("LabelCarPrice"));
             Assert.Null(GameObject.Find("btn_confirm_yes"));
