@@ -84,6 +84,12 @@ namespace Tests
             Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel = 2;
             Commands("tap btn_Motorcycle", "tap btn_UpgradeSpeed", "tap btn_YesPopup");
             Assert.Contains("UnlockAchievement(YOUR_ACHIEVEMENT_ID_ALL_MOTOS)", Output);
+            // The other workshop flow counts the same way.
+            PlayerPrefs.SetString("WorkShop", "Flow2");
+            Play();
+            Store.Instance.FindUpgradeTicket(ePlayerCarType.MotoBrough, eUpgradeType.Engine).upgradeLevel = 2;
+            Commands("tap btn_Motorcycle", "tap btn_UpgradeSpeed", "tap btn_YesPopup");
+            Assert.Contains("UnlockAchievement(ACHIEVEMENT_ID_PLACEHOLDER_2)", Output);
         }
 
         [Fact]
