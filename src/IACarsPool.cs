@@ -67,7 +67,6 @@ public class IACarsPool {
 	{
 		foreach(GameObject o in pool)
 		{
-			o.GetComponent<IACarController>().enabled = true;
 			o.GetComponent<IACarController>().setIsActive(false);
 			o.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
 			o.transform.rotation =  Quaternion.identity;

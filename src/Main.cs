@@ -42,7 +42,7 @@ public class Main : MonoBehaviour {
 
     private void OnDestroy()
     {
-		// A duplicate that destroyed itself in Awake ends no session.
+		// A duplicate that destroyed itself in Awake ends no session and leaves the static intact.
 		if (s_instance != this) return;
 
 		// Logs the exit event with the played time, tagging the mode by whether the stored
@@ -56,12 +56,7 @@ public class Main : MonoBehaviour {
 			GoogleAnalytics.instance.SaveEvent("On_Exit ","User_ends_session:  "+ Configuration.Instance.PlayedTime().ToString(),"Mode_2");
 		}
 
-        // Clears the static only when the live instance goes, so a destroyed duplicate leaves it
-        // intact.
-        if (s_instance == this)
-        {
-            s_instance = null;
-        }
+        s_instance = null;
     }
 
 	private void Initialize()

@@ -145,7 +145,7 @@ public class SoundController : MonoBehaviour
 		else if(_car == null)
 		{
 			GameObject playerCar = GameObject.FindGameObjectWithTag("PlayerCar");
-			_car = playerCar != null ? playerCar.GetComponent<CarController>() : null;
+			if (playerCar != null) _car = playerCar.GetComponent<CarController>();
 			if(_car == null)
 			{
 				stopAllSound();

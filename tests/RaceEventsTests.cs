@@ -9,6 +9,12 @@ namespace Tests
     {
         GameObject Bike { get { return Game.getPlayerCar(); } }
 
+        /// <summary>A road-works block whose front stands this far behind the bike's origin (its box spans 58 to 62 m ahead of its own origin).</summary>
+        GameObject BlockBehind(float back)
+        {
+            return (GameObject)Object.Instantiate(GameObject.FindWithTag("PrefabsList").GetComponent<PrefabsList>().getBlockIACars(), new Vector3(0, 0, Bike.transform.position.z - 62 - back), Quaternion.identity);
+        }
+
         /// <summary>A traffic car from the pool, active and still, this far ahead of the bike and this far to its side.</summary>
         IACarController CarAhead(float ahead, float side = 0)
         {
@@ -113,7 +119,7 @@ namespace Tests
             CarAhead(0.5f, 1.1f);
             Host.Wait(0.5f);
             Assert.Equal(100, Game.getHealth());
-            GameObject block = (GameObject)Object.Instantiate(GameObject.FindWithTag("PrefabsList").GetComponent<PrefabsList>().getBlockIACars(), new Vector3(0, 0, Bike.transform.position.z - 59.5f), Quaternion.identity);
+            BlockBehind(-2.5f);
             Bike.transform.position = new Vector3(2, 0, Bike.transform.position.z);
             Host.Wait(0.5f);
             Assert.Equal(0, Game.getHealth());
@@ -123,8 +129,7 @@ namespace Tests
         public void AMovingBlockThatRunsIntoTheStandingBikeIsNoCrash()
         {
             StartRace();
-            GameObject block = (GameObject)Object.Instantiate(GameObject.FindWithTag("PrefabsList").GetComponent<PrefabsList>().getBlockIACars(), new Vector3(0, 0, Bike.transform.position.z - 64), Quaternion.identity);
-            block.GetComponent<IaCarBlockController>().setVelocity(5);
+            BlockBehind(2).GetComponent<IaCarBlockController>().setVelocity(5);
             Bike.transform.position = new Vector3(2, 0, Bike.transform.position.z);
             Bike.rigidbody.velocity = Vector3.zero;
             Host.Wait(1);
