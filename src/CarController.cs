@@ -94,7 +94,7 @@ public class CarController : MonoBehaviour {
         public float getMaxLevel()
         {
             // The maximum level is computed as upgrade level 3.
-            return _maxRPM * (1f + Configuration.Instance.getCoeficienteUpgrade(_carType) * 3f) * 0.01f;
+            return _maxRPM * (1f + Configuration.Instance.getCoeficienteUpgrade(_carType) * Common.cMaxUpgrade) * 0.01f;
         }
 
         public float getNextLevel()
@@ -102,7 +102,7 @@ public class CarController : MonoBehaviour {
             int level;
 
             // Level 3 is treated as the cap: at 3 the "next" level repeats the current value.
-            if (upgradeLevel == 3)
+            if (upgradeLevel == Common.cMaxUpgrade)
                 level = upgradeLevel;
             else
                 level = upgradeLevel + 1;
@@ -141,12 +141,12 @@ public class CarController : MonoBehaviour {
 
         public float getLevel()
         {
-            return breakForce * 1f;
+            return breakForce;
         }
 
         public float getOriginalLevel()
         {
-            return _breakForce * 1f;
+            return _breakForce;
         }
 
         public float getMaxLevel()
@@ -158,7 +158,7 @@ public class CarController : MonoBehaviour {
         {
             int level;
 
-            if (upgradeLevel == 3)
+            if (upgradeLevel == Common.cMaxUpgrade)
                 level = upgradeLevel;
             else
                 level = upgradeLevel + 1;
@@ -194,12 +194,12 @@ public class CarController : MonoBehaviour {
 
         public float getLevel()
         {
-            return handlingForce * 1f;
+            return handlingForce;
         }
 
         public float getOriginalLevel()
         {
-            return _handlingForce * 1f;
+            return _handlingForce;
         }
 
         public float getMaxLevel()
@@ -211,7 +211,7 @@ public class CarController : MonoBehaviour {
         {
             int level;
 
-            if (upgradeLevel == 3)
+            if (upgradeLevel == Common.cMaxUpgrade)
                 level = upgradeLevel;
             else
                 level = upgradeLevel + 1;
@@ -336,7 +336,7 @@ public class CarController : MonoBehaviour {
 
     public bool ChocoLaMoto;
 
-    static Dictionary<string, int> cr = new Dictionary<string, int>
+    static Dictionary<string, int> crashReactions = new Dictionary<string, int>
     {
         {"Nada",0},
         {"Normal_Right",1},
@@ -402,9 +402,9 @@ public class CarController : MonoBehaviour {
         } 
         else
         {
-            engine.upgrade(3);
-            breakSystem.upgrade(3);
-            handling.upgrade(3);
+            engine.upgrade(Common.cMaxUpgrade);
+            breakSystem.upgrade(Common.cMaxUpgrade);
+            handling.upgrade(Common.cMaxUpgrade);
         }
 
         if (Configuration.Instance.getGameMode() == eGameMode.RaceT && tag!="PlayerCar")
@@ -726,25 +726,25 @@ public class CarController : MonoBehaviour {
 
                 setearValAnimacion("Doblar");
                 
-                float posZ = gameObject.rigidbody.velocity.z;
+                float velocityZ = gameObject.rigidbody.velocity.z;
 
                 if (inputer.vertical < 0)
                 {
                     // Braking never turns into reversing: a negative z velocity is raised to 0.
-                    if (posZ < 0)
-                        posZ = 0;
+                    if (velocityZ < 0)
+                        velocityZ = 0;
                     else
                         if (tag == "PlayerCar")
                     {
                         // The player's brake is scaled by the per-car config; AI cars use double
                         // the brake force instead.
-                        posZ -= (breakSystem.breakForce * _configCar.BreakForce) * Time.deltaTime;
+                        velocityZ -= (breakSystem.breakForce * _configCar.BreakForce) * Time.deltaTime;
                     }
                     else
-                        posZ -= (breakSystem.breakForce * 2) * Time.deltaTime;
+                        velocityZ -= (breakSystem.breakForce * 2) * Time.deltaTime;
                 }
 
-                gameObject.rigidbody.velocity = new Vector3(velocity, gameObject.rigidbody.velocity.y, posZ);
+                gameObject.rigidbody.velocity = new Vector3(velocity, gameObject.rigidbody.velocity.y, velocityZ);
 
                 WheelActions(wheelF);
                 WheelActions(wheelR);
@@ -1255,11 +1255,11 @@ public class CarController : MonoBehaviour {
 
     float SensorController (RaycastHit[] _sensor)
     {
-        Vector3 localScale;
+        Vector3 direction;
         Vector3 CarPos = gameObject.transform.position;
         float turn = 0;
         float distanceRay = 30;
-        localScale = Vector3.forward;
+        direction = Vector3.forward;
 
         // The ray length grows with forward speed at half of z velocity; the fixed 30 applies only
         // when the car is stopped or reversing.
@@ -1271,9 +1271,9 @@ public class CarController : MonoBehaviour {
         CarPos.z += _collider.bounds.size.z * 0.4f;
         CarPos.y = 0.5f; //0.5 MEDIA ESTATURA
 
-        Debug.DrawRay (CarPos, (localScale * distanceRay), Color.green);
+        Debug.DrawRay (CarPos, (direction * distanceRay), Color.green);
 
-        RaycastHit[] sensorA = Physics.RaycastAll(CarPos, localScale, distanceRay);
+        RaycastHit[] sensorA = Physics.RaycastAll(CarPos, direction, distanceRay);
         foreach (RaycastHit hit in sensorA)
         {
             if (hit.collider.gameObject != gameObject)
@@ -1294,7 +1294,7 @@ public class CarController : MonoBehaviour {
         }
 
         CarPos.x += _collider.bounds.size.x * 0.5f;
-        sensorA = Physics.RaycastAll(CarPos, localScale, distanceRay);
+        sensorA = Physics.RaycastAll(CarPos, direction, distanceRay);
         foreach (RaycastHit hit in sensorA)
         {
             if (hit.collider.gameObject != gameObject)
@@ -1315,7 +1315,7 @@ public class CarController : MonoBehaviour {
         }
 
         CarPos.x -= _collider.bounds.size.x;
-        sensorA = Physics.RaycastAll(CarPos, localScale, distanceRay);
+        sensorA = Physics.RaycastAll(CarPos, direction, distanceRay);
         foreach (RaycastHit hit in sensorA)
         {
             if (hit.collider.gameObject != gameObject)
@@ -1339,7 +1339,7 @@ public class CarController : MonoBehaviour {
 
     void limitMovements()
     {
-        float posZ = rigidbody.velocity.x;
+        float velocityX = rigidbody.velocity.x;
 
         if (_game.getGameState() == eGameState.play)
         {
@@ -1374,7 +1374,7 @@ public class CarController : MonoBehaviour {
         
         Vector3 vec = transform.rotation.eulerAngles;
         // Yaw follows lateral velocity at 0.8 degrees per unit, and the roll also leans with it.
-        vec.y = posZ * 0.8f;
+        vec.y = velocityX * 0.8f;
         
         if (Mathf.Abs(vec.y) > 2)
         {
@@ -1383,7 +1383,7 @@ public class CarController : MonoBehaviour {
         
         transform.rotation = Quaternion.Euler(0, vec.y, 0);
 
-        vec.z = Mathf.Lerp(transform.rotation.z, posZ, 0.8f);
+        vec.z = Mathf.Lerp(transform.rotation.z, velocityX, 0.8f);
         transform.rotation = Quaternion.Euler(0, vec.y, vec.z*-1.8f);
     }
 
@@ -1581,7 +1581,7 @@ public class CarController : MonoBehaviour {
     {
         Vector3 CarPos = gameObject.transform.position;
         float distanceRay = 5;
-        Vector3 localScale = Vector3.forward;
+        Vector3 direction = Vector3.forward;
 
         if (rigidbody.velocity.z > 0)
             distanceRay = rigidbody.velocity.z * 0.35f;
@@ -1589,18 +1589,18 @@ public class CarController : MonoBehaviour {
         CarPos.z += _collider.bounds.size.z * 0.4f;
         CarPos.y = 0.5f; //0.5 MEDIA ESTATURA
 
-        SensorLeft = Physics.RaycastAll(new Vector3 (CarPos.x - 1.2f, CarPos.y, CarPos.z), localScale, distanceRay);
-        SensorMedium = Physics.RaycastAll(CarPos, localScale, distanceRay);
-        SensorRight = Physics.RaycastAll(new Vector3(CarPos.x + 1.2f, CarPos.y, CarPos.z), localScale, distanceRay);
+        SensorLeft = Physics.RaycastAll(new Vector3 (CarPos.x - 1.2f, CarPos.y, CarPos.z), direction, distanceRay);
+        SensorMedium = Physics.RaycastAll(CarPos, direction, distanceRay);
+        SensorRight = Physics.RaycastAll(new Vector3(CarPos.x + 1.2f, CarPos.y, CarPos.z), direction, distanceRay);
 
-        SensorDiagDer = Physics.RaycastAll(new Vector3(CarPos.x + 1f, CarPos.y, CarPos.z), new Vector3(localScale.x + 0.3f, localScale.y, localScale.z), 5);
-        SensorDiagIzq = Physics.RaycastAll(new Vector3(CarPos.x - 1f, CarPos.y, CarPos.z), new Vector3(localScale.x - 0.3f, localScale.y, localScale.z), 5);
+        SensorDiagDer = Physics.RaycastAll(new Vector3(CarPos.x + 1f, CarPos.y, CarPos.z), new Vector3(direction.x + 0.3f, direction.y, direction.z), 5);
+        SensorDiagIzq = Physics.RaycastAll(new Vector3(CarPos.x - 1f, CarPos.y, CarPos.z), new Vector3(direction.x - 0.3f, direction.y, direction.z), 5);
         
         foreach (RaycastHit hit in SensorDiagIzq)
         {
             if (hit.collider.gameObject.tag == "Road")
             {
-                Debug.DrawRay(new Vector3(CarPos.x + 1f, CarPos.y, CarPos.z), new Vector3(localScale.x + 0.3f, localScale.y, localScale.z) * 5, Color.blue);
+                Debug.DrawRay(new Vector3(CarPos.x + 1f, CarPos.y, CarPos.z), new Vector3(direction.x + 0.3f, direction.y, direction.z) * 5, Color.blue);
                 return 1;
             }
         }
@@ -1609,7 +1609,7 @@ public class CarController : MonoBehaviour {
         {
             if (hit.collider.gameObject.tag == "Road")
             {
-                Debug.DrawRay(new Vector3(CarPos.x - 1f, CarPos.y, CarPos.z), new Vector3(localScale.x - 0.3f, localScale.y, localScale.z) * 5, Color.yellow);
+                Debug.DrawRay(new Vector3(CarPos.x - 1f, CarPos.y, CarPos.z), new Vector3(direction.x - 0.3f, direction.y, direction.z) * 5, Color.yellow);
                 return -1;
             }
         }
@@ -1700,13 +1700,12 @@ public class CarController : MonoBehaviour {
         obstacle = null;
         distance = 0;
 
-        Vector3 localScale;
+        Vector3 direction;
         Vector3 CarPos = gameObject.transform.position;
-        float turn = 0;
         // Rays start at 10 and grow with speed. In each ray's hits, the first qualifying one wins.
         // A later ray overwrites an earlier result.
         float distanceRay = 10;
-        localScale = Vector3.forward;
+        direction = Vector3.forward;
 
         if (rigidbody.velocity.z > 0)
             distanceRay = rigidbody.velocity.z * 0.5f;
@@ -1714,9 +1713,9 @@ public class CarController : MonoBehaviour {
         CarPos.z += _collider.bounds.size.z * 0.4f;
         CarPos.y = 0.5f; //0.5 MEDIA ESTATURA
 
-        Debug.DrawRay(CarPos, (localScale * distanceRay), Color.green);
+        Debug.DrawRay(CarPos, (direction * distanceRay), Color.green);
 
-        RaycastHit[] sensorA = Physics.RaycastAll(CarPos, localScale, distanceRay);
+        RaycastHit[] sensorA = Physics.RaycastAll(CarPos, direction, distanceRay);
         foreach (RaycastHit hit in sensorA)
         {
             if (hit.collider.gameObject != gameObject)
@@ -1742,7 +1741,7 @@ public class CarController : MonoBehaviour {
         }
 
         CarPos.x += _collider.bounds.size.x * 0.5f;
-        sensorA = Physics.RaycastAll(CarPos, localScale, distanceRay);
+        sensorA = Physics.RaycastAll(CarPos, direction, distanceRay);
         foreach (RaycastHit hit in sensorA)
         {
             if (hit.collider.gameObject != gameObject)
@@ -1767,7 +1766,7 @@ public class CarController : MonoBehaviour {
         }
 
         CarPos.x -= _collider.bounds.size.x;
-        sensorA = Physics.RaycastAll(CarPos, localScale, distanceRay);
+        sensorA = Physics.RaycastAll(CarPos, direction, distanceRay);
         foreach (RaycastHit hit in sensorA)
         {
             if (hit.collider.gameObject != gameObject)
