@@ -542,7 +542,6 @@ public class Game : MonoBehaviour
 				frontLimit = obj.transform;
 			}
 		}
-		Vector3 pos = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y, frontLimit.transform.position.z);
 		road = (GameObject)Instantiate(_PrefabsList.getRandomRoad(_roadType), new Vector3(0, 0, frontLimit.transform.position.z), new Quaternion(0, 0, 0, 0));
 		road.transform.parent = roads.transform;
 		frontLimit = GameObject.Find("FrontLimit").transform;
@@ -554,7 +553,6 @@ public class Game : MonoBehaviour
 				frontLimit = obj.transform;
 			}
 		}
-		pos = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y, frontLimit.transform.position.z);
 		road = (GameObject)Instantiate(_PrefabsList.getRandomRoad(_roadType), new Vector3(0, 0, frontLimit.transform.position.z), new Quaternion(0, 0, 0, 0));
 		road.transform.parent = roads.transform;
 		frontLimit = GameObject.Find("FrontLimit").transform;
@@ -566,7 +564,6 @@ public class Game : MonoBehaviour
 				frontLimit = obj.transform;
 			}
 		}
-		pos = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y, frontLimit.transform.position.z);
 		road = (GameObject)Instantiate(_PrefabsList.getRandomRoad(_roadType), new Vector3(0, 0, frontLimit.transform.position.z), new Quaternion(0, 0, 0, 0));
 		road.transform.parent = roads.transform;
 	}
@@ -622,7 +619,7 @@ public class Game : MonoBehaviour
 		// Coins are the floor of score × checkpoint multiplier × money coefficient. For example, a
 		// score of 12345.6 with a multiplier of 1.5 and a coefficient of 2 gives floor(37036.8) =
 		// 37036.
-		Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), (float)Mathf.Floor(this.getScore() * CheckpointInitialMultiplicator * this.getCoeficienteMoney()));
+		Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), Mathf.Floor(this.getScore() * CheckpointInitialMultiplicator * this.getCoeficienteMoney()));
 		Market.Store.Instance.Save();
 
 		GameObject leaderBoardGO = GameObject.Find("LeaderBoard");

@@ -120,7 +120,7 @@ public class PrefabsList : MonoBehaviour {
 	/// </summary>
 	public GameObject getRandomRoad(eRoadType pType)
 	{
-		GameObject berretin = null;
+		GameObject road = null;
 		int indice;
 		
 		switch (pType) 
@@ -130,101 +130,101 @@ public class PrefabsList : MonoBehaviour {
 
 			case eRoadType.RoadNewField:
 				indice = Random.Range(0,RoadsNewFields.Length);
-				berretin = RoadsNewFields[indice];
+				road = RoadsNewFields[indice];
 			break;
 
 			case eRoadType.RoadDesertIn:
 				indice = Random.Range(0,RoadsNewDesertIN.Length);
-				berretin = RoadsNewDesertIN[indice];
+				road = RoadsNewDesertIN[indice];
 			break;
 
 			case eRoadType.RoadDesertOut:
 				indice = Random.Range(0,RoadsNewDesertOUT.Length);
-				berretin = RoadsNewDesertOUT[indice];
+				road = RoadsNewDesertOUT[indice];
 			break;
 
 			case eRoadType.RoadDesert:
 				indice = Random.Range(0,RoadsNewDesert.Length);
-				berretin = RoadsNewDesert[indice];
+				road = RoadsNewDesert[indice];
 			break;
 			
 		case eRoadType.RoadsDesertBridgeIn:
 			indice = Random.Range(0,RoadsNewDesertBridgeIN.Length);
-			berretin = RoadsNewDesertBridgeIN[indice];
+			road = RoadsNewDesertBridgeIN[indice];
 			break;
 			
 		case eRoadType.RoadsDesertBridge:
 			indice = Random.Range(0,RoadsNewDesertBridge.Length);
-			berretin = RoadsNewDesertBridge[indice];
+			road = RoadsNewDesertBridge[indice];
 			break;
 			
 		case eRoadType.RoadsDesertBridgeOut:
 			indice = Random.Range(0,RoadsNewDesertBridgeOUT.Length);
-			berretin = RoadsNewDesertBridgeOUT[indice];
+			road = RoadsNewDesertBridgeOUT[indice];
 			break;
 
 			case eRoadType.RoadsMontainIn:
 				indice = Random.Range(0,RoadsNewMontainIN.Length);
-				berretin = RoadsNewMontainIN[indice];
+				road = RoadsNewMontainIN[indice];
 			break;
 			
 			case eRoadType.RoadsMontain:
 				indice = Random.Range(0,RoadsNewMontain.Length);
-				berretin= RoadsNewMontain[indice];
+				road = RoadsNewMontain[indice];
 			break;
 			
 			case eRoadType.RoadsMontainOut:
 				indice = Random.Range(0,RoadsNewMontainOUT.Length);
-				berretin = RoadsNewMontainOUT[indice];
+				road = RoadsNewMontainOUT[indice];
 			break;
 			
 			//Bridge
 			case eRoadType.RoadsBridgeIn:
 				indice = Random.Range(0,RoadsNewBridgeIn.Length);
-				berretin = RoadsNewBridgeIn[indice];
+				road = RoadsNewBridgeIn[indice];
 			break;
 			
 			case eRoadType.RoadsBridgeOut:
 				indice = Random.Range(0,RoadsNewBridgeOut.Length);
-				berretin =	RoadsNewBridgeOut[indice];
+				road = RoadsNewBridgeOut[indice];
 			break;
 			
 			case eRoadType.RoadsBridge:
 				indice = Random.Range(0,RoadsNewBridge.Length);
-				berretin = RoadsNewBridge[indice];
+				road = RoadsNewBridge[indice];
 			break;
 			
 			//City
 			
 			case eRoadType.RoadsCityIn:
 				indice = Random.Range(0,RoadsNewCityIn.Length);
-				berretin = RoadsNewCityIn[indice];
+				road = RoadsNewCityIn[indice];
 			break;
 			
 			case eRoadType.RoadsCity:
 				indice = Random.Range(0,RoadsNewCity.Length);
-				berretin = RoadsNewCity[indice];
+				road = RoadsNewCity[indice];
 			break;   			
 			
 			//Tunnel 
 			
 			case eRoadType.RoadsTunnelIn:
 				indice = Random.Range(0,RoadsNewTunnelIn.Length);
-				berretin = RoadsNewTunnelIn[indice];
+				road = RoadsNewTunnelIn[indice];
 			break;
 			
 			case eRoadType.RoadsTunnel:
 				indice = Random.Range(0,RoadsNewTunnel.Length);
-				berretin = RoadsNewTunnel[indice];
+				road = RoadsNewTunnel[indice];
 			break;
 			
 			case eRoadType.RoadsTunnelOut:
 				indice = Random.Range(0,RoadsNewTunnelOut.Length);
-				berretin = RoadsNewTunnelOut[indice];
+				road = RoadsNewTunnelOut[indice];
 			break;
 		}
 
-		return berretin;
+		return road;
 	}
 
 	/// <summary>
