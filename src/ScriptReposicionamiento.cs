@@ -34,7 +34,7 @@ public class ScriptReposicionamiento : MonoBehaviour {
         // es Deducir cual sera la posicion equivalente para un standarbackground y mover hacia abajo todo el listado de botones
         // para ello calculo la siguente Regla de Tres: Actual es a Standar1 como posY de Standar 2 es a NewPosY1
         // luego calculo para ese pocicionamiento Standar 2 con mi ratio actual las posiciones reales
-        if (RatioActual<1.666)
+        if (RatioActual < RatioStandart)
         {
             // For example, with a ratio of 1.5 and posY 100, the scaled Y is 1.5*100/1.666, about
             // 90. The difference is 10, so the new Y is about 110.
@@ -42,7 +42,7 @@ public class ScriptReposicionamiento : MonoBehaviour {
             DiferenciaY = posY - NewPosYRegladeTres;
             NewPosY = DiferenciaY + posY;
             transform.localPosition = new Vector3(transform.localPosition.x, NewPosY, transform.localPosition.z);
-        }else if (RatioActual> 1.666)
+        }else if (RatioActual > RatioStandart)
         {                                                                                                                             
             // On wider screens X is scaled by the ratio. For example, with a ratio of 1.777 and
             // posX 100, the new X is about 106.7.

@@ -190,14 +190,14 @@ public class UnscaledPhysicsObject : MonoBehaviour
         if (collider is SphereCollider && isKinematic == false)
         {
             SphereCollider sphereCollider = collider as SphereCollider;
-            Vector3 capsuleColliderCenter = sphereCollider.transform.TransformPoint(sphereCollider.center);
+            Vector3 sphereColliderCenter = sphereCollider.transform.TransformPoint(sphereCollider.center);
             // Only the X component of lossyScale is used, so a sphere with non-uniform scale is
             // treated as if scaled by X alone.
-            float capsuleColliderScaledRadius = sphereCollider.radius * transform.lossyScale.x;
+            float sphereColliderScaledRadius = sphereCollider.radius * transform.lossyScale.x;
 
-            foreach (UnscaledPhysicsObject capsule in allPhysicsObjects)
+            foreach (UnscaledPhysicsObject physicsObject in allPhysicsObjects)
             {
-                Collider coll = capsule.collider;
+                Collider coll = physicsObject.collider;
 
                 // This skips the object itself, since the passed list can include this object.
                 if (coll != collider)
@@ -223,14 +223,14 @@ public class UnscaledPhysicsObject : MonoBehaviour
                                 // The ray starts one radius behind this sphere's centre and
                                 // reaches two radii, so it spans this sphere's full diameter
                                 // toward the other collider.
-                                Ray ray = new Ray(capsuleColliderCenter - direction * capsuleColliderScaledRadius,
+                                Ray ray = new Ray(sphereColliderCenter - direction * sphereColliderScaledRadius,
                                     direction);
 
                                 // Equal positions give a zero direction, so no ray is cast and no
                                 // collision is recorded for that pair.
                                 if (ray.direction != Vector3.zero)
                                 {
-                                    if (coll.Raycast(ray, out raycastHit, capsuleColliderScaledRadius * 2))
+                                    if (coll.Raycast(ray, out raycastHit, sphereColliderScaledRadius * 2))
                                     {
                                         // Add the normal and the collision point.
                                         collisions.Add(new UnscaledCollision(raycastHit.point, raycastHit.normal, otherUnscaledPhysicsObject, this));
@@ -241,20 +241,20 @@ public class UnscaledPhysicsObject : MonoBehaviour
                             else if (coll is BoxCollider)
                             {
                                 // For Box Collision, calculate the closest point to the box based on the raycast direction.
-                                Vector3 closestPoint = coll.ClosestPointOnBounds(capsuleColliderCenter);
+                                Vector3 closestPoint = coll.ClosestPointOnBounds(sphereColliderCenter);
                                 // When the centre is inside the box, ClosestPointOnBounds returns
                                 // the centre itself and the direction is zero. That case is
                                 // handled by the fallback below.
-                                Vector3 direction = (closestPoint - capsuleColliderCenter).normalized;
+                                Vector3 direction = (closestPoint - sphereColliderCenter).normalized;
 
-                                Ray ray = new Ray(capsuleColliderCenter - direction * capsuleColliderScaledRadius,
+                                Ray ray = new Ray(sphereColliderCenter - direction * sphereColliderScaledRadius,
                                     direction);
 
                                 if (ray.direction != Vector3.zero)
                                 {
                                     RaycastHit raycastHit;
 
-                                    if (coll.Raycast(ray, out raycastHit, capsuleColliderScaledRadius * 2))
+                                    if (coll.Raycast(ray, out raycastHit, sphereColliderScaledRadius * 2))
                                     {
                                         // Add the normal and the collision point.
                                         collisions.Add(new UnscaledCollision(raycastHit.point, raycastHit.normal, otherUnscaledPhysicsObject, this));
@@ -287,12 +287,12 @@ public class UnscaledPhysicsObject : MonoBehaviour
         if (collider2D is CircleCollider2D && isKinematic == false)
         {
             CircleCollider2D sphereCollider2D = collider2D as CircleCollider2D;
-            Vector3 capsuleColliderCenter = sphereCollider2D.transform.TransformPoint((Vector2)sphereCollider2D.center);
-            float capsuleColliderScaledRadius = sphereCollider2D.radius * transform.lossyScale.x;
+            Vector3 sphereColliderCenter = sphereCollider2D.transform.TransformPoint((Vector2)sphereCollider2D.center);
+            float sphereColliderScaledRadius = sphereCollider2D.radius * transform.lossyScale.x;
 
-            foreach (UnscaledPhysicsObject capsule in allPhysicsObjects)
+            foreach (UnscaledPhysicsObject physicsObject in allPhysicsObjects)
             {
-                Collider2D coll = capsule.collider2D;
+                Collider2D coll = physicsObject.collider2D;
 
                 if (coll != collider2D)
                 {
@@ -311,7 +311,7 @@ public class UnscaledPhysicsObject : MonoBehaviour
                                 Vector3 direction = coll.transform.position - transform.position;
                                 direction = direction.normalized;
 
-                                Ray ray = new Ray(capsuleColliderCenter - direction * capsuleColliderScaledRadius,
+                                Ray ray = new Ray(sphereColliderCenter - direction * sphereColliderScaledRadius,
                                     direction);
 
                                 if (ray.direction != Vector3.zero)
@@ -319,7 +319,7 @@ public class UnscaledPhysicsObject : MonoBehaviour
                                     // The layer mask is limited to the other collider's layer, but
                                     // other colliders on that layer can still be hit. That is why
                                     // each hit is matched against coll.
-                                    RaycastHit2D[] raycastHits = Physics2D.RaycastAll(ray.origin, ray.direction, capsuleColliderScaledRadius * 2, 
+                                    RaycastHit2D[] raycastHits = Physics2D.RaycastAll(ray.origin, ray.direction, sphereColliderScaledRadius * 2, 
                                         1 << coll.gameObject.layer);
                                                        
                                     foreach (RaycastHit2D raycastHit in raycastHits)
@@ -344,7 +344,7 @@ public class UnscaledPhysicsObject : MonoBehaviour
                             {
                                 // For Box Collision, raycast in four directions until the box is hit.
                                 Vector3 direction = Vector3.right;
-                                Ray ray = new Ray(capsuleColliderCenter - direction * capsuleColliderScaledRadius,
+                                Ray ray = new Ray(sphereColliderCenter - direction * sphereColliderScaledRadius,
                                         direction);
 
                                 bool raycastHitFound = false;
@@ -356,7 +356,7 @@ public class UnscaledPhysicsObject : MonoBehaviour
                                     // cast, so the first cast uses Vector3.right.
                                     for (int i = 0; i < 4 && raycastHitFound == false; i++)
                                     {
-                                        RaycastHit2D[] raycastHits = Physics2D.RaycastAll(ray.origin, ray.direction, capsuleColliderScaledRadius * 2,
+                                        RaycastHit2D[] raycastHits = Physics2D.RaycastAll(ray.origin, ray.direction, sphereColliderScaledRadius * 2,
                                         1 << coll.gameObject.layer);
 
                                         foreach (RaycastHit2D raycastHit in raycastHits)
@@ -382,7 +382,7 @@ public class UnscaledPhysicsObject : MonoBehaviour
                                             ray.direction = Vector3.up;
                                         }
                                         // Each cast starts one radius behind the centre, against its own direction.
-                                        ray.origin = capsuleColliderCenter - ray.direction * capsuleColliderScaledRadius;
+                                        ray.origin = sphereColliderCenter - ray.direction * sphereColliderScaledRadius;
                                     }
                         
                                     // When none of the four casts hits the box, a collision is
