@@ -232,7 +232,7 @@ public class IACarController : MonoBehaviour
 			// along z. This method never switches it off once it is on.
 			if (Mathf.Abs(transform.position.z - _game.getPlayerCar().transform.position.z) < audio.maxDistance)
 			{
-				audio.enabled = true && _isActive;
+				audio.enabled = _isActive;
 			}
 			else
 			{
@@ -255,8 +255,7 @@ public class IACarController : MonoBehaviour
 		transform.position = Postemp;
 
 		Postemp.x = _targetPosX;
-		float ro = 1.5f;
-		transform.position = Vector3.MoveTowards(gameObject.transform.position, Postemp, ro * deltaTime);
+		transform.position = Vector3.MoveTowards(gameObject.transform.position, Postemp, 1.5f * deltaTime);
 
 		gameObject.transform.rotation = Quaternion.AngleAxis(_angulo, Vector3.up);
 	}
@@ -458,8 +457,8 @@ public class IACarController : MonoBehaviour
 		position.y = 0.5f;
 
 		// Raycast hacia la izquierda del auto
-		Debug.DrawRay(position - new Vector3(((BoxCollider)collider).size.x * 0.6f, 0f, 0f), directionVector * maxDistance, Color.green);
-		RaycastHit[] hits = Physics.RaycastAll(position - new Vector3(((BoxCollider)collider).size.x * 0.6f, 0f, 0f), 
+		Debug.DrawRay(position - new Vector3(bCollider.size.x * 0.6f, 0f, 0f), directionVector * maxDistance, Color.green);
+		RaycastHit[] hits = Physics.RaycastAll(position - new Vector3(bCollider.size.x * 0.6f, 0f, 0f), 
 		                                       directionVector, maxDistance);
 		
 		foreach(RaycastHit hit in hits)
@@ -479,8 +478,8 @@ public class IACarController : MonoBehaviour
 		}
 
 		// Raycast hacia la derecha del auto
-		Debug.DrawRay(position + new Vector3(((BoxCollider)collider).size.x * 0.6f, 0f, 0f), directionVector * maxDistance, Color.green);
-		hits = Physics.RaycastAll(position + new Vector3(((BoxCollider)collider).size.x * 0.6f, 0f, 0f), 
+		Debug.DrawRay(position + new Vector3(bCollider.size.x * 0.6f, 0f, 0f), directionVector * maxDistance, Color.green);
+		hits = Physics.RaycastAll(position + new Vector3(bCollider.size.x * 0.6f, 0f, 0f), 
 		                          directionVector, maxDistance);
 		
 		foreach(RaycastHit hit in hits)

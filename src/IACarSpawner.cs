@@ -90,9 +90,9 @@ public class IACarSpawner : MonoBehaviour
         {
             if (roadobj.name != "RoadBody")
             {
-                if (((this.transform.position.z + (long)_modeOptions.LargoRoad) + 50 + 100) > (roadobj.transform.position.z))
+                if (((this.transform.position.z + _modeOptions.LargoRoad) + 50 + 100) > (roadobj.transform.position.z))
                 {
-                    if (((this.transform.position.z + (long)_modeOptions.LargoRoad) + 50 + 100) < (roadobj.transform.position.z + 200))
+                    if (((this.transform.position.z + _modeOptions.LargoRoad) + 50 + 100) < (roadobj.transform.position.z + 200))
                     {
                         environment = roadobj.GetComponent<RoadTypeEnvironment>().getEnvironment();
                     }
@@ -140,9 +140,9 @@ public class IACarSpawner : MonoBehaviour
                     {
                         if (roadobj.name != "RoadBody")
                         {
-                            if (((this.transform.position.z + (long)_modeOptions.LargoRoad) + 50 + 100) > (roadobj.transform.position.z))
+                            if (((this.transform.position.z + _modeOptions.LargoRoad) + 50 + 100) > (roadobj.transform.position.z))
                             {
-                                if (((this.transform.position.z + (long)_modeOptions.LargoRoad) + 50 + 100) < (roadobj.transform.position.z + 200))
+                                if (((this.transform.position.z + _modeOptions.LargoRoad) + 50 + 100) < (roadobj.transform.position.z + 200))
                                 {
                                     environment = roadobj.GetComponent<RoadTypeEnvironment>().getEnvironment();
                                 }
@@ -157,10 +157,10 @@ public class IACarSpawner : MonoBehaviour
                 }
                 else
                 {
-                    // Blocks are armed only in the game mode with value 0, once the player passes
+                    // Blocks are armed only in OneWay mode, once the player passes
                     // DistanceSpawnBlock; the next threshold is then set a random distance past
                     // the player.
-                    if ((int)_gameMode == 0)
+                    if (_gameMode == eGameMode.OneWay)
                     {
                         if (_game.getPlayerCar().transform.position.z >= DistanceSpawnBlock)
                         {
@@ -225,7 +225,7 @@ public class IACarSpawner : MonoBehaviour
 
             // Spreads cars evenly over LargoRoad starting 150 past the spawner. Example: LargoRoad
             // 300 and 3 cars give offsets 0, 100, 200.
-            float z = ((float)_modeOptions.LargoRoad / _CantidadAutos) * i;
+            float z = (_modeOptions.LargoRoad / _CantidadAutos) * i;
 
 
             Vector3 v = new Vector3(x, 0.2f, 150 + this.transform.position.z + (z));
@@ -238,10 +238,10 @@ public class IACarSpawner : MonoBehaviour
 			if (_iacar != null)
 			{
                 //Detectamos si hay auto en el spawner
-                float myScaleX = ((BoxCollider)_iacar.collider).size.z + 100;
-                Vector3 rayPosition = new Vector3(v.x, 0.5f, v.z - (myScaleX * 0.5f));
+                float rayLength = ((BoxCollider)_iacar.collider).size.z + 100;
+                Vector3 rayPosition = new Vector3(v.x, 0.5f, v.z - (rayLength * 0.5f));
 
-                RaycastHit[] collisions = Physics.RaycastAll(rayPosition, Vector3.forward, myScaleX, m_mask.value);
+                RaycastHit[] collisions = Physics.RaycastAll(rayPosition, Vector3.forward, rayLength, m_mask.value);
 
                 // Spawn only into an empty spot; a blocked slot is skipped without retrying.
                 if ((collisions != null) && collisions.Length == 0)
@@ -292,10 +292,10 @@ public class IACarSpawner : MonoBehaviour
 			if (_iacar != null)
 			{
                 //Detectamos si hay auto en el spawner
-                float myScaleX = ((BoxCollider)_iacar.collider).size.z;
-                Vector3 rayPosition = new Vector3(v.x, 0.5f, v.z - (myScaleX * 0.5f));
+                float rayLength = ((BoxCollider)_iacar.collider).size.z;
+                Vector3 rayPosition = new Vector3(v.x, 0.5f, v.z - (rayLength * 0.5f));
 
-                RaycastHit[] collisions = Physics.RaycastAll(rayPosition, Vector3.forward, myScaleX, m_mask.value);
+                RaycastHit[] collisions = Physics.RaycastAll(rayPosition, Vector3.forward, rayLength, m_mask.value);
 
                 if ((collisions != null) && collisions.Length == 0)
                 {

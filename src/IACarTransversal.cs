@@ -104,17 +104,17 @@ public class IACarTransversal : MonoBehaviour
         // tags count.
         RaycastHit[] collisions = Physics.RaycastAll(rayPosition, direction, col.size.z + range);
 
-        foreach (RaycastHit temp in collisions)
+        foreach (RaycastHit hit in collisions)
         {
-            if (temp.collider.gameObject != this.gameObject)
+            if (hit.collider.gameObject != this.gameObject)
             {
 
-                if (temp.collider.gameObject.tag == "IACar")
+                if (hit.collider.gameObject.tag == "IACar")
                 {
                     detectForward = true;
                 }
 
-                if (temp.collider.gameObject.tag == "PlayerCar")
+                if (hit.collider.gameObject.tag == "PlayerCar")
                 {
                     detectForward=true;
                 }

@@ -38,13 +38,13 @@ public class IACarsPool {
 	/// </returns>
 	public GameObject getIACar()
 	{
-		bool userC = false;
+		bool wrapped = false;
 		// Round-robin search that starts after the last car handed out. It wraps around once and
 		// returns null if no car is inactive.
 		if (AutSelect == CantAutos)
 		{
 			AutSelect = 0;
-			userC = true;
+			wrapped = true;
 		}
 
 		for (int i = AutSelect; i < CantAutos; i ++)
@@ -55,7 +55,7 @@ public class IACarsPool {
 				return pool [i];
 			}
 		}
-		if (userC)
+		if (wrapped)
 		{
 			return null;
 		}
