@@ -188,7 +188,7 @@ namespace Example
         {
             var lines = new List<string> { "[show] scene " + Application.loadedLevelName };
             foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add("[show] " + t.name + ": " + (t.text ?? "").Replace("\n", " "));
-            foreach (LevelBarNitro bar in UnityEngine.Object.FindObjectsOfType<LevelBarNitro>()) lines.Add("[show] " + bar.name + " fill: " + bar.health.ToString("0.00", CultureInfo.InvariantCulture));
+            foreach (LevelBarNitro bar in UnityEngine.Object.FindObjectsOfType<LevelBarNitro>()) lines.Add("[show] " + bar.name + " fill: " + bar.level.ToString("0.00", CultureInfo.InvariantCulture));
             Game game = UnityEngine.Object.FindObjectOfType<Game>();
             if (game != null && game.getPlayerCar() != null)
             {

@@ -158,9 +158,7 @@ public class CameraController : MonoBehaviour {
 			// added, so roll never builds up across frames.
 			transform.rotation=Quaternion.Euler(Camaras[(int)_camaraActual].Inclinacion,0,0);
 
-			Vector3 tmp = _playerCar.position;
-
-			posZ = tmp.z-Camaras[(int)_camaraActual].DesplazamientoZ;
+			posZ = _playerCar.position.z-Camaras[(int)_camaraActual].DesplazamientoZ;
 			// Fixed views stay centred on the road at a set height; only views with PlayerPos
 			// react to throttle input.
 			if(!Camaras[(int)_camaraActual].PlayerPos){
@@ -220,8 +218,7 @@ public class CameraController : MonoBehaviour {
 					// The lerp factor uses fixedDeltaTime although this runs in Update, so the
 					// smoothing depends on the frame rate.
 					posCam = Vector3.Lerp(new Vector3(transform.position.x,Camaras[(int)_camaraActual].Altura,posZ),new Vector3(_playerCar.position.x,Camaras[(int)_camaraActual].Altura-Camaras[(int)_camaraActual].maxPosY, posZ-maxPosZ),Time.fixedDeltaTime*_tiempoLerp);
-					float rotX=0,rotY=0;
-					rotCam= new Vector3(rotX,rotY,Mathf.LerpAngle(gameObject.transform.rotation.eulerAngles.z,_playerCar.rotation.eulerAngles.z,Time.fixedDeltaTime*_TiempoInclinacion)) ;
+					rotCam= new Vector3(0,0,Mathf.LerpAngle(gameObject.transform.rotation.eulerAngles.z,_playerCar.rotation.eulerAngles.z,Time.fixedDeltaTime*_TiempoInclinacion)) ;
 					break;
 				case -1:
 					_FTimerPosVuelta=0;
@@ -252,8 +249,7 @@ public class CameraController : MonoBehaviour {
 					}
 					
 					posCam = Vector3.Lerp(new Vector3(transform.position.x,Camaras[(int)_camaraActual].Altura,posZ),new Vector3(_playerCar.position.x,Camaras[(int)_camaraActual].Altura-Camaras[(int)_camaraActual].maxPosY, posZ-maxPosZ),Time.fixedDeltaTime*_tiempoLerp);
-					float rotXFreno=0,rotYFreno=0;
-					rotCam= new Vector3(rotXFreno,rotYFreno,Mathf.LerpAngle(gameObject.transform.rotation.eulerAngles.z,_playerCar.rotation.eulerAngles.z,Time.fixedDeltaTime*_TiempoInclinacion)) ;
+					rotCam= new Vector3(0,0,Mathf.LerpAngle(gameObject.transform.rotation.eulerAngles.z,_playerCar.rotation.eulerAngles.z,Time.fixedDeltaTime*_TiempoInclinacion)) ;
 					break;
 				default:
 					
@@ -383,7 +379,7 @@ public class CameraController : MonoBehaviour {
 	/// Cycles the views and wraps at MaxCamaras; the choice is saved to Configuration.
 	/// </summary>
 	public void changeCamera(){
-		_camaraActual= (eCamara)_camaraActual+1;
+		_camaraActual= _camaraActual+1;
 		if(_camaraActual==eCamara.MaxCamaras){
 			_camaraActual=eCamara.Camara1;
 		}

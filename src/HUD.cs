@@ -270,8 +270,8 @@ public class HUD : MonoBehaviour {
 	/// </summary>
 	void leerEjes(){
 	
-		float GetAxisX = Input.GetAxis("Horizontal");
-        float GetAxisY = Input.GetAxis("Vertical");
+		float axisX = Input.GetAxis("Horizontal");
+        float axisY = Input.GetAxis("Vertical");
 		
 		if(Input.GetKey("n"))
 		{
@@ -280,17 +280,17 @@ public class HUD : MonoBehaviour {
 		
 		
         // Dead zones of 0.1 for throttle and 0.05 for steering ignore small axis noise.
-        if(GetAxisY  > 0.1f){
+        if(axisY  > 0.1f){
 			TouchAccelerate = true;
 		}
-        else if(GetAxisY  < -0.1f){
+        else if(axisY  < -0.1f){
 			TouchBrake = true;
 		}
 		
-        if(GetAxisX  > 0.05f){
+        if(axisX  > 0.05f){
 			TouchTurnRight = true;
 		}
-        else if(GetAxisX  < -0.05f){
+        else if(axisX  < -0.05f){
 			TouchTurnLeft = true;
 		}
 		

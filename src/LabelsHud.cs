@@ -223,7 +223,7 @@ public class LabelsHud : MonoBehaviour {
 			UnidadLabelTimer.color = Color.yellow;
 		}
 		LabelTimer.text = _game.getTimer().ToString("n1");
-		LabelNitro.health = _game.getNitro()/100;
+		LabelNitro.level = _game.getNitro()/100;
         
 	}
 	

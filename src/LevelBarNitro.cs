@@ -18,7 +18,7 @@ public class LevelBarNitro : MonoBehaviour {
 	/// <summary>
 	/// Fill level is the material's _Height value, clamped to 0..1.
 	/// </summary>
-	public float health{
+	public float level{
 	    get{
 			return _NitroBar.GetFloat("_Height");
 		}

@@ -19,8 +19,8 @@ public class ShowBar : MonoBehaviour {
 		_show = false;
 		// Both positions start at the current spot; only the hidden one is shifted, so the bar
 		// first appears slid off screen.
-		_showPos = (this.transform).position;
-		_hidePos = (this.transform).position;
+		_showPos = transform.position;
+		_hidePos = transform.position;
 				
 		Debug.Log("_showPos.x START: " + _showPos.x);
 		Debug.Log("_hidePos.x: START" + _hidePos.x);
@@ -30,7 +30,7 @@ public class ShowBar : MonoBehaviour {
 		else
 			_hidePos.x += 2f*Configuration.Instance.getScaleXFactor();
 		
-        (this.transform).position = _hidePos;
+        transform.position = _hidePos;
 	}
 	
 	public void show()
@@ -53,9 +53,9 @@ public class ShowBar : MonoBehaviour {
 		}
 		
 		if (_show)
-            (this.transform).position = Vector3.MoveTowards(this.gameObject.transform.position, new Vector3(_showPos.x, this.gameObject.transform.position.y), Time.deltaTime*3);
+            transform.position = Vector3.MoveTowards(this.gameObject.transform.position, new Vector3(_showPos.x, this.gameObject.transform.position.y), Time.deltaTime*3);
 		else
-            (this.transform).position = Vector3.MoveTowards(this.gameObject.transform.position, new Vector3(_hidePos.x, this.gameObject.transform.position.y), Time.deltaTime*3);
+            transform.position = Vector3.MoveTowards(this.gameObject.transform.position, new Vector3(_hidePos.x, this.gameObject.transform.position.y), Time.deltaTime*3);
 		
 		Debug.Log ("_showPos.x : " + _showPos.x);
 		Debug.Log("_hidePos.x: " + _hidePos.x);

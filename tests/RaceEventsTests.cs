@@ -243,7 +243,7 @@ namespace Tests
             Host.Command("hold btn_nitro 2");
             Assert.True(Bike.transform.position.z - z > plain + 10);
             Assert.InRange(Game.getNitro(), 1, 70);
-            Assert.Equal(Game.getNitro() / 100, Object.FindObjectOfType<LevelBarNitro>().health, 3);
+            Assert.Equal(Game.getNitro() / 100, Object.FindObjectOfType<LevelBarNitro>().level, 3);
             Assert.Equal(topRPM, engine.maxRPM);
             Accelerate(10, () => Game.getNitro() == 0 && engine.maxRPM == topRPM, "btn_nitro");
             Assert.Equal(0, Game.getNitro());
