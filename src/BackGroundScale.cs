@@ -31,7 +31,7 @@ public class BackGroundScale : MonoBehaviour {
 			float vHeight=1;
 			float vWidth=1;
 			// Needs an object named "GUI Camera" with a Camera, or this line throws.
-			Camera cameraGUI = GameObject.Find("GUI Camera").GetComponent<Camera>() as Camera;
+			Camera cameraGUI = GameObject.Find("GUI Camera").GetComponent<Camera>();
 			vHeight= cameraGUI.orthographicSize*2;
 			// orthographicSize is half the view height, so size 5 on 1920x1080 gives a view of 10
 			// by 17.78 units.

@@ -79,9 +79,9 @@ public class EffectButton : MonoBehaviour {
 
 				Ray ray = camera.ScreenPointToRay(position);
 				RaycastHit hitInfo = new RaycastHit();
-				bool perec =Physics.Raycast(ray, out hitInfo, 10);
+				bool isHit =Physics.Raycast(ray, out hitInfo, 10);
 				
-				if(perec){
+				if(isHit){
 					
 					GameObject hitObj =hitInfo.transform.gameObject;
 
@@ -120,14 +120,14 @@ public class EffectButton : MonoBehaviour {
 				
 				Ray ray = camera.ScreenPointToRay(position);
 				RaycastHit hitInfo = new RaycastHit();
-				bool perec =Physics.Raycast(ray, out hitInfo, 10);
+				bool isHit =Physics.Raycast(ray, out hitInfo, 10);
 				
 				// Release restores the normal sprite whenever the ray hits any collider. Over
 				// empty space the pressed state stays until a later touch changes it.
 				if(hitInfo.transform!=null){
 					GameObject hitObj =hitInfo.transform.gameObject;
 					
-					if(perec ){
+					if(isHit ){
 
 						isActive=false;
 
@@ -161,9 +161,9 @@ public class EffectButton : MonoBehaviour {
 				
 				Ray ray = camera.ScreenPointToRay(position);
 				RaycastHit hitInfo = new RaycastHit();
-				bool perec =Physics.Raycast(ray, out hitInfo, 10);
+				bool isHit =Physics.Raycast(ray, out hitInfo, 10);
 				
-				if(perec ){
+				if(isHit ){
 					
 					GameObject hitObj =hitInfo.transform.gameObject;
 					

@@ -16,7 +16,7 @@ public class FitViewport : MonoBehaviour {
 		float  defaultAspectRatioWidth  = Screen.width;
 		float  defaultAspectRatioHeight = Screen.height;
 		// Actual screen ratio: for example, 1920x1080 gives about 1.78.
-		float  defaultAspectRatio = (float) defaultAspectRatioWidth / (float) defaultAspectRatioHeight;
+		float  defaultAspectRatio = defaultAspectRatioWidth / defaultAspectRatioHeight;
 
 		
 		if (camera.isOrthoGraphic){

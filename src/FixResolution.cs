@@ -14,7 +14,7 @@ public class FixResolution : MonoBehaviour {
 
 	float  defaultAspectRatioWidth  = Screen.width;
 	float  defaultAspectRatioHeight = Screen.height;
-	float  defaultAspectRatio = (float) defaultAspectRatioWidth / (float) defaultAspectRatioHeight;
+	float  defaultAspectRatio = defaultAspectRatioWidth / defaultAspectRatioHeight;
 
 
 	// Only orthographic cameras are adjusted; a perspective camera is left as it is.

@@ -70,27 +70,27 @@ public class GuiEndRace : MonoBehaviour
         // Each branch saves the store right after giving coins.
         if (_IALevel == eIALevel.Basic)
         {
-          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), 1000);
+          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), Common.GiftIABasic);
           Market.Store.Instance.Save();
-          _recompensa.GetComponent<TextMesh>().text = (1000).ToString();
+          _recompensa.GetComponent<TextMesh>().text = Common.GiftIABasic.ToString();
         }
         else if (_IALevel == eIALevel.Medium)
         {
-          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), 1000);
+          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), Common.GiftIAMedium);
           Market.Store.Instance.Save();
-          _recompensa.GetComponent<TextMesh>().text = (1000).ToString();
+          _recompensa.GetComponent<TextMesh>().text = Common.GiftIAMedium.ToString();
         }
         else if (_IALevel == eIALevel.Hard)
         {
-          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), 10000);
+          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), Common.GiftIAHard);
           Market.Store.Instance.Save();
-          _recompensa.GetComponent<TextMesh>().text = (10000).ToString();
+          _recompensa.GetComponent<TextMesh>().text = Common.GiftIAHard.ToString();
         }
         else if (_IALevel == eIALevel.Extreme)
         {
-          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), 100000);
+          Market.Store.Instance.Give(Market.Store.Instance.FindCoin(), Common.GiftIAExtreme);
           Market.Store.Instance.Save();
-          _recompensa.GetComponent<TextMesh>().text = (100000).ToString();
+          _recompensa.GetComponent<TextMesh>().text = Common.GiftIAExtreme.ToString();
         }
         
       }

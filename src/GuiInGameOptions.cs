@@ -212,7 +212,7 @@ public class GuiInGameOptions : MonoBehaviour
 					GameObject selectedGo = guiRaycastHit.transform.gameObject;	
 					// The pressed object is the parent of the hit collider, while
 					// _InitialSelection keeps the collider itself for the release check.
-					_ObjectPressed = selectedGo.transform.parent.gameObject;;
+					_ObjectPressed = selectedGo.transform.parent.gameObject;
 					_InitialSelection = selectedGo;
 				}
 

@@ -96,7 +96,7 @@ public class GuiMainMenu : MonoBehaviour
 
 	void setCoins()
 	{
-		Store.Instance.Give(Store.Instance.FindCoin(), Mathf.Floor(500000));
+		Store.Instance.Give(Store.Instance.FindCoin(), 500000);
 		Store.Instance.Save();
 	
 	}

@@ -91,7 +91,7 @@ public class GuiMainMenu2 : MonoBehaviour {
 	/// </summary>
 	void setCoins()
 	{
-		Market.Store.Instance.Give (Market.Store.Instance.FindCoin (), Mathf.Floor (500000));
+		Market.Store.Instance.Give (Market.Store.Instance.FindCoin (), 500000);
 		Market.Store.Instance.Save ();
 	}
 
@@ -262,7 +262,7 @@ public class GuiMainMenu2 : MonoBehaviour {
 
 	void goRate()
 	{
-		Application.OpenURL (BxAppConfig.BxAppConfigServer.instance.GetString("market_url", "https://play.google.com/store/apps/details?id=com.example.mototrafficrace"));
+		Application.OpenURL (BxAppConfig.BxAppConfigServer.instance.GetString("market_url", Common.urlRate));
 	}
 
 	void goRemoveAds()

@@ -40,7 +40,6 @@ public class GuiPopupBuy : MonoBehaviour {
     private TextMesh _Text_Coin;
     //private variables
     private Vector3 _InitialTouch = Vector3.zero;
-    private static Dictionary<string, int> bg;
     void Start () {
 	
 	}

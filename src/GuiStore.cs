@@ -52,7 +52,7 @@ public class GuiStore : MonoBehaviour
 		else
 		{
 			Rewarded.SetActive(ad);
-			BxAds.instance.LoadAdFromPriorities(global::BxLib.Ads.AdPlacementId.Rewarded);
+			BxAds.instance.LoadAdFromPriorities(AdPlacementId.Rewarded);
 		}
 		
 		setCoins();
@@ -197,8 +197,8 @@ public class GuiStore : MonoBehaviour
 			{
 				Ray ray = c.ScreenPointToRay(position);
 				RaycastHit hit = new RaycastHit();
-				bool ison = Physics.Raycast(ray, out hit, 10, Layer);
-				if (ison)
+				bool isHit = Physics.Raycast(ray, out hit, 10, Layer);
+				if (isHit)
 				{
 					GameObject obj = hit.transform.gameObject;
 
@@ -211,7 +211,7 @@ public class GuiStore : MonoBehaviour
 						case "Back":
 							// _TimerInvoke is never assigned in this class, so it stays 0 and
 							// goBack runs on the next frame.
-							base.Invoke("goBack", _TimerInvoke);
+							Invoke("goBack", _TimerInvoke);
 							break;
 
 						case "BuyPack1":
@@ -284,8 +284,8 @@ public class GuiStore : MonoBehaviour
 				RaycastHit hit = new RaycastHit();
 				// This raycast takes no layer mask, so any collider in range counts as the object
 				// under the finger.
-				bool ison = Physics.Raycast(ray, out hit, 10);
-				if (ison)
+				bool isHit = Physics.Raycast(ray, out hit, 10);
+				if (isHit)
 				{
 					GameObject obj = hit.transform.gameObject;
 					
@@ -345,7 +345,7 @@ public class GuiStore : MonoBehaviour
 
 	void goFullVersion()
 	{
-		Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.mototrafficrace");
+		Application.OpenURL(Common.urlFullVersion);
 		
 	}
 
@@ -435,7 +435,7 @@ public class GuiStore : MonoBehaviour
 		Rewarded.SetActive(ad);
 		if(!ad)
 		{
-			global::BxLib.Ads.BxAds.instance.LoadAdFromPriorities(global::BxLib.Ads.AdPlacementId.Rewarded);
+			BxAds.instance.LoadAdFromPriorities(AdPlacementId.Rewarded);
 		}
 	}
 	/// <summary>
@@ -460,7 +460,7 @@ public class GuiStore : MonoBehaviour
 		Rewarded.SetActive(ad);
 		if(!ad)
 		{
-			global::BxLib.Ads.BxAds.instance.LoadAdFromPriorities(global::BxLib.Ads.AdPlacementId.Rewarded);
+			BxAds.instance.LoadAdFromPriorities(AdPlacementId.Rewarded);
 		}
 		
 	}

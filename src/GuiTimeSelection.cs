@@ -34,8 +34,8 @@ public class GuiTimeSelection : MonoBehaviour {
 			{
 				Ray ray = c.ScreenPointToRay(position);
 				RaycastHit hit = new RaycastHit();
-				bool ison = Physics.Raycast(ray, out hit, 10, Layer);
-				if(ison)
+				bool isHit = Physics.Raycast(ray, out hit, 10, Layer);
+				if(isHit)
 				{
 					GameObject obj = hit.transform.gameObject;
 					
@@ -73,9 +73,9 @@ public class GuiTimeSelection : MonoBehaviour {
 			{
 				Ray ray = c.ScreenPointToRay(position);
 				RaycastHit hit = new RaycastHit();
-				bool ison = Physics.Raycast(ray, out hit, 10, Layer);
+				bool isHit = Physics.Raycast(ray, out hit, 10, Layer);
 				
-				if (ison)
+				if (isHit)
 				{
 					
 					GameObject obj = hit.transform.gameObject;
@@ -113,8 +113,8 @@ public class GuiTimeSelection : MonoBehaviour {
 			{
 				Ray ray = c.ScreenPointToRay(position);
 				RaycastHit hit = new RaycastHit();
-				bool ison = Physics.Raycast(ray, out hit, 10);
-				if (ison)
+				bool isHit = Physics.Raycast(ray, out hit, 10);
+				if (isHit)
 				{
 					GameObject obj = hit.transform.gameObject;
 					

@@ -61,8 +61,8 @@ public class GuiUnlockAll : MonoBehaviour
 			{
 				Ray ray = c.ScreenPointToRay(position);
 				RaycastHit hit = new RaycastHit();
-				bool ison = Physics.Raycast(ray, out hit, 10, Layer);
-				if(ison)
+				bool isHit = Physics.Raycast(ray, out hit, 10, Layer);
+				if(isHit)
 				{
 					GameObject obj = hit.transform.gameObject;
 					switch (obj.name)

@@ -22,7 +22,7 @@ public class LabelsGuiEndGame : MonoBehaviour
    
     private eGameMode _gameMode;
     private float totalscore;
-    private int _doubleReward;
+    private int _coinsReward;
 
 	// Use this for initialization
 	void Start () 
@@ -80,10 +80,10 @@ public class LabelsGuiEndGame : MonoBehaviour
         
         
         // Coins are truncated toward zero, e.g. 1234.9 gives 1234.
-        _doubleReward = (int)(totalscore * game.getCoeficienteMoney());
+        _coinsReward = (int)(totalscore * game.getCoeficienteMoney());
 
         LabelScore.text = totalscore.ToString("n0");
-        LabelMoney.text = _doubleReward.ToString("n0");
+        LabelMoney.text = _coinsReward.ToString("n0");
 
         // The record is stored before it is shown, so the high score label always reflects the
         // saved value.
@@ -135,9 +135,9 @@ public class LabelsGuiEndGame : MonoBehaviour
             
 
         // Distances are divided by 1000 for kilometres with one decimal, e.g. 2350 gives "2.4 Km".
-        InfoLabelDistance.text = ((game.getDistance() / 1000)).ToString("n1") + " Km";
-        InfoLabelOppositeDistance.text = ((game.getOppositeDistance() / 1000)).ToString("n1") + " Km";
-        InfoLabelHighSpeedTime.text = (game.getTotalHighSpeedTime()).ToString("n1") + "s";
+        InfoLabelDistance.text = (game.getDistance() / 1000).ToString("n1") + " Km";
+        InfoLabelOppositeDistance.text = (game.getOppositeDistance() / 1000).ToString("n1") + " Km";
+        InfoLabelHighSpeedTime.text = game.getTotalHighSpeedTime().ToString("n1") + "s";
         InfoLabelOverTakes.text = game.getOverTakes().ToString("n0");
 
         // Per-stat coin labels use the same coin factor as the total, but are rounded by
@@ -160,13 +160,12 @@ public class LabelsGuiEndGame : MonoBehaviour
     /// </summary>
     public int GetTotalCoins()
     {
-        return _doubleReward;
+        return _coinsReward;
     }
 
     public void SetDoubleCoins()
     {
-        Game game = GameObject.Find("Game").GetComponent("Game") as Game;
-        // Only the label shows the doubled amount; _doubleReward itself is unchanged.
-        LabelMoney.text = ((_doubleReward*2)).ToString("n0");         
+        // Only the label shows the doubled amount; _coinsReward itself is unchanged.
+        LabelMoney.text = (_coinsReward*2).ToString("n0");         
     }
 }

@@ -18,7 +18,6 @@ public class TutorialController : MonoBehaviour
 		leerTouch ();
 	}
 
-	private static Dictionary<string, int> ct;
 	void leerTouch(){
 
 		if (Input.GetKeyDown (KeyCode.Escape)) {
