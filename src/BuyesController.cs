@@ -31,11 +31,11 @@ public class BuyesController : MonoBehaviour {
 	//comprar mejoras
 	public static void buyUpgrade(ePlayerCarType _selectedCarType, eUpgradeType pType){
 		
-		Market.TicketCarUpgrade TitketUpgrade = Market.Store.Instance.FindUpgradeTicket(_selectedCarType, pType);
+		Market.TicketCarUpgrade TicketUpgrade = Market.Store.Instance.FindUpgradeTicket(_selectedCarType, pType);
 		
 		// Level 3 is the cap, and at 3 nothing is bought.
-		if(TitketUpgrade.upgradeLevel<3){
-			Market.Store.Instance.buyCarUpgrade(TitketUpgrade);
+		if(TicketUpgrade.upgradeLevel<Common.cMaxUpgrade){
+			Market.Store.Instance.buyCarUpgrade(TicketUpgrade);
 		}
 		
 		// Checked after the purchase. BuyAllUpgrade is sent on any call where all three are at 3,
@@ -44,7 +44,7 @@ public class BuyesController : MonoBehaviour {
 		Market.TicketCarUpgrade TicketEngine = Market.Store.Instance.FindUpgradeTicket(_selectedCarType, eUpgradeType.Engine);
 		Market.TicketCarUpgrade TicketHandling = Market.Store.Instance.FindUpgradeTicket(_selectedCarType, eUpgradeType.Handling);
 		
-		if(TicketBrake.upgradeLevel == 3 && TicketEngine.upgradeLevel == 3 && TicketHandling.upgradeLevel == 3){
+		if(TicketBrake.upgradeLevel == Common.cMaxUpgrade && TicketEngine.upgradeLevel == Common.cMaxUpgrade && TicketHandling.upgradeLevel == Common.cMaxUpgrade){
 			//googleAnalitycs
 			GoogleAnalytics.instance.SaveEvent ("CarSelection", "BuyAllUpgrade",_selectedCarType.ToString());
 			

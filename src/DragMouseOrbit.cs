@@ -85,7 +85,6 @@ public class DragMouseOrbit : MonoBehaviour {
 		// Only pitch is limited; yaw turns freely.
 		rotationXAxis = ClampAngle( rotationXAxis, yMinLimit, yMaxLimit);
 
-		Quaternion fromRotation = Quaternion.Euler( transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y,0);
 		Quaternion toRotation = Quaternion.Euler (rotationXAxis, rotationYAxis, 0);
 		Quaternion rotation = toRotation;
 
@@ -97,13 +96,13 @@ public class DragMouseOrbit : MonoBehaviour {
 			// A pinch only counts when both fingers moved this frame.
 			if (touch_R0.phase == TouchPhase.Moved && touch_R1.phase == TouchPhase.Moved) {
 
-				Vector3 touch_R1_pos = ((Vector3)touch_R0.position - (Vector3)touch_R1.position);
-				Vector3 touch_deltaPos = (Vector3)((touch_R0.position - touch_R0.deltaPosition) - (touch_R1.position - touch_R1.deltaPosition));
+				Vector3 touch_gap = touch_R0.position - touch_R1.position;
+				Vector3 touch_prevGap = (touch_R0.position - touch_R0.deltaPosition) - (touch_R1.position - touch_R1.deltaPosition);
 				
 				// Compares the current finger gap with the gap a frame earlier, and spreading
 				// moves the camera closer. The step uses fixedDeltaTime, so it is the same every
 				// frame: 0.1 units at 0.02.
-				if (touch_R1_pos.magnitude > touch_deltaPos.magnitude) {
+				if (touch_gap.magnitude > touch_prevGap.magnitude) {
 					distance = Mathf.Clamp (distance - Time.fixedDeltaTime*5f, distanceMin, distanceMax);
 				} else {
 					distance = Mathf.Clamp (distance + Time.fixedDeltaTime*5f, distanceMin, distanceMax);

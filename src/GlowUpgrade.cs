@@ -19,7 +19,7 @@ public class GlowUpgrade : MonoBehaviour {
 	void Update () {
         // The period is 2π/3, about 2.1 s. The offsets stagger the glows: when the sine is 0, the
         // alphas are 0, 0.5 and 1.
-        alpha = Mathf.Sin(Time.time *3) * 1;
+        alpha = Mathf.Sin(Time.time *3);
        
         _glows[0].color = new Color(_originColor.r, _originColor.g, _originColor.b, alpha);
         _glows[1].color = new Color(_originColor.r, _originColor.g, _originColor.b, alpha + 0.5f);

@@ -517,7 +517,7 @@ public class GuiCarSelection : MonoBehaviour {
 		string _Price= string.Empty;
 		// Three is the maximum upgrade level; at that level the price label is left empty and the
 		// button is hidden below.
-		if(_t.upgradeLevel<3){
+		if(_t.upgradeLevel<Common.cMaxUpgrade){
 			_Price=_t.actualPrice.ToString("n0");			
 		}
 				
@@ -535,7 +535,7 @@ public class GuiCarSelection : MonoBehaviour {
 		}
 		
 		// Hidden either at the maximum level or when the price exceeds the coins held.
-		if(_t.upgradeLevel>=3 || _t.actualPrice>_playerMoney){			
+		if(_t.upgradeLevel>=Common.cMaxUpgrade || _t.actualPrice>_playerMoney){			
 			switch(pType)
 				{
 				case eUpgradeType.Engine:
@@ -571,7 +571,7 @@ public class GuiCarSelection : MonoBehaviour {
 		Market.TicketCarUpgrade _t =Market.Store.Instance.FindUpgradeTicket(_selectedCarType, pType);
 
 		// At level 3 nothing is bought, but the all-upgrades check below still runs.
-		if(_t.upgradeLevel<3){		
+		if(_t.upgradeLevel<Common.cMaxUpgrade){		
 			Market.Store.Instance.buyCarUpgrade(_t);
 			showCarInfo();
 			LabelMoney.text= Market.Store.Instance.FindCoin().Stock.ToString("n0");					
@@ -581,7 +581,7 @@ public class GuiCarSelection : MonoBehaviour {
 		Market.TicketCarUpgrade _t4 =Market.Store.Instance.FindUpgradeTicket(_selectedCarType, eUpgradeType.Handling);
 		// The event is sent whenever all three upgrades are at level 3 after a confirm, including
 		// on later confirms once the bike is maxed.
-		if(_t2.upgradeLevel==3 && _t3.upgradeLevel==3 && _t4.upgradeLevel==3)
+		if(_t2.upgradeLevel==Common.cMaxUpgrade && _t3.upgradeLevel==Common.cMaxUpgrade && _t4.upgradeLevel==Common.cMaxUpgrade)
 			GoogleAnalytics.instance.SaveEvent("CarSelection", "BuyAllUpgrade", _selectedCarType.ToString());
 	}
 	#endregion

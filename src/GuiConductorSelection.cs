@@ -468,7 +468,7 @@ public class GuiConductorSelection : MonoBehaviour
 		    // dialog.
 		    if( result == BxUtilsNative.DialogResult.Positive ) 
 			{
-				Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.mototrafficrace");
+				Application.OpenURL(Common.urlFullVersion);
 		    }
 		}
 	#endregion

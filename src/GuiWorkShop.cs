@@ -94,7 +94,7 @@ public class GuiWorkShop : MonoBehaviour {
 		foreach(Camera c in Camera.allCameras){
 			if(c.name == "GUI Camera"){
 				
-				Ray ray = (c).ScreenPointToRay(position);
+				Ray ray = c.ScreenPointToRay(position);
 				RaycastHit hitInfo = new RaycastHit();
 				bool hit = Physics.Raycast(ray,out hitInfo,10f);
 				
@@ -112,7 +112,7 @@ public class GuiWorkShop : MonoBehaviour {
 		foreach(Camera c in Camera.allCameras){
 			if(c.name == "GUI Camera"){
 				
-				Ray ray = (c).ScreenPointToRay(position);
+				Ray ray = c.ScreenPointToRay(position);
 				RaycastHit hitInfo = new RaycastHit();
 				bool hit = Physics.Raycast(ray,out hitInfo,10f);
 				
@@ -143,7 +143,7 @@ public class GuiWorkShop : MonoBehaviour {
 				// Reset on every release, whether or not the ray hits anything.
 				_InitialTouch = Vector3.zero;
 
-				Ray ray = (camara).ScreenPointToRay(position);
+				Ray ray = camara.ScreenPointToRay(position);
 				RaycastHit hitInfo = new RaycastHit();
 				bool hit = Physics.Raycast(ray,out hitInfo,10f);
 					
@@ -657,15 +657,13 @@ public class GuiWorkShop : MonoBehaviour {
 		
 		cc.loadUpgrades();
 
-		float radio = cc.getWheelRadius()*2;
-
 		_BarSpeed.SetearValorXActual(configCar.getVelocityLevel(cc.engine.getupgradeLevel()));
 		_BarBrake.SetearValorXActual(cc.breakSystem.breakForce);
 		_BarHandling.SetearValorXActual(cc.handling.getLevel());
 
 		// Level 3 is the cap. At the cap the "next" bar shows the current value, since there is no
 		// level 4 to preview.
-		if(cc.engine.getupgradeLevel() == 3){
+		if(cc.engine.getupgradeLevel() == Common.cMaxUpgrade){
 			_BarSpeed.SetearValorXUpdate(configCar.getVelocityLevel(cc.engine.getupgradeLevel()));
 		}else{
 			_BarSpeed.SetearValorXUpdate(configCar.getVelocityLevel(cc.engine.getupgradeLevel() + 1) );
@@ -706,15 +704,15 @@ public class GuiWorkShop : MonoBehaviour {
 		_TextCoin.text = Store.Instance.FindCoin().Stock.ToString("n0");
 		
 		TicketCarUpgrade ticketUpgrade = Store.Instance.FindUpgradeTicket(_selectedCar.GetComponent<CarController>().getCarType(),eUpgradeType.Engine);
-		if(ticketUpgrade.upgradeLevel >=3){
+		if(ticketUpgrade.upgradeLevel >=Common.cMaxUpgrade){
 			btn_UpgradeSpeed.SetActive(false);
 		}
 		ticketUpgrade = Store.Instance.FindUpgradeTicket(_selectedCar.GetComponent<CarController>().getCarType(),eUpgradeType.Brake);
-		if(ticketUpgrade.upgradeLevel >= 3){
+		if(ticketUpgrade.upgradeLevel >= Common.cMaxUpgrade){
 			btn_UpgradeBrake.SetActive(false);
 		}
 		ticketUpgrade = Store.Instance.FindUpgradeTicket(_selectedCar.GetComponent<CarController>().getCarType(),eUpgradeType.Handling);
-		if(ticketUpgrade.upgradeLevel >= 3){
+		if(ticketUpgrade.upgradeLevel >= Common.cMaxUpgrade){
 			btn_UpgradeHandling.SetActive(false);
 		}
 	}
@@ -724,7 +722,7 @@ public class GuiWorkShop : MonoBehaviour {
 		TicketCarUpgrade cuActual = Store.Instance.FindUpgradeTicket(_selectedCar.GetComponent<CarController>().getCarType(),pType);
 		string price = string.Empty;
 		// At level 3 or above, an empty price string is returned.
-		if(cuActual.upgradeLevel < 3){
+		if(cuActual.upgradeLevel < Common.cMaxUpgrade){
 			 price = cuActual.actualPrice.ToString("n0"); 
 		}
 		return price;
@@ -748,15 +746,15 @@ public class GuiWorkShop : MonoBehaviour {
 			TicketCar tc = Store.Instance.FindCarTicket((ePlayerCarType)i);
 			if(tc.Quantity > 0){
 				TicketCarUpgrade tUpgrade = Store.Instance.FindUpgradeTicket((ePlayerCarType)i, eUpgradeType.Engine);
-				if(tUpgrade.upgradeLevel == 3){
+				if(tUpgrade.upgradeLevel == Common.cMaxUpgrade){
 					engine = true;	
 				}
 				tUpgrade = Store.Instance.FindUpgradeTicket((ePlayerCarType)i, eUpgradeType.Brake);
-				if(tUpgrade.upgradeLevel == 3){
+				if(tUpgrade.upgradeLevel == Common.cMaxUpgrade){
 					brake = true;	
 				}
 				tUpgrade = Store.Instance.FindUpgradeTicket((ePlayerCarType)i, eUpgradeType.Handling);
-				if(tUpgrade.upgradeLevel == 3){
+				if(tUpgrade.upgradeLevel == Common.cMaxUpgrade){
 					handling = true;	
 				}
 				if(engine && brake && handling){

@@ -699,7 +699,7 @@ public class GuiWorkShop2:MonoBehaviour {
 
         // Level 3 is the top engine level. At the top, the "next" bar shows the current value
         // instead of asking for level 4.
-        if (contMoto.engine.getupgradeLevel() == 3)
+        if (contMoto.engine.getupgradeLevel() == Common.cMaxUpgrade)
         {
             _BarSpeed.SetearValorXUpdate(configCarMoto.getVelocityLevel(contMoto.engine.getupgradeLevel()));
         }
@@ -735,17 +735,17 @@ public class GuiWorkShop2:MonoBehaviour {
 
         Market.TicketCarUpgrade ticketUpgrade = Market.Store.Instance.FindUpgradeTicket(_selectedCar.GetComponent<CarController>().getCarType(), eUpgradeType.Engine);        
         // Each upgrade button is hidden once its ticket reaches level 3, even on an owned bike.
-        if( ticketUpgrade.upgradeLevel >= 3){
+        if( ticketUpgrade.upgradeLevel >= Common.cMaxUpgrade){
             btn_UpgradeSpeed.SetActive(false);
         }
 
         ticketUpgrade = Market.Store.Instance.FindUpgradeTicket(_selectedCar.GetComponent<CarController>().getCarType(), eUpgradeType.Brake);        
-        if( ticketUpgrade.upgradeLevel >= 3){
+        if( ticketUpgrade.upgradeLevel >= Common.cMaxUpgrade){
             btn_UpgradeBrake.SetActive(false);
         }
 
         ticketUpgrade = Market.Store.Instance.FindUpgradeTicket(_selectedCar.GetComponent<CarController>().getCarType(), eUpgradeType.Handling);        
-        if( ticketUpgrade.upgradeLevel >= 3){
+        if( ticketUpgrade.upgradeLevel >= Common.cMaxUpgrade){
             btn_UpgradeHandling.SetActive(false);
         }
 	}
@@ -757,7 +757,7 @@ public class GuiWorkShop2:MonoBehaviour {
 	{
         string text = string.Empty;
         Market.TicketCarUpgrade ticket = Market.Store.Instance.FindUpgradeTicket( _selectedCar.GetComponent<CarController>().getCarType() , pType );
-        if (ticket.upgradeLevel < 3) {
+        if (ticket.upgradeLevel < Common.cMaxUpgrade) {
             text = ticket.actualPrice.ToString("n0");
         }
 		return text;
@@ -783,15 +783,15 @@ public class GuiWorkShop2:MonoBehaviour {
             Market.TicketCar carTicket = Market.Store.Instance.FindCarTicket( (ePlayerCarType) i );
             if( carTicket.Quantity > 0f ){
                 Market.TicketCarUpgrade upgradeTicket = Market.Store.Instance.FindUpgradeTicket(  ( ePlayerCarType ) i , eUpgradeType.Engine );
-                if( upgradeTicket.upgradeLevel == 3){
+                if( upgradeTicket.upgradeLevel == Common.cMaxUpgrade){
                     tuneSpeed = true;
                 }
                 upgradeTicket = Market.Store.Instance.FindUpgradeTicket(  ( ePlayerCarType ) i , eUpgradeType.Brake );
-                if( upgradeTicket.upgradeLevel == 3){
+                if( upgradeTicket.upgradeLevel == Common.cMaxUpgrade){
                     tuneBrake = true;
                 }
                 upgradeTicket = Market.Store.Instance.FindUpgradeTicket(  ( ePlayerCarType ) i , eUpgradeType.Handling );
-                if( upgradeTicket.upgradeLevel == 3){
+                if( upgradeTicket.upgradeLevel == Common.cMaxUpgrade){
                     tuneHandling = true;
                 }
                 if( tuneSpeed && tuneBrake && tuneHandling ){
