@@ -53,7 +53,6 @@ public class BxNativeShare : MonoBehaviour
 
     public void Share(string subject, string message)
     {
-        AndroidJavaClass ads = new AndroidJavaClass ("com.bridadex.BxAds");
         share.CallStatic("Share", subject, message);
     }
 }

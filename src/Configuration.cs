@@ -176,9 +176,9 @@ public class Configuration
         PlayerPrefs.SetInt("PlayerCar", (int)pType);
     }
 
-    public void setIndexCarSelected(int pType)
+    public void setIndexCarSelected(int pIndex)
     {
-        PlayerPrefs.SetInt("IndexCarSelection", (int)pType);
+        PlayerPrefs.SetInt("IndexCarSelection", pIndex);
     }
 
     public int getIndexCarSelect()
@@ -216,9 +216,9 @@ public class Configuration
         PlayerPrefs.SetInt("PlayerConductor", (int)pType);
     }
 
-    public void setIndexConductorSelected(int pType)
+    public void setIndexConductorSelected(int pIndex)
     {
-        PlayerPrefs.SetInt("IndexConductorSelection", (int)pType);
+        PlayerPrefs.SetInt("IndexConductorSelection", pIndex);
     }
 
     public int getIndexConductorSelect()

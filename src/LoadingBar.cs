@@ -28,7 +28,7 @@ public class LoadingBar : MonoBehaviour
     private SpriteRenderer imgMinimalGlow;
     private SpriteRenderer imgTotalGlow;
 
-    private float setColor;
+    private float glowCrossfade;
     private bool animate;
     private float alpha = 1f;
     // Use this for initialization
@@ -59,11 +59,11 @@ public class LoadingBar : MonoBehaviour
         {
             // At 5 per second this crossfade from the small glow to the full glow takes about 0.2
             // seconds. After that, the full glow pulses between 0 and 1.
-            if (setColor <= 1f)
+            if (glowCrossfade <= 1f)
             {
-                setColor += Time.deltaTime * 5;
-                imgMinimalGlow.color = new Color(imgMinimalGlow.color.r, imgMinimalGlow.color.g, imgMinimalGlow.color.b, 1f - setColor);
-                imgTotalGlow.color = new Color(imgTotalGlow.color.r, imgTotalGlow.color.g, imgTotalGlow.color.b,   0f + setColor);
+                glowCrossfade += Time.deltaTime * 5;
+                imgMinimalGlow.color = new Color(imgMinimalGlow.color.r, imgMinimalGlow.color.g, imgMinimalGlow.color.b, 1f - glowCrossfade);
+                imgTotalGlow.color = new Color(imgTotalGlow.color.r, imgTotalGlow.color.g, imgTotalGlow.color.b, glowCrossfade);
             }
             else
             {

@@ -448,7 +448,7 @@ namespace Market {
                 return;
             }
             string path = string.Empty;
-            string[] extal = {
+            string[] externalFolders = {
                 "ext_card",
                 "external_sd",
                 "ext_sd",
@@ -456,15 +456,15 @@ namespace Market {
                 "extSdCard",
 				"externalSdCard"
             };
-            bool useExtal = false;
-            for (int i = 0; i < extal.Length; i++) {
-                path = "/mnt/" + extal[i] + "/Android/data/com.solvedex.racethetrafficmoto/files/" + FilePath;
+            bool useExternal = false;
+            for (int i = 0; i < externalFolders.Length; i++) {
+                path = "/mnt/" + externalFolders[i] + "/Android/data/com.solvedex.racethetrafficmoto/files/" + FilePath;
                 if (File.Exists(path)) {
-                    useExtal = true;
+                    useExternal = true;
                     break;
                 }
             }
-            if (!useExtal) {
+            if (!useExternal) {
                 path = Path.Combine(Application.persistentDataPath, FilePath);
             }
             if (!File.Exists(path)) {
@@ -474,16 +474,16 @@ namespace Market {
             SimpleJSON.JSONNode root = SimpleJSON.JSON.Parse(sr.ReadToEnd());
             if (root != null && root["Key"].Value.Equals(Key)) {
                 m_rewardDate = DateTime.Parse(root["Reward Date"].Value);
-                SimpleJSON.JSONNode cursNode = root["Currencies"];
-                if (cursNode != null) {
+                SimpleJSON.JSONNode currenciesNode = root["Currencies"];
+                if (currenciesNode != null) {
                     foreach (Currency c in m_currencies) {
-                        c.Parse(cursNode[c.Id]);
+                        c.Parse(currenciesNode[c.Id]);
                     }
                 }
-                SimpleJSON.JSONNode ticknode = root["Tickets"];
-                if (ticknode != null) {
+                SimpleJSON.JSONNode ticketsNode = root["Tickets"];
+                if (ticketsNode != null) {
                     foreach (Ticket t in m_tickets) {
-                        t.Parse(ticknode[t.Id]);
+                        t.Parse(ticketsNode[t.Id]);
                     }
                 }
             }
@@ -497,19 +497,19 @@ namespace Market {
             root["Key"] = Key;
             root["Reward Date"] = m_rewardDate.ToString();
 
-            SimpleJSON.JSONClass cursNode = new SimpleJSON.JSONClass();
+            SimpleJSON.JSONClass currenciesNode = new SimpleJSON.JSONClass();
             foreach (Currency c in m_currencies) {
-                cursNode.Add(c.Id, c.Node());
+                currenciesNode.Add(c.Id, c.Node());
             }
-            SimpleJSON.JSONClass ticknode = new SimpleJSON.JSONClass();
+            SimpleJSON.JSONClass ticketsNode = new SimpleJSON.JSONClass();
             foreach (Ticket t in m_tickets) {
-                ticknode.Add(t.Id, t.Node());
+                ticketsNode.Add(t.Id, t.Node());
             }
-            root.Add("Currencies", cursNode);
-            root.Add("Tickets", ticknode);
+            root.Add("Currencies", currenciesNode);
+            root.Add("Tickets", ticketsNode);
 
             string path = string.Empty;
-            string[] extal = {
+            string[] externalFolders = {
                 "ext_card",
                 "external_sd",
                 "ext_sd",
@@ -517,16 +517,16 @@ namespace Market {
                 "extSdCard",
 				"externalSdCard"
             };
-            bool useExtal = false;
-            for (int i = 0; i < extal.Length; i++) {
-                path = "/mnt/" + extal[i] + "/Android/data/com.solvedex.racethetrafficmoto/files/" + FilePath;
+            bool useExternal = false;
+            for (int i = 0; i < externalFolders.Length; i++) {
+                path = "/mnt/" + externalFolders[i] + "/Android/data/com.solvedex.racethetrafficmoto/files/" + FilePath;
                 if (File.Exists(path)) {
-                    useExtal = true;
+                    useExternal = true;
                     break;
                 }
             }
             
-            if (!useExtal) {
+            if (!useExternal) {
                 path = Path.Combine(Application.persistentDataPath, FilePath);
             }
             StreamWriter sw = new StreamWriter(path);
